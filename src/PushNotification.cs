@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component adds no behaviour.
+/// </summary>
+public class PushNotification : MonoBehaviour {
+
+	void Start () {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour is defined; it only exists as a component.
+/// </summary>
+public class SFXSoundVolumeController : MonoBehaviour
+{
+		
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Both methods are empty, so this component does nothing.
+/// </summary>
+public class SetCG : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	}
+}
