@@ -107,7 +107,7 @@ public class ActionTrackTarget : MonoBehaviour {
 		if (myTarget == null) {				//and if there is no target
 			// With no current target one is picked at random; only later updates switch to the
 			// closest.
-			temp_myTarget = simRadar.targetList [Random.Range (0, simRadar.targetList.Count)];
+			temp_myTarget = (Transform)simRadar.targetList [Random.Range (0, simRadar.targetList.Count)];
 		} else if (simRadar.closestTarget != null && myTarget.GetInstanceID () != simRadar.closestTarget.GetInstanceID ()) {
 			temp_myTarget = simRadar.closestTarget;
 		}

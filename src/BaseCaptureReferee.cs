@@ -213,7 +213,7 @@ public class BaseCaptureReferee : MonoBehaviour
 			}
 		}
 		
-        if(PhotonNetwork.isMasterClient && GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.EASY)
+        if(PhotonNetwork.isMasterClient && GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Easy)
         {
             // On easy difficulty the room closes to newcomers once either side holds more than
             // 75%.

@@ -51,7 +51,7 @@ public class HangarManager : MonoBehaviour {
 
 		allowLNDPanelActivate = true;
 		allowAIRPanelActivate = true;
-		if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.ARCADE) {
+		if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Arcade) {
 			string roomName = PhotonNetwork.room.name.ToLower();
 
 			// Arcade rooms whose name contains "tank" or "naval" keep air and land allowed but

@@ -176,7 +176,7 @@ public class LoadoutPanelManager : MonoBehaviour {
 			PlayerPrefs.SetFloat(gunConvKey, sldGunConv.value);
 			
 			if(! Application.loadedLevelName.ToLower().Contains( "mainui" ) && PhotonNetwork.room != null) {	// if game play
-				if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.ARCADE) {
+				if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Arcade) {
 					// The room name must hold an integer tier after its first '_', or this throws.
 					// The vehicle may be at most one tier above the room: room tier 3 accepts tier
 					// 4 but refuses tier 5.

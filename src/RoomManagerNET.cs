@@ -3,7 +3,7 @@ using UnityEngine;
 public class RoomManagerNET : Photon.MonoBehaviour {
 
 
-    public ChatBraretia chatBraretia;
+    public ChatVik chatBraretia;
 
 
 

@@ -52,7 +52,7 @@ public class SimLandingGear : MonoBehaviour
 		{
 			statsText = UnityEngine.Object.FindObjectOfType<StatTextManager>();
 			UnityEngine.Object.FindObjectOfType<AdvancedTouchControlController>().goLandingGear = base.gameObject;
-			UnityEngine.Object.FindObjectOfType<AdvancedTouchControlController>().EnableTapLandingGear(b: true);
+			UnityEngine.Object.FindObjectOfType<AdvancedTouchControlController>().EnableTapLandingGear(true);
 			tapGearImage = UnityEngine.Object.FindObjectOfType<AdvancedTouchControlController>().buttonGear.GetComponent<Image>();
 			tapGearImage.color = Color.green;
 		}

@@ -84,7 +84,7 @@ public class SimPlaneAutoPilot : MonoBehaviour {
 			}
 		}
 		// Offline, the autopilot engages itself half a second after spawn.
-		if (Global.onlineMode == OnlineMode.Offline) {
+		if (Global.onlineMode == Global.OnlineMode.Offline) {
 			Invoke ("StartAutoPilot", 0.5f);
 		}
 	}

@@ -63,7 +63,7 @@ public class SpawnPanelController : MonoBehaviour {
 
 		// In FPS mode the list is skipped and the spawn button is submitted at once, spawning at
 		// whatever prefix is set, even an empty one.
-		if (GlobalGamePlayInterface.gameDiffMode == GameDifficulyMode.FPS) {
+		if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.FPS) {
 			PointerEventData PE = new PointerEventData(EventSystem.current);
 			ExecuteEvents.Execute(btnSpawn.gameObject, PE, ExecuteEvents.submitHandler);
 			return;

@@ -38,7 +38,7 @@ public class SummaryPanelBottomOfferBarController : MonoBehaviour
 	public void OnEnable() {
 		Supporter.SetActive (false);
 		UnSupporter.SetActive (false);
-		if (IAP_Subs_Manager.currentSubLevel == IAP_Subs_Manager.IAPSubsLevel.Bronze) {
+		if (IAP_Subs_Manager.currentSubLevel == IAP_Subs_Manager.SubLevel.Bronze) {
 			UnSupporter.SetActive (true);
 			imgBottmBorder.color = Color.black;
 		} else {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TerrainLib;
+using static TerrainLib;
 
 
 public class TerrainButtonManager : MonoBehaviour {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The leaderboard panel beside the pilot profile.
+/// </summary>
+public class LeaderboardPanelController : MonoBehaviour {
+}

@@ -1,0 +1,18 @@
+// Stand-in for Prime31's P31Prefs (the iCloud key-value store plug-in), written for this project.
+// The values live in the engine's PlayerPrefs under the same keys, so PlayerPrefs.DeleteAll clears them too.
+using UnityEngine;
+
+namespace Prime31
+{
+	public static class P31Prefs
+	{
+		public static void setString(string key, string value) { PlayerPrefs.SetString(key, value); }
+		public static string getString(string key) { return PlayerPrefs.GetString(key); }
+		public static void setInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+		public static int getInt(string key) { return PlayerPrefs.GetInt(key); }
+		public static void setFloat(string key, float value) { PlayerPrefs.SetFloat(key, value); }
+		public static float getFloat(string key) { return PlayerPrefs.GetFloat(key); }
+		public static bool hasKey(string key) { return PlayerPrefs.HasKey(key); }
+		public static void removeObjectForKey(string key) { PlayerPrefs.DeleteKey(key); }
+	}
+}
