@@ -15,9 +15,7 @@ public class GlobalGamePlayRegionController : MonoBehaviour {
     public void Awake() {
         txtPing.text = string.Empty;
         if (PlayerPrefs.HasKey("selected_region_code")) {
-            dropDownServerSelector.value = 0;
-            // The saved index is not read back here, so the region always comes from dropdown
-            // index 0.
+            dropDownServerSelector.value = PlayerPrefs.GetInt("selected_region_code");
             ReadServerSelection();
         } else {
             dropDownServerSelector.value = 0;

@@ -143,7 +143,7 @@ public class NetworkStats : MonoBehaviour
         this.BroadcastMessage("DelayConnect", 0.25f);
     }
 
-    IEnumerator DelayConnect(int delayTime)
+    IEnumerator DelayConnect(float delayTime)
     {
         Debug.Log("Request Stats For: " + connectionVersion);
         yield return new WaitForSeconds(delayTime);

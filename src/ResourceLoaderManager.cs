@@ -31,7 +31,7 @@ public class ResourceLoaderManager : MonoBehaviour {
 			}
 			else
 			{
-				fastLoadGameObject.SetActive(true);
+				fullLoadGameObject.SetActive(true);
 			}
 		}
 	}

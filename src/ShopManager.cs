@@ -114,6 +114,7 @@ public class ShopManager : MonoBehaviour {
 
 		GlobalGamePlayInterface.playerPrefabName = aircraftInfo.playerPrefabName;
 		GlobalGamePlayInterface.playerAircraftType = aircraftInfo.type;
+		GlobalGamePlayInterface.compatibleTerrains = aircraftInfo.compatibleTerrains;
 		LoadoutPanelManager.vehicleDescName = aircraftInfo.aircraftName;
 		// vehicleCode is set before LoadFuelSetting so the fuel key names the new vehicle. Gun
 		// convergence is not reloaded here.

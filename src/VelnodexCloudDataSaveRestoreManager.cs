@@ -8,9 +8,9 @@ using System.Collections.Generic;
 public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 
 	
-	public static System.Collections.Hashtable dataTable_String = null;
-	public static System.Collections.Hashtable dataTable_Float ;
-	public static System.Collections.Hashtable dataTable_Int ;
+	public static System.Collections.Hashtable dataTable_String = new System.Collections.Hashtable();
+	public static System.Collections.Hashtable dataTable_Float = new System.Collections.Hashtable();
+	public static System.Collections.Hashtable dataTable_Int = new System.Collections.Hashtable();
 	
 	public static bool didRestoreFromVelnodexCloud = false; //set to true if successfully restore game data from phanocloud
 	

@@ -23,6 +23,7 @@ namespace GameServer
 	{
 		class Unit { public string Id, Tag, Name, Motto, Desc, Notice = "", Email, WebLink = "", Created; public int Score, MemberCount = 1, MemberMax; }
 		class Invitation { public string RoomId, Terrain, Creator, Version, Mode, Connection, PlayerCount, Side; }
+		class GameEvent { public string Version, RoomId, Text; }
 		class Account { public string Email, Password, Token, DataInt, DataFloat, DataString; }
 		class Device { public string Callsign, Email, Password; }
 
@@ -46,6 +47,7 @@ namespace GameServer
 		readonly HashSet<string> vips = new HashSet<string>();
 		readonly List<Unit> units = new List<Unit>();
 		readonly List<Invitation> invitations = new List<Invitation>();
+		readonly List<GameEvent> gameEvents = new List<GameEvent>();
 		readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();        // lower-case email -> account
 		readonly List<Mail> mails = new List<Mail>();
 
@@ -86,6 +88,8 @@ namespace GameServer
 		public void AddPromoCode(string code, string reward) { lock (gate) promoCodes[code] = reward; }
 		public void SetGeneralInfo(string key, string value) { lock (gate) generalInfo[key] = value; }
 		public void AddVip(string id) { lock (gate) vips.Add(id); }
+		/// <summary>A game event open in a room, listed to the game version (title_version_region) it was made for.</summary>
+		public void AddGameEvent(string version, string roomId, string text) { lock (gate) gameEvents.Add(new GameEvent { Version = version, RoomId = roomId, Text = text }); }
 
 		static void Main(string[] args)
 		{
@@ -277,6 +281,10 @@ namespace GameServer
 				["UnitGameInvitation/List.php"] = f => string.Concat(invitations.Where(i => i.Version == F(f, "version"))
 					.Select(i => string.Join("|", i.RoomId, i.Terrain, i.Creator, "", i.Mode, i.PlayerCount, i.Connection, i.Version, i.Side) + "+")),
 				["UnitGameInvitation/Remove.php"] = f => invitations.RemoveAll(i => i.RoomId == F(f, "roomid")) > 0 ? F(f, "roomid") : "",
+
+				// game events: the texts of that version's events, one a line; removed with their room
+				["GameEvent/List.php"] = f => string.Concat(gameEvents.Where(e => e.Version == F(f, "version")).Select(e => e.Text + "\n")),
+				["GameEvent/Remove.php"] = f => gameEvents.RemoveAll(e => e.RoomId == F(f, "roomid")) > 0 ? F(f, "roomid") : "",
 
 				// mail: kept, not sent
 				["Mail/Send.php"] = f =>
