@@ -180,6 +180,36 @@ public class MenuTests : GameTest
 		finally { server.Stop(); }
 	}
 
+	[Fact]
+	public void Vehicle_type_panel_counts_players_for_the_viewed_aircrafts_type_only()
+	{
+		NetworkStats.busyFlag = false;
+		GlobalGamePlayRegionController.selected_region_code = CloudRegionCode.us;
+		Global.onlineMode = Global.OnlineMode.Survival;
+		GlobalGamePlayInterface.gameDiffMode = GlobalGamePlayInterface.GameDiffMode.Hard;
+		Global.TerrainPrefabName = TerrainLib.TerrainID.None.ToString();
+		PhotonNetwork.AddLobbyRoom(CloudRegionCode.us, Global.composeGameVersion(), "room1", null, "Ace", "Bolt");
+		ViewAircraft(TerrainLib.TerrainID.Terrain_Midway);   // a land fighter
+
+		var targets = new GameObject("Targets");
+		targets.SetActive(false);
+		var fighters = Stats(targets, TerrainLib.TerrainID.None, false);
+		var tanks = Stats(targets, TerrainLib.TerrainID.None, false);
+		var panel = new GameObject("TypePanel");
+		panel.SetActive(false);
+		var byType = panel.AddComponent<EnableDiableByItemType>();
+		byType.types = new[] { AircraftInfo.AircraftType.land_fighter, AircraftInfo.AircraftType.tank };
+		byType.goTargets = new[] { fighters.gameObject, tanks.gameObject };
+		targets.SetActive(true);
+		panel.SetActive(true);
+
+		Assert.True(fighters.gameObject.activeSelf);
+		Assert.False(tanks.gameObject.activeSelf);
+		Engine.Run(6f);
+		Assert.Equal("(2 playing)", fighters.txtText.text);
+		Assert.False(NetworkStats.busyFlag);
+	}
+
 	private static NetworkStats Stats(GameObject panel, TerrainLib.TerrainID terrain, bool main)
 	{
 		var stats = Make<NetworkStats>("Stats " + terrain, panel.transform);
