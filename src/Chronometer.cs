@@ -8,7 +8,7 @@ public class Chronometer : MonoBehaviour {
 	public float updatePeriod = 1;
 
 	private int min, sec ;
-	private int time;
+	private float time;
 
 	// Use this for initialization
 	void Start () {
@@ -17,13 +17,11 @@ public class Chronometer : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Each frame counts as one second, so the display advances per frame rather than per
-		// updatePeriod.
-		min = time / 60 ;
-		sec = time - min * 60;
+		min = (int)time / 60 ;
+		sec = (int)time - min * 60;
 		textLCD.text =string.Format( "{0:00}:{1:00}", min, sec );
 
-		time ++;
+		time += Time.deltaTime;
 
 		// The clock wraps to 00:00 only after showing maximumTimeInSecond itself.
 		if(time > maximumTimeInSecond) time= 0;

@@ -34,11 +34,11 @@ public class FUEL_QUAN_VOL : MonoBehaviour
 	{
 		this.fuel_vol_L = (float)this.simFuelConsump.currentIntFuel * GlobalDifficulty.fuelConsumptionScale;
 		this.targetAngle = this.getDataFromTable(this.fuel_vol_L, this.dataTable);
-		this.angle = Mathf.LerpAngle(this.angle, this.targetAngle, Time.deltaTime);
 		if (this.isReverse)
 		{
-			this.angle = -this.angle;
+			this.targetAngle = -this.targetAngle;
 		}
+		this.angle = Mathf.LerpAngle(this.angle, this.targetAngle, Time.deltaTime);
 		string rotateAxis = this.RotateAxis;
 		switch (rotateAxis)
 		{

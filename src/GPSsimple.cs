@@ -80,6 +80,8 @@ public class GPSsimple : MonoBehaviour
 				this.brg += 360f;
 			}
 			this.textBrg.text = string.Format("{0:000}", this.brg);
+			// Within half a nautical mile of the turn point the next one is shown, after the last home.
+			if (this.dist < 926f) this.curTPIndex = (this.curTPIndex + 1) % this.turnPoints.Length;
 		}
 		else
 		{

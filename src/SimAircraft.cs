@@ -234,6 +234,7 @@ public class SimAircraft : MonoBehaviour {
 
 			// Past max AOA the damping drops, most at altitude, so the aircraft can depart; near
 			// the ground it keeps more.
+			TextStallController.show = alpha >= maxAOA;
 			if(alpha >= maxAOA){
 			
 				if(altitudeAGL > 20f){
@@ -252,6 +253,7 @@ public class SimAircraft : MonoBehaviour {
 
 			if(alphaProbe) alpha = alphaProbe.alpha;
 
+			TextStallController.show = fwdIndicatedAirspeed < stallSpeed || alpha >= maxAOA;
 			if(fwdIndicatedAirspeed < stallSpeed || alpha >= maxAOA){
 
 				if(altitudeAGL > 50f){
