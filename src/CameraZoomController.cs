@@ -37,6 +37,6 @@ public class CameraZoomController : MonoBehaviour{
 	}
 	
 	void ResetZoom(){
-		if(allowResetZoom) GetComponent<Camera>().fieldOfView= defaultFOV;
+		if(allowResetZoom) currentFOV = defaultFOV;
 	}
 }

@@ -8,7 +8,8 @@ public class PinchZoom : MonoBehaviour {
 
 	public Camera cam;
 
-	void Start () {
+	// Awake, so the camera is known when the map turns this on and zooms in the same frame.
+	void Awake () {
 		if (cam == null) {
 			cam = GetComponent<Camera> ();
 		}

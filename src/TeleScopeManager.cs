@@ -66,8 +66,9 @@ public class TeleScopeManager : MonoBehaviour {
 		act =! act;
 		TurnOn_Scope(act);
 
-		// Goes to every receiver under the parent, with no error if none answers.
-		transform.parent.BroadcastMessage("StartAutoPilot", SendMessageOptions.DontRequireReceiver);
+		// Goes to every receiver under the parent, with no error if none answers; off resumes the
+		// autopilot state from before the scope.
+		transform.parent.BroadcastMessage(act ? "StartAutoPilot" : "ResumeAutoPilot", SendMessageOptions.DontRequireReceiver);
 	}
 
 	// an event from camera manager

@@ -1,5 +1,5 @@
 using UnityEngine;
-public class OverrideDefaultFOV : MonoBehaviour
+public class overrideDefaultFOV : MonoBehaviour
 {
     public string cameraName = "cameraAim";
     public float overrideFOV = 20;
@@ -8,6 +8,7 @@ public class OverrideDefaultFOV : MonoBehaviour
 
     void Start()
     {
+        overRideFOV();
     }
 
     /// <summary>

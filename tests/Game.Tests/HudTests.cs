@@ -87,4 +87,144 @@ public class HudTests : GameTest
 		Engine.Step(0.02f);
 		Assert.False(warning.GO_textStall.activeSelf);
 	}
+
+	// J61: opening the map centres it on the player, zooms by vehicle type and shows blips by side;
+	// a one-finger drag pans it and a pinch zooms it.
+	[Fact]
+	public void Tactical_map_centres_on_the_player_shows_blips_by_side_and_pans_and_zooms()
+	{
+		GlobalGamePlayInterface.ApplyHardMode();
+		Global.PlayerAircraftType = "land_fighter";
+		Global.playerSide = 1;
+		var player = new GameObject("Player") { tag = "Player" };
+		player.transform.position = new Vector3(3000f, 800f, -2000f);
+		var friend = new GameObject("Friend") { tag = "Aircraft", layer = 13 };
+		friend.AddComponent<OwnerInfo>();
+		var enemy = new GameObject("Enemy") { tag = "Aircraft", layer = 15 };
+		enemy.AddComponent<OwnerInfo>();
+
+		var root = new GameObject("Map");
+		root.transform.position = new Vector3(0f, 20000f, 0f);
+		var camGo = new GameObject("MapCamera");
+		camGo.transform.SetParent(root.transform, false);
+		var cam = camGo.AddComponent<Camera>();
+		cam.orthographic = true;
+		var ui = new GameObject("MapUI");
+		ui.SetActive(false);
+		ui.transform.SetParent(root.transform, false);
+		var mapUI = ui.AddComponent<MapUIController>();
+		mapUI.mapCamera = cam;
+		mapUI.translateCamera = camGo.AddComponent<TranslateCamera>();
+		mapUI.tMapTextGroup = new GameObject("Texts").transform;
+		mapUI.tMapTextGroup.SetParent(ui.transform, false);
+		mapUI.playerIcon = new GameObject("PlayerIcon");
+		mapUI.mainTargetIcon = new GameObject("TargetIcon");
+		mapUI.mapText_prefab = Engine.Prefab(new GameObject("Text"));
+		mapUI.mapText_prefab.AddComponent<TextMesh>();
+		mapUI.mapBlip_BLACK_Icon_prefab = Engine.Prefab(new GameObject("Black"));
+		mapUI.mapBlip_BLUE_Icon_prefab = Engine.Prefab(new GameObject("Blue"));
+		mapUI.mapBlip_RED_Icon_prefab = Engine.Prefab(new GameObject("Red"));
+		var map = root.AddComponent<MapCameraController>();
+		map.myCamera = cam;
+		map.pinchZoom = camGo.AddComponent<PinchZoom>();
+		map.translateCamera = mapUI.translateCamera;
+		map.mapUIController = mapUI;
+		map.sunLight = new GameObject("Sun").AddComponent<Light>();
+		map.moonLight = new GameObject("Moon").AddComponent<Light>();
+		map.myLight = root.AddComponent<Light>();
+		Engine.Step(0.02f);
+		Assert.False(camGo.activeSelf);
+
+		map.EnableMap();
+		Engine.Run(0.1f);
+		Assert.True(cam.enabled);
+		Assert.Equal(10000f, cam.orthographicSize);
+		Assert.Equal(new Vector3(3000f, 20000f, -2000f), camGo.transform.position);
+		var blips = new System.Collections.Generic.List<string>();
+		foreach (Transform t in mapUI.tMapTextGroup) blips.Add(t.name);
+		blips.Sort();
+		Assert.Equal(new[] { "Blue(Clone)", "Red(Clone)" }, blips);
+
+		Input.SetTouches(new Touch { position = new Vector2(500f, 600f), deltaPosition = new Vector2(0f, 54f) });
+		Engine.Step(0.02f);
+		Assert.Equal(-3000f, camGo.transform.position.z, 1);   // a twentieth of the screen: a tenth of 20000 m
+		Input.SetTouches(new Touch { position = new Vector2(400f, 500f), deltaPosition = new Vector2(-50f, 0f) },
+			new Touch { position = new Vector2(600f, 500f), deltaPosition = new Vector2(50f, 0f) });
+		Engine.Step(0.02f);
+		Input.SetTouches();
+		Assert.Equal(5000f, cam.orthographicSize, 1);
+	}
+
+	// J62: a pinch on the touch panel zooms the cockpit camera; the view button goes to the chase
+	// view with the zoom reset, then to the cinematic fly-by ahead of the aircraft, then back.
+	[Fact]
+	public void View_button_cycles_cockpit_chase_and_cinematic_views_and_resets_the_pinch_zoom()
+	{
+		GlobalGraphics.fieldOfView = 0.6f;
+		CameraZoomController.minFOV = 20f;
+		CameraZoomController.maxFOV = 90f;
+		var player = new GameObject("Player") { tag = "Player" };
+		var body = player.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.velocity = new Vector3(0f, 0f, 100f);
+		var panel = new GameObject("TouchPanel").AddComponent<UITestPointerOver>();
+		new GameObject("ZoomPanTouch").AddComponent<CameraZoomPanTouchController>().pointOver = panel;
+
+		var cockpitMount = new GameObject("CockpitMount").AddComponent<CameraMountZoomPan>();
+		var cockpit = ViewCamera("CockpitCam", cockpitMount.transform);
+		var chase = ViewCamera("ChaseCam", null);
+		var cineRoot = new GameObject("Cine");
+		var view = cineRoot.AddComponent<ViewModeController>();
+		view.camZoomPan = cineRoot.AddComponent<CameraMountZoomPan>();
+		view.smoothFollow = cineRoot.AddComponent<SmoothFollowCS>();
+		view.smoothFollow.target = player.transform;
+		var cine = ViewCamera("CineCam", cineRoot.transform);
+		view.tCamera = cine.transform;
+		var manager = new GameObject("CamManager").AddComponent<CameraManager>();
+		manager.shadowDistance_simple = manager.shadowDistance_good = manager.shadowDistance_beautiful = manager.shadowDistance_fantastic = new[] { 50, 200, 500 };
+		manager.cameraControllers = new[] { cockpit.GetComponent<CameraController>(), chase.GetComponent<CameraController>() };
+		manager.cineviewController = cine.GetComponent<CameraController>();
+		Engine.Step(0.02f);
+		Assert.True(cockpit.enabled && !chase.enabled && !cine.enabled);
+
+		var down = new UnityEngine.EventSystems.PointerEventData(null);
+		panel.OnPointerDown(down);
+		panel.OnPointerDown(down);
+		for (int i = 0; i < 5; i++) {
+			Input.SetTouches(new Touch { position = new Vector2(800f - 50f * i, 500f), deltaPosition = new Vector2(-50f, 0f) },
+				new Touch { position = new Vector2(1100f + 50f * i, 500f), deltaPosition = new Vector2(50f, 0f) });
+			Engine.Step(0.02f);
+		}
+		Input.SetTouches();
+		panel.OnPointerUp(down);
+		panel.OnPointerUp(down);
+		Engine.Step(0.02f);
+		Assert.InRange(cockpit.fieldOfView, 20f, 50f);
+
+		manager.SendMessage("TouchTap", "tapView");
+		Engine.Step(0.02f);
+		Assert.True(!cockpit.enabled && chase.enabled && !cine.enabled);
+		Assert.Equal(60f, chase.fieldOfView, 3);
+		Assert.Equal(60f, cockpit.fieldOfView, 3);
+
+		manager.SendMessage("TouchTap", "tapView");
+		Assert.Equal(player.transform.position.z + 500f, cineRoot.transform.position.z, 1);   // 5 s ahead
+		Engine.Step(0.02f);
+		Assert.True(!cockpit.enabled && !chase.enabled && cine.enabled);
+
+		manager.SendMessage("TouchTap", "tapView");
+		Engine.Step(0.02f);
+		Assert.True(cockpit.enabled && !chase.enabled && !cine.enabled);
+	}
+
+	private static Camera ViewCamera(string name, Transform parent)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		var cam = go.AddComponent<Camera>();
+		go.AddComponent<AudioListener>();
+		go.AddComponent<CameraController>();
+		go.AddComponent<CameraZoomController>();
+		return cam;
+	}
 }
