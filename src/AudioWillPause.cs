@@ -2,8 +2,11 @@ using UnityEngine;
 
 public class AudioWillPause : MonoBehaviour {
 
-	// linked to RefereeManager
 	public bool PauseStatus;
+
+	// The pause broadcasts GamePause/GameResume to the player's aircraft.
+	void GamePause() { Pause(true); }
+	void GameResume() { Pause(false); }
 	
 	/// <summary>
 	/// Mutes rather than pauses, so the clip keeps its position running while paused.

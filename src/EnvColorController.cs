@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene's day/night look: the sky dome is tinted with the fog colour (so it meets the fog at
-/// the horizon), ambient light follows its colour controller, and the sun light's intensity is
+/// The scene's day/night look: fog colour and ambient light follow their colour controllers, the
+/// sky dome is tinted with the fog colour (so it meets the fog at the horizon), and the sun light's intensity is
 /// sunInstensity by day, dimmed at night.
 /// SetTargetColor (sent when the clock is set) makes every colour controller re-read the clock.
 /// </summary>
@@ -38,6 +38,9 @@ public class EnvColorController : MonoBehaviour {
 	}
 
 	void Update () {
+		if (fogColorController) {
+			RenderSettings.fogColor = fogColorController.color;
+		}
 		if (fogColorController && skyRenderer) {
 			skyRenderer.material.SetColor ("_TintColor", fogColorController.color);
 		}

@@ -217,6 +217,88 @@ public class HudTests : GameTest
 		Assert.True(cockpit.enabled && !chase.enabled && !cine.enabled);
 	}
 
+	// J63: the pause button mutes the aircraft's pause-aware sounds and resuming brings them back.
+	[Fact]
+	public void Pausing_the_flight_mutes_the_aircraft_sounds_until_resumed()
+	{
+		var player = new GameObject("Player") { tag = "Player" };
+		var engine = new GameObject("EngineSound");
+		engine.transform.SetParent(player.transform, false);
+		var sound = engine.AddComponent<AudioSource>();
+		engine.AddComponent<AudioWillPause>();
+		var pause = new GameObject("PauseUI").AddComponent<PausePanelScript>();
+		Engine.Step(0.02f);
+		pause.SendMessage("TouchTap", "tapPause");
+		Assert.True(sound.mute);
+		pause.SendMessage("TouchTap", "tapPause");
+		Assert.False(sound.mute);
+	}
+
+	// J64: in Easy the clock stands at noon; the map's sky texture and its noon fog, ambient and
+	// sun colours reach the scene, then the colour controller is switched off after a minute.
+	[Fact]
+	public void Noon_clock_gives_the_maps_noon_fog_ambient_and_sun_colours()
+	{
+		GlobalGamePlayInterface.ApplyEasyMode();
+		GlobalDifficulty.startHour = -1f;
+		var env = new GameObject("Env").AddComponent<EnvColorController>();
+		env.fogColorController = new GameObject("Fog").AddComponent<GenericDayNightColorController>();
+		env.ambientColorController = new GameObject("Ambient").AddComponent<GenericDayNightColorController>();
+		env.sunColorController = new GameObject("SunColor").AddComponent<GenericDayNightColorController>();
+		env.fogColorController.transform.parent = env.ambientColorController.transform.parent = env.sunColorController.transform.parent = env.transform;
+		env.sky = new GameObject("Sky");
+		env.sky.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		var sun = new GameObject("Sun");
+		env.sunLight = sun.AddComponent<Light>();
+		var sunColor = sun.AddComponent<SunColorController>();
+		sunColor.sunLight = env.sunLight;
+		sunColor.sunGlowMaterial = new Material((Shader)null);
+		sunColor.colorController = env.sunColorController;
+		sun.AddComponent<SunMoonController>().environmentColorController = env;
+		var map = new GameObject("MapSky").AddComponent<SkyTextureLoader>();
+		map.skyTexture = new Texture2D(4, 4);
+		map.fogColor_Noon = new Color(0.7f, 0.8f, 0.9f);
+		map.ambientColor_Noon = new Color(0.4f, 0.4f, 0.5f);
+		map.sunColor_Noon = new Color(1f, 0.95f, 0.8f);
+		map.SunIntensity = 2f;
+		Engine.Run(61f, 0.05f);
+		AssertColor(map.fogColor_Noon, RenderSettings.fogColor);
+		AssertColor(map.ambientColor_Noon, RenderSettings.ambientLight);
+		AssertColor(map.sunColor_Noon, env.sunLight.color);
+		Assert.Equal(2f, env.sunLight.intensity, 2);
+		Assert.Same(map.skyTexture, env.sky.GetComponent<Renderer>().material.GetTexture("_MainTex"));
+		Assert.False(env.gameObject.activeSelf);
+	}
+
+	private static void AssertColor(Color expected, Color actual)
+	{
+		Assert.True(Mathf.Abs(expected.r - actual.r) < 0.02f && Mathf.Abs(expected.g - actual.g) < 0.02f && Mathf.Abs(expected.b - actual.b) < 0.02f, expected + " != " + actual);
+	}
+
+	// J65: a wreck given its time by ApplyTime goes away then, leaving its smoke behind, and the
+	// debris group it was in goes away once it is empty.
+	[Fact]
+	public void Timed_destroy_leaves_detached_children_and_an_emptied_group_goes_away()
+	{
+		var group = new GameObject("Debris");
+		group.AddComponent<AutoDestroyWhenEmpty>();
+		var wreck = new GameObject("Wreck");
+		wreck.transform.SetParent(group.transform, false);
+		var timer = wreck.AddComponent<TimedDestroy>();
+		timer.detachChildren = true;
+		var smoke = new GameObject("Smoke");
+		smoke.transform.SetParent(wreck.transform, false);
+		timer.ApplyTime(2f);
+		Engine.Run(1.9f);
+		Assert.True(wreck != null);
+		Engine.Run(0.2f);
+		Assert.True(wreck == null);
+		Assert.True(smoke != null && smoke.transform.parent == null);
+		Assert.True(group != null);
+		Engine.Run(3f);
+		Assert.True(group == null);
+	}
+
 	private static Camera ViewCamera(string name, Transform parent)
 	{
 		var go = new GameObject(name);

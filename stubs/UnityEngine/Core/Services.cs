@@ -230,10 +230,11 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        internal static void Reset() { ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); fog = false; fogDensity = 0.01f; }
+        internal static void Reset() { ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); fog = false; fogColor = new Color(0.5f, 0.5f, 0.5f, 1f); fogDensity = 0.01f; }
 
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static bool fog { get; set; }
+        public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
         public static float fogDensity { get; set; } = 0.01f;
     }
 }
