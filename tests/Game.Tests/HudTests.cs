@@ -65,6 +65,70 @@ public class HudTests : GameTest
 		Assert.Equal(" 9.9", gps.textDist.text);
 	}
 
+	// J59 rules: past 1.25 x the pilot's max G the view blacks out slowly and the HUD hides past
+	// 0.7; the G-tolerance gain is added once per entry above the limit.
+	[Fact]
+	public void High_g_blacks_out_hides_the_hud_and_adds_the_g_gain_once_per_entry()
+	{
+		GlobalNetwork.isNoBlackOut = false;
+		GlobalPilotProfile.profileMaxG = 4f;
+		GlobalPilotProfile.gGainFactor = 0.01f;
+		GlobalGameSession.gGain = 0f;
+		new GameObject("MainCam") { tag = "MainCamera" }.AddComponent<Camera>();
+		var player = new GameObject("Player") { tag = "Player" };
+		player.SetActive(false);
+		var weight = new GameObject("Weight");
+		weight.transform.SetParent(player.transform, false);
+		weight.AddComponent<Rigidbody>().isKinematic = true;
+		player.AddComponent<Gmeter>().tweight = weight.transform;
+		player.SetActive(true);
+		var root = new GameObject("BlackOut");
+		root.SetActive(false);
+		var overlay = new GameObject("Overlay");
+		overlay.transform.SetParent(root.transform, false);
+		overlay.AddComponent<AudioSource>();
+		var blackOut = overlay.AddComponent<BlackOutRedOutController>();
+		blackOut.renderer1 = overlay.AddComponent<MeshRenderer>();
+		blackOut.renderer1.sharedMaterial = new Material((Shader)null);
+		blackOut.renderer3 = new GameObject("Inner").AddComponent<MeshRenderer>();
+		blackOut.renderer3.sharedMaterial = new Material((Shader)null);
+		root.SetActive(true);
+
+		weight.transform.localPosition = new Vector3(0f, -6f, 0f);     // 6 G, shown as the meter's 5 G
+		Engine.Run(6f);
+		Assert.True(BlackOutRedOutController.showHUD);
+		Engine.Run(10f);
+		Assert.False(BlackOutRedOutController.showHUD);
+		Assert.Equal(0.01f, GlobalGameSession.gGain, 4);
+		weight.transform.localPosition = new Vector3(0f, -1f, 0f);
+		Engine.Run(10f);
+		Assert.True(BlackOutRedOutController.showHUD);
+		weight.transform.localPosition = new Vector3(0f, -6f, 0f);
+		Engine.Run(10f);
+		Assert.Equal(0.02f, GlobalGameSession.gGain, 4);
+	}
+
+	// J60 rules: status lines stack newest first without repeating the last one, and hide 5 s
+	// after the latest.
+	[Fact]
+	public void Status_lines_stack_newest_first_and_hide_five_seconds_after_the_last()
+	{
+		var go = new GameObject("StatText");
+		var stats = go.AddComponent<StatTextManager>();
+		stats.textStatText = go.AddComponent<UnityEngine.UI.Text>();
+		stats.aud = go.AddComponent<AudioSource>();
+		Engine.Step(0.02f);
+		stats.AddText("AutoPilot ON");
+		Engine.Run(3f);
+		stats.AddText("Gas tank on fire");
+		stats.AddText("Gas tank on fire");
+		Assert.Equal("Gas tank on fire\nAutoPilot ON\n", stats.textStatText.text);
+		Engine.Run(4f);
+		Assert.True(stats.textStatText.enabled);
+		Engine.Run(1.1f);
+		Assert.False(stats.textStatText.enabled);
+	}
+
 	// J60: below the stall speed the stall warning shows (Easy), and hides again when flying fast.
 	[Fact]
 	public void Stall_warning_shows_below_stall_speed_and_hides_above_it()
@@ -215,6 +279,48 @@ public class HudTests : GameTest
 		manager.SendMessage("TouchTap", "tapView");
 		Engine.Step(0.02f);
 		Assert.True(cockpit.enabled && !chase.enabled && !cine.enabled);
+	}
+
+	// J62 rules: after a pinch, a one-finger drag pans the head only once the pan lock is released
+	// 0.25 s after the last finger lifts; a double tap resets the pan.
+	[Fact]
+	public void Touch_pan_waits_for_the_pinch_lock_and_a_double_tap_resets_the_pan()
+	{
+		var player = new GameObject("Player") { tag = "Player" };
+		var panel = new GameObject("TouchPanel").AddComponent<UITestPointerOver>();
+		var touch = new GameObject("ZoomPanTouch").AddComponent<CameraZoomPanTouchController>();
+		touch.pointOver = panel;
+		var mount = new GameObject("CockpitMount").AddComponent<CameraMountZoomPan>();
+		mount.transform.SetParent(player.transform, false);
+		touch.cameraMountController = player;
+		Engine.Step(0.02f);
+		var e = new UnityEngine.EventSystems.PointerEventData(null);
+		Touch a = new Touch { position = new Vector2(800f, 500f) }, b = new Touch { position = new Vector2(1100f, 500f) };
+		panel.OnPointerDown(e);
+		panel.OnPointerDown(e);
+		Input.SetTouches(a, b);
+		Engine.Step(0.02f);
+		panel.OnPointerUp(e);
+		Input.SetTouches(new Touch { position = new Vector2(800f, 500f), deltaPosition = new Vector2(96f, 0f) });
+		Engine.Step(0.02f);
+		Assert.Equal(Vector3.zero, touch.AdjDelta);                      // one finger still down from the pinch: locked
+		panel.OnPointerUp(e);
+		Input.SetTouches();
+		Engine.Run(0.3f);
+		panel.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(800f, 500f) });
+		Input.SetTouches(new Touch { position = new Vector2(800f, 500f), deltaPosition = new Vector2(96f, 0f) });
+		Engine.Step(0.02f);
+		Assert.Equal(20f, touch.AdjDelta.x, 3);                         // 2 x 200 x 96 / 1920
+		Assert.NotEqual(0f, mount.y);
+		panel.OnPointerUp(e);
+		Input.SetTouches();
+		Engine.Run(0.3f);
+		panel.OnPointerDown(e);
+		panel.OnPointerUp(e);
+		Assert.NotEqual(0f, mount.y);
+		Engine.Step(0.02f);
+		panel.OnPointerDown(e);
+		Assert.Equal(0f, mount.y);
 	}
 
 	// J63: the pause button mutes the aircraft's pause-aware sounds and resuming brings them back.
