@@ -100,6 +100,11 @@ public class AircraftLockUnlock : MonoBehaviour {
 		// first.
 		CancelInvoke("SlowUpdate");
 	}
+
+	// The receivers of the two broadcasts: every button under this object is made clickable or
+	// greyed.
+	void ButtonEnabled() { foreach (UnityEngine.UI.Button b in GetComponentsInChildren<UnityEngine.UI.Button>(true)) b.interactable = true; }
+	void ButtonGrayed() { foreach (UnityEngine.UI.Button b in GetComponentsInChildren<UnityEngine.UI.Button>(true)) b.interactable = false; }
 	
 	/// <summary>
 	/// Records in aircraftDictionary are six strings long, and this reads the field one past the

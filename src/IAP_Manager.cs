@@ -11,11 +11,11 @@ public class IAP_Manager : MonoBehaviour {
 	public Button btnAdsFree;
 	public Button btnRestoreAdsFree;
 	
-	public string[] tier_ProductID = { "Gold1", "Gold2", "Gold3", "Gold4", "Gold5" ,"AdsFree1"};
+	public string[] tier_ProductID = { "Gold1", "Gold2", "Gold3", "Gold4", "Gold5", "Gold7", "Gold10" ,"AdsFree1"};
 	public Text[] tier_price_texts;
 	public Text[] tier_grant_texts;
-	public int[] tier_grant = {1000, 2000, 3000, 4000, 5000}; //("Tier 1: "Gold1": 1,000 G"; Tier 2: "Gold2",  2,000 G"; Tier 3: "Gold3",  3,000 G")
-	public int[] tier_grant_conv_limit = {200, 500, 800, 1500, 2000}; //("Tier 1: "Gold1",  + 200 limit"; Tier 2: "Gold2",  + 500 limit"; Tier 3: "Gold3",  + 800 limit")
+	public int[] tier_grant = {1000, 2000, 3000, 4000, 5000, 7000, 10000}; //("Tier 1: "Gold1": 1,000 G"; Tier 2: "Gold2",  2,000 G"; Tier 3: "Gold3",  3,000 G")
+	public int[] tier_grant_conv_limit = {200, 500, 800, 1500, 2000, 3000, 5000}; //("Tier 1: "Gold1",  + 200 limit"; Tier 2: "Gold2",  + 500 limit"; Tier 3: "Gold3",  + 800 limit")
 
 
 	public GameObject loadingPanel;
@@ -71,6 +71,12 @@ public class IAP_Manager : MonoBehaviour {
 		yield return new WaitForSeconds(0);
 
 		loadingPanel.SetActive(false);
+		
+		if(productID.ToLower()==tier_ProductID[tier_ProductID.Length - 1].ToLower()){	// the ads-free pack is the last product
+			GlobalAds.disableAds = true;
+			GlobalAds.SaveSettings();
+			btnAdsFree.gameObject.SetActive(false);
+		}
 		
 		for(int i = 0; i < tier_ProductID.Length; i++){
 			if(tier_ProductID[i].ToLower()==productID.ToLower()){
@@ -199,7 +205,7 @@ public class IAP_Manager : MonoBehaviour {
 	public void btnPurchase_AdsFree_clicked()
 	{
 		loadingPanel.SetActive(true);
-		BroadcastMessage("PurchaseProduct", tier_ProductID[3]);
+		BroadcastMessage("PurchaseProduct", tier_ProductID[tier_ProductID.Length - 1]);
 	}	
 	public void btnRestore_AdsFree_clicked()
 	{

@@ -58,6 +58,7 @@ public class PlayfabItemLib : MonoBehaviour{
 			}
 			for(int z = 0; z < result.Inventory.Count; z++)
 			{
+				VelnodexCloud.SetInt(result.Inventory[z].ItemId + "_purchased", 1);
 			}
 			loadingPanel.SetActive(false);
 		},

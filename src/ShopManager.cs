@@ -133,11 +133,36 @@ public class ShopManager : MonoBehaviour {
 	
 	public void BuyButtonActive()
 	{
+		bool owned = AircraftLockUnlock.Is_Item_Purchased(LoadoutPanelManager.vehicleCode);
 		if (startButton) {
-			startButton.SetActive(false);
+			startButton.SetActive(owned);
 		}
 		if (buyButton) {
-			buyButton.SetActive(true);
+			buyButton.SetActive(!owned);
 		}
+	}
+
+	public PlayfabItemLib playfabItemLib;
+
+	// The Buy button: the shown aircraft is bought for its gold price through PlayFab.
+	public void BuyClicked()
+	{
+		int price = AircraftLockUnlock.GetItemPrice_Gold(LoadoutPanelManager.vehicleCode);
+		if (GlobalPilotProfile.player_goldMedal_amount < price) {
+			SendMessageUpwards(MessageBoxCaller.MessageBox_Text, "You need " + price + " G(GOLD) to buy this.");
+			SendMessageUpwards(MessageBoxCaller.MessageBoxOKNoReturn);
+			return;
+		}
+		playfabItemLib.PurchaseItem(LoadoutPanelManager.vehicleCode, price, "GD", gameObject);
+	}
+
+	void OnPurchaseItem(PlayFab.ClientModels.PurchaseItemResult result)
+	{
+		string code = result.Items[0].ItemId;
+		GlobalPilotProfile.SetGoldAmount(GlobalPilotProfile.player_goldMedal_amount - AircraftLockUnlock.GetItemPrice_Gold(code));
+		VelnodexCloud.SetInt(code + "_purchased", 1);
+		GlobalPilotProfile.SaveSettings(true);
+		BuyButtonActive();
+		playfabItemLib.GetUserInventory(gameObject);
 	}
 }

@@ -45,6 +45,10 @@ public class TerrainButtonManager : MonoBehaviour {
         }
     }
 
+    // The receivers of the broadcasts above: the map button is made clickable or greyed.
+    void ButtonEnabled() { foreach (Button b in GetComponentsInChildren<Button>(true)) b.interactable = true; }
+    void ButtonGrayed() { foreach (Button b in GetComponentsInChildren<Button>(true)) b.interactable = false; }
+
     public void OnSelect() {
         global_prohibit_skin_names = prohibit_skin_names;
         global_allow_skin_names = allow_skin_names;
