@@ -158,11 +158,11 @@ public class Dyn_MissionManagerNetwork : MonoBehaviour {
 	}
 	
 	void showMissionSuccess () {
-	
+		FlightEnv.BroadcastMessage("showText", "Mission accomplished!", SendMessageOptions.RequireReceiver);
 	}
 	
 	void showMissionFailed () {
-	
+		FlightEnv.BroadcastMessage("showText", "Mission failed!", SendMessageOptions.RequireReceiver);
 	}
 	
 	IEnumerator MissionFailed () {

@@ -42,5 +42,6 @@ public class GameManagerNET : MonoBehaviour {
 	
 	public void OnJoinedRoom()
 	{
+		GameObject.FindGameObjectWithTag("FlightEnvironment").BroadcastMessage("PhotonNetworkJoinedRoom", SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -39,7 +39,7 @@ public class MC_MissionStageController : MonoBehaviour
     
     void OnDisable()
     {
-        CancelInvoke("SlowUpdate");
+        CancelInvoke("_StartStageWorker");
     }
     
         

@@ -57,6 +57,21 @@ public class PlayerWaypointController : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// A WayPoint flown through (its trigger) counts as reached at once.
+	/// </summary>
+	void OnWaypointCompleted(string wpName)
+	{
+		if (iWP < waypoints.Length && waypoints[iWP].name == wpName)
+		{
+			iWP++;
+			if (iWP >= waypoints.Length)
+				CancelInvoke("SlowUpdate");
+			else
+				SetWP(iWP);
+		}
+	}
+
 	void SetWP(int wpIndex)
 	{
 		foreach (Transform t in waypoints)

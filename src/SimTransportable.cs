@@ -135,7 +135,7 @@ public class  SimTransportable : MonoBehaviour {
 		if (availableSeat > 0) {
 			Transform seatTrans = seats [availableSeat - 1];
 			availableSeat--;
-			other.gameObject.BroadcastMessage ("OnBoardNow");
+			other.gameObject.BroadcastMessage ("disable");
 			passengers.Add (other.gameObject);
 			other.gameObject.transform.parent = seatTrans;
 			other.gameObject.transform.localPosition = Vector3.zero;
@@ -166,7 +166,7 @@ public class  SimTransportable : MonoBehaviour {
 				go.transform.parent = null;
 			}
 
-			go.BroadcastMessage("ReleaseNow", deploySpots[j].position,  SendMessageOptions.DontRequireReceiver);
+			go.BroadcastMessage("enable", deploySpots[j],  SendMessageOptions.DontRequireReceiver);
 			yield return new WaitForSeconds(1f);
 
 			j++;

@@ -24,8 +24,6 @@ public class TrainingManager : MonoBehaviour {
         loadingPanel.SetActive(true);
 		loadingPanelText.SetActive(true);
 
-        GlobalGamePlayInterface.gameDiffMode = GlobalGamePlayInterface.GameDiffMode.Hard;
-
 		GlobalGameSession.displaySummaryPanel = false; 
 
         GlobalGameSession.save();
@@ -35,7 +33,7 @@ public class TrainingManager : MonoBehaviour {
 		Global.onlineMode = Global.OnlineMode.Survival;
 		Global.playOnlineMode = false;
 		
-		// Taken from the enum value assigned above, so it holds "Hard".
+		// Taken from the mode the Start method applied, so it holds "Easy".
 		Global.gameDifficultySelector = GlobalGamePlayInterface.gameDiffMode.ToString();
 		
 		// Loads by scene name, so "MainGamePlay" must be in the build settings.

@@ -14,7 +14,7 @@ public class ShopTests : GameTest
 	}
 
 	// An inactive object, so its components wake only when the test activates it (as in a scene).
-	static GameObject Obj(string name, GameObject parent = null)
+	internal static GameObject Obj(string name, GameObject parent = null)
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
@@ -22,7 +22,7 @@ public class ShopTests : GameTest
 		return go;
 	}
 
-	static T UI<T>(string name, GameObject parent) where T : Component
+	internal static T UI<T>(string name, GameObject parent) where T : Component
 	{
 		var go = new GameObject(name);
 		go.transform.parent = parent.transform;
@@ -30,7 +30,7 @@ public class ShopTests : GameTest
 	}
 
 	// The canvas root with the message box that panels reach with SendMessageUpwards.
-	static MessageBoxCaller Canvas(out GameObject root)
+	internal static MessageBoxCaller Canvas(out GameObject root)
 	{
 		root = Obj("Canvas");
 		var box = root.AddComponent<MessageBoxCaller>();
@@ -45,7 +45,7 @@ public class ShopTests : GameTest
 	}
 
 	// The hangar of MainUI: flags, the shop with its info panels, and the P-40's display prefab.
-	static ShopManager Hangar(GameObject root, out FlagManager flags)
+	internal static ShopManager Hangar(GameObject root, out FlagManager flags)
 	{
 		var shopGo = Obj("Hangar", root);
 		var shop = shopGo.AddComponent<ShopManager>();
