@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One upgrade slot of the aircraft in the loadout panel (engine, weapon or misc): its items, and
-/// the one chosen, kept per aircraft through VelnodexCloud as "aircraft_Type".
+/// the one chosen, kept per aircraft through VelnodexCloud as "aircraftCode_Type".
 /// </summary>
 public class UpgradeList : MonoBehaviour {
 
@@ -14,7 +14,8 @@ public class UpgradeList : MonoBehaviour {
 
 	string Key ()
 	{
-		return Global.PlayerAircraftName + "_" + upgradeType.ToString ();
+		// The shown vehicle's code, as the cloud save names these keys (e.g. "US_P40_Weapon").
+		return LoadoutPanelManager.vehicleCode + "_" + upgradeType.ToString ();
 	}
 
 	void OnEnable ()

@@ -196,6 +196,7 @@ public class MissionTests : GameTest
 		Assert.Equal(0.7f, spawned[0].skillLevel);
 		Assert.Equal(2, spawned[0].waypoints.Length);
 		Assert.Same(spawned[0].waypoints[0], spawned[0].waypoints[1].NextWP);
+		IAP_Subs_Manager.currentSubLevel = IAP_Subs_Manager.SubLevel.None;   // the static's default, for later tests
 	}
 
 	[Fact]
@@ -205,7 +206,7 @@ public class MissionTests : GameTest
 		var theatre = Obj("Pacific", root);
 		var info = Obj("Mission", theatre).AddComponent<MC_MissionInfo>();
 		info.name = "Midway Strike";
-		info.mission_name = "Missions/Midway_Strike";
+		info.mission_name = "Midway_Strike";
 		info.map = TerrainLib.TerrainID.Terrain_Midway;
 		info.main_player_equipment = AircraftLockUnlock.StoreAircraft.US_P35;   // free
 		info.player_loadout_id = 2;
@@ -242,7 +243,7 @@ public class MissionTests : GameTest
 		Engine.Step(0.02f);
 
 		Assert.False(select.gameObject.activeSelf);
-		Assert.Equal("Missions/Midway_Strike", Global.SelectedMissionPrefabName);
+		Assert.Equal("Midway_Strike", Global.SelectedMissionPrefabName);
 		Assert.Equal("Terrain_Midway", Global.TerrainPrefabName);
 		Assert.Equal("prop_P-35_player", Global.PlayerAircraftName);
 		Assert.Equal(2, Global.loadoutConfigID);

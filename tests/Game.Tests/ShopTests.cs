@@ -61,6 +61,9 @@ public class ShopTests : GameTest
 		sas.ArmamentSlider = UI<Slider>("Arm", shop.aircraftPanel);
 		sas.SurvivabilitySlider = UI<Slider>("Survival", shop.aircraftPanel);
 		sas.AircraftText = UI<Text>("Name", shop.aircraftPanel);
+		sas.engineText = UI<Text>("Engine", shop.aircraftPanel);
+		sas.weaponText = UI<Text>("Weapon", shop.aircraftPanel);
+		sas.miscText = UI<Text>("Misc", shop.aircraftPanel);
 		shop.dataPanel = Obj("DataPanel", shopGo);
 		var data = shop.dataPanel.AddComponent<DataPanelManager>();
 		data.AircraftImage = UI<Image>("Image", shop.dataPanel);
@@ -118,6 +121,11 @@ public class ShopTests : GameTest
 		shop.ItemClicked(P40);                    // the player taps the P-40 in the USA list
 		flags.BritishFlagClicked();
 		flags.UsaFlagClicked();                   // back to USA: the P-40 is shown again
+		VelnodexCloud.SetInt("US_P40_Weapon", 1);
+		var weapons = Obj("WeaponUpgrades", root).AddComponent<UpgradeList>();
+		weapons.upgradeType = UpgradeList.UpgradeType.Weapon;
+		weapons.itemDescs = new[] { "6 x .50 cal", "6 x .50 cal + 500 lb bomb" };
+		weapons.gameObject.SetActive(true);       // the upgrade panel opens
 		Engine.Run(0.6f);
 
 		Assert.Equal("USA", PlayerPrefs.GetString(FlagManager.FlagSelectKey));
@@ -126,6 +134,8 @@ public class ShopTests : GameTest
 		Assert.Equal("P-40 Warhawk", shop.dataPanel.GetComponent<DataPanelManager>().DescriptionHeader.text);
 		Assert.Equal("prop_P-40_player", GlobalGamePlayInterface.playerPrefabName);
 		Assert.Equal("US_P40", LoadoutPanelManager.vehicleCode);
+		Assert.Equal("6 x .50 cal + 500 lb bomb", shop.aircraftPanel.GetComponent<SASManager>().weaponText.text);
+		Assert.Equal("6 x .50 cal + 500 lb bomb", LoadoutPanelManager.loadoutDesc);
 		Assert.False(tap.interactable);           // not unlocked, not bought: greyed
 		Assert.True(shop.buyButton.activeSelf);
 		Assert.False(shop.startButton.activeSelf);
@@ -295,6 +305,60 @@ public class ShopTests : GameTest
 		Engine.Run(0.5f);
 		Assert.True(GlobalAds.disableAds);
 		Assert.True(VelnodexCloud.HasKey("disableAds"));
+	}
+
+	[Fact]
+	public void J45_a_pack_over_the_gold_limit_is_refused_and_an_empty_restore_says_so()
+	{
+		GlobalPilotProfile.SetGoldAmount(GlobalPilotProfile.player_goldMedal_amount_limit - 500);
+		var box = Canvas(out var root);
+		var iap = Store(root);
+		root.SetActive(true);
+		iap.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+
+		StoreKitBinding.PayForTest("Gold1");
+		iap.btnPurchase_Tier1_clicked();          // 1000 G would pass the limit
+		Engine.Run(0.5f);
+		Assert.Equal(GlobalPilotProfile.player_goldMedal_amount_limit - 500, GlobalPilotProfile.player_goldMedal_amount);
+		Assert.StartsWith("Sorry! You cannot own more than", box.messageText.text);
+
+		iap.btnRestore_Purchase_clicked();
+		box.YesButtonClick();
+		Engine.Run(0.5f);
+		Assert.Equal("Unable to restore purchase or no purchase found!", box.messageText.text);
+		Assert.False(iap.loadingPanel.activeSelf);
+	}
+
+	[Fact]
+	public void J44_an_arcade_room_refuses_a_vehicle_two_tiers_above_it()
+	{
+		var box = Canvas(out var root);
+		var loadout = Obj("Loadout", root).AddComponent<LoadoutPanelManager>();
+		loadout.sldFuelLoad = UI<Slider>("Fuel", loadout.gameObject);
+		loadout.sldGunConv = UI<Slider>("GunConv", loadout.gameObject);
+		loadout.SpawnCanvas = Obj("Spawn", root);
+		root.SetActive(true);
+		PhotonNetwork.offlineMode = true;
+		PhotonNetwork.CreateRoom("Arcade_3", null, null);
+		GlobalGamePlayInterface.gameDiffMode = GlobalGamePlayInterface.GameDiffMode.Arcade;
+		LoadoutPanelManager.bypass_loadout_manager = false;
+		LoadoutPanelManager.vehicleCode = "US_P47D";
+		loadout.LoadFuelSetting();
+		loadout.LoadGunConvSettings();
+		loadout.sldFuelLoad.value = 0.5f;
+
+		Global.PlayerAircraftTierLevel = 5;
+		loadout.btnProceed_Clicked();
+		Assert.StartsWith("Selected item tier-level is too high", box.messageText.text);
+		Assert.False(loadout.SpawnCanvas.activeSelf);
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("US_P47D_fuelload"));   // kept per vehicle even so
+
+		Global.PlayerAircraftTierLevel = 4;
+		loadout.btnProceed_Clicked();
+		Assert.True(loadout.SpawnCanvas.activeSelf);
+		Assert.Equal(0.5f, GlobalDifficulty.fuelLoad);
+		GlobalGamePlayInterface.gameDiffMode = GlobalGamePlayInterface.GameDiffMode.Hard;   // the static's default, for later tests
 	}
 
 	[Fact]
