@@ -46,11 +46,14 @@ namespace Prime31
 			iapManager.PurchaseFailed();
 		}
 
+		// The restore requests IAP_Manager broadcasts reach this bridge too: count what comes back.
+		void RestoreAdFreePurchase() { restored = 0; }
+		void RestorePurchase() { restored = 0; }
+
 		void restoreTransactionsFinished()
 		{
 			if (restored == 0)
 				iapManager.NoPurchaseFound();
-			restored = 0;
 		}
 	}
 }

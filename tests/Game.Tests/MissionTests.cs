@@ -396,6 +396,26 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
+	public void J52_the_terrain_builds_its_colliders_and_then_the_chosen_mission_is_loaded()
+	{
+		Global.TerrainPrefabName = "Terrain_Midway";
+		Global.SelectedMissionPrefabName = "Dyn_Missions_Midway";
+		var terrain = new GameObject("Terrain_Midway");
+		var builder = terrain.AddComponent<AutoAddMeshCollider>();
+		builder.parentTransform = terrain.transform;
+		for (int i = 0; i < 3; i++) new GameObject("Tile" + i).transform.parent = terrain.transform;
+		Resources.Add("Terrains/Terrain_Midway", Engine.Prefab(terrain));
+		Resources.Add("Missions/Dyn_Missions_Midway", Engine.Prefab(new GameObject("Dyn_Missions_Midway")));
+		var loader = new GameObject("TerrainMissionLoader").AddComponent<MissionLoader>();
+		Engine.Run(0.5f);
+
+		var tiles = loader.transform.GetChild(0);
+		Assert.Equal("Terrain_Midway", loader.terrainName);
+		Assert.NotNull(tiles.GetChild(2).GetComponent<MeshCollider>());
+		Assert.NotNull(GameObject.Find("Dyn_Missions_Midway(Clone)"));
+	}
+
+	[Fact]
 	public void J53_a_player_holding_a_base_captures_it()
 	{
 		var navi = FlightEnvironment(out var env);
