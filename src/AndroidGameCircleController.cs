@@ -15,6 +15,9 @@ public class AndroidGameCircleController : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		Prime31.GPGManager.authenticationSucceededEvent += (playerId) => _authenticationSucceededEvent();
+		Prime31.GPGManager.authenticationFailedEvent += (error) => _authenticationFailedEvent();
+
 		Invoke( "SlowStart", 3.0f );
 		
 		InvokeRepeating( "SlowUpdate", 1.0f, 1.0f );

@@ -37,8 +37,8 @@ public class CreateSOLMENIXAccountManager : MonoBehaviour {
 			return;
 		}
 
-		if (txtPassword.text == null || txtPassword.text == string.Empty || txtPassword.text.Length < 6) {
-			SendMessageUpwards (MessageBoxCaller.MessageBox_Text, "Password cannot be blank or less than 6 characters!");
+		if (txtEmailAddress.text == null || txtEmailAddress.text == string.Empty) {
+			SendMessageUpwards (MessageBoxCaller.MessageBox_Text, "Email address cannot be blank!");
 			SendMessageUpwards (MessageBoxCaller.MessageBoxOKNoReturn, gameObject);
 			return;
 		}

@@ -15,8 +15,8 @@ public class ForceSingleDeviceLoginOnEnable : MonoBehaviour {
 		// set single device login setting overrides
 		PlayfabDeviceNumLimitController.max_device_login_limit = 1;
 		PlayfabDeviceNumLimitController.first_time = true;
-		// The check reads the static limit while it runs, so the original value may be restored
-		// only after the call returns.
+		// The check takes the limit when it starts, so the original value may be restored as
+		// soon as the call returns.
 		FindObjectOfType<PlayfabDeviceNumLimitController> ().CheckDeviceNumLimit ();
 		// reset playfab device login limit
 		PlayfabDeviceNumLimitController.max_device_login_limit = temp;

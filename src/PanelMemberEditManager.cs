@@ -151,6 +151,15 @@ public class PanelMemberEditManager : MonoBehaviour
         SendMessageUpwards("RefreshData");
     }
 
+    void OnBlockGroupEntityError()
+    {
+        SendMessageUpwards(MessageBoxCaller.MessageBox_Color, Color.red);
+        SendMessageUpwards(MessageBoxCaller.MessageBox_Text, "Unable to ban " + playerName.ToUpper() + " at the moment.\nPlease try again later.");
+        SendMessageUpwards(MessageBoxCaller.MessageBoxOKNoReturn);
+        SendMessageUpwards("RefreshData");
+        gameObject.SetActive(false);
+    }
+
     public void MsgBoxCancelButton_clicked()
     {
         SendMessageUpwards("RefreshData");

@@ -133,8 +133,7 @@ public class PanelMyUnitManager : MonoBehaviour
             BroadcastMessage("SetChatChannel", myGroupID);
             BroadcastMessage("StartChat");
 
-            FindObjectOfType<PlayfabGroupLib>().ListGroupMembers(group.Group.Id, this.gameObject);
-            BroadcastMessage("GetGroupInfo", 0, SendMessageOptions.DontRequireReceiver);
+            BroadcastMessage("GetGroupInfo", 0f, SendMessageOptions.DontRequireReceiver);
         }
         else
         {
@@ -158,6 +157,11 @@ public class PanelMyUnitManager : MonoBehaviour
     void OnRemoveGroupApplication()
     {
         
+    }
+
+    // a membership of a further unit removed (OnListMembership)
+    void OnRemoveMember()
+    {
     }
 
     void OnListGroupMembers(ListGroupMembersResponse result)
@@ -285,6 +289,9 @@ public class PanelMyUnitManager : MonoBehaviour
             mygroupMemberCount = int.Parse(str2[8]);
             mygroupMemberMax = int.Parse(str2[9]);
             mygroupWebLink = str2[11];
+
+            // the member list is shown up to mygroupMemberMax, so it is asked for once that is known
+            FindObjectOfType<PlayfabGroupLib>().ListGroupMembers(myGroupID, this.gameObject);
 
             inpNotice.text = mygroupNotice;
             txtUnitName.text = myGroupName.Substring(0, Mathf.Min(myGroupName.Length, 20));

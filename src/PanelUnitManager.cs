@@ -11,7 +11,8 @@ public class PanelUnitManager : MonoBehaviour {
     public Transform allUnitContentPanel;
     public Transform unitMemberContentPanel;
     public Transform unitDetailPanel;
-    public int totalUnitCount;
+    public int totalUnitCount;      // units on the server (up to the creation cap)
+    public int pageUnitCount;       // units on this page
     public Button buttonNext;
     public Button buttonPrev;
     public int page_index = 0;
@@ -108,7 +109,7 @@ public class PanelUnitManager : MonoBehaviour {
         }
         else
         {
-            if (totalUnitCount < page_limit)
+            if (pageUnitCount < page_limit)
             {
                 buttonNext.gameObject.SetActive(false);
                 buttonPrev.gameObject.SetActive(true);
@@ -138,9 +139,14 @@ public class PanelUnitManager : MonoBehaviour {
 
         UnitWWWLib unitWWWLib = FindObjectOfType<UnitWWWLib>();
         WWW www = unitWWWLib.UnitList(list_offset, page_limit);
-        while (!www.isDone)
+        WWW countWWW = unitWWWLib.UnitList(0, PanelUnitCreate.maximum_unit_allow);
+        while (!www.isDone || !countWWW.isDone)
         {
             yield return null;
+        }
+        if (countWWW.error == null)
+        {
+            totalUnitCount = countWWW.text.Split('~').Length - 1;
         }
 
 
@@ -154,7 +160,7 @@ public class PanelUnitManager : MonoBehaviour {
         }
         else
         {
-            totalUnitCount = 0;
+            pageUnitCount = 0;
             if (www.text == string.Empty || www.text == null)
             {
                 yield break;
@@ -174,7 +180,7 @@ public class PanelUnitManager : MonoBehaviour {
             string[] txtArray = www.text.Split('~');
             for (int i = 0; i < txtArray.Length - 1; i++)
             {
-                totalUnitCount++;
+                pageUnitCount++;
                 string[] unitArray = txtArray[i].Split(';');
                 GameObject unitObject = Instantiate(unit_item_prefab, allUnitContentPanel);
                 unitObject.GetComponent<PanelUnitItem>().groupRank = i+1+list_offset;

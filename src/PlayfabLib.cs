@@ -12,7 +12,7 @@ public class PlayfabLib : MonoBehaviour {
 
 	/// <summary>
 	/// A successful login also becomes the signed-in player of PlayfabLogin, so the unit screens use
-	/// this account from then on.
+	/// this account from then on, and PlayfabSOLMENIXLib downloads its saved data.
 	/// </summary>
 	public void LoginWithEmailAddress(string email, string password, Action<LoginResult> onSuccess, Action<PlayFabError> onError)
 	{
@@ -21,6 +21,7 @@ public class PlayfabLib : MonoBehaviour {
 			(result) => {
 				PlayfabLogin.playerPlayfabID = result.PlayFabId;
 				PlayfabLogin.playerEntityKey = result.EntityToken.Entity;
+				PlayfabSOLMENIXLib._downloadAllData = true;
 				onSuccess(result);
 			},
 			onError);

@@ -58,6 +58,7 @@ public class PlayfabLogin : MonoBehaviour {
 	{
 		playerPlayfabID = result.PlayFabId;
 		playerEntityKey = result.EntityToken.Entity;
+		PlayfabSOLMENIXLib._downloadAllData = true;	// the player's saved data, by PlayfabSOLMENIXLib
 		Debug.Log("PlayFab login: " + playerPlayfabID + (result.NewlyCreated ? " (new account)" : ""));
 	}
 

@@ -349,6 +349,13 @@ public class PlayfabSOLMENIXLib : MonoBehaviour
                     else
                         data.Add(key, "0");
 
+                    // the unlock and the upgrades, which the download restores too
+                    foreach (string k in new string[] { AircraftLockUnlock.aircraftList[x],
+                        AircraftLockUnlock.aircraftList[x] + "_" + UpgradeList.UpgradeType.Engine.ToString(),
+                        AircraftLockUnlock.aircraftList[x] + "_" + UpgradeList.UpgradeType.Misc.ToString(),
+                        AircraftLockUnlock.aircraftList[x] + "_" + UpgradeList.UpgradeType.Weapon.ToString() })
+                        if (VelnodexCloud.HasKey(k))
+                            data.Add(k, VelnodexCloud.GetInt(k).ToString());
 
                     if (data.Count > 0)
                     {
@@ -372,6 +379,7 @@ public class PlayfabSOLMENIXLib : MonoBehaviour
 
     private void OnPlayFabGenericFailure(PlayFabError error)
     {
+        failure_detected = true;
         Debug.Log(error.GenerateErrorReport());
     }
 

@@ -1,10 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 
 
 /// <summary>
-/// Only the overwrite warning and the two prompts are handled here. Replies to the input prompts
-/// are received by whatever handles them on this object.
+/// The overwrite warning, then the email and password prompts; with them the player's web account
+/// is signed in and its cloud save loaded (VelnodexCloudDataStorageManager.LoadData).
 /// </summary>
 public class RestoreProfileController : MonoBehaviour {
 	public GameObject UILoadingPanel;
@@ -41,5 +42,33 @@ public class RestoreProfileController : MonoBehaviour {
 		SendMessageUpwards (MessageBoxCaller.MessageBoxInputLimit, 20);
 		SendMessageUpwards (MessageBoxCaller.MessageBoxInputContentType, InputField.ContentType.Password); 
 		SendMessageUpwards (MessageBoxCaller.MessageBoxInput, gameObject);
+	}
+
+	// The first answer is the email, the second the password.
+	public void MsgBoxOKInputButton_clicked (string value) {
+		if (email == null) {
+			email = value.Trim ();
+			PromptForPassword ();
+			return;
+		}
+		password = value;
+		StartCoroutine (RestoreProfile ());
+	}
+
+	IEnumerator RestoreProfile () {
+		UILoadingPanel.SetActive (true);
+		WWW www = new SOLMENIXAccountWWW ().AccountSignIn (email, GlobalSecurity.Sha256 (password));
+		email = null;
+		while (!www.isDone) {
+			yield return null;
+		}
+		UILoadingPanel.SetActive (false);
+		if (www.error != null || www.text == null || www.text == string.Empty) {
+			SendMessageUpwards (MessageBoxCaller.MessageBox_Text, "Unable to restore your profile!\nWrong email or password, or no connection.");
+			SendMessageUpwards (MessageBoxCaller.MessageBoxOKNoReturn);
+			yield break;
+		}
+		VelnodexCloudDataStorageManager.access_token = www.text;
+		FindObjectOfType<VelnodexCloudDataStorageManager> ().BroadcastMessage ("LoadData");
 	}
 }

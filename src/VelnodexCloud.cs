@@ -93,6 +93,6 @@ public class VelnodexCloud : MonoBehaviour {
 
     public static void DeleteKey(string key)
     {
-        P31Prefs.removeObjectForKey(key);
+        P31Prefs.removeObjectForKey(key.StringEnc());
     }
 }

@@ -54,8 +54,19 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 	}
 	
 
+	// set by RestoreGameDataPlayerID: the next restore asks by Game Center/Google player id
+	bool restoreByPlayerID;
+
+	void RestoreGameDataPlayerID (string playerID)
+	{
+		restoreByPlayerID = true;
+		StartCoroutine(RestoreGameData(playerID));
+	}
+
 	IEnumerator RestoreGameData (string restoreCode)
 	{
+		bool byPlayerID = restoreByPlayerID;
+		restoreByPlayerID = false;
 		
 		SendMessageUpwards(MessageBoxCaller.MessageBox_Color, Color.red);
 		SendMessageUpwards(MessageBoxCaller.MessageBox_Text, "Data Restore could take up to 5 minutes to complete.");
@@ -64,7 +75,7 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 		
 		Debug.Log ("************************************************************************ START DATA RESTORE ******************************************"); 
 		
-		WWW www = FindObjectOfType<VelnodexCloudAPI>().RestorePlayerAccountData1(restoreCode);
+		WWW www = byPlayerID ? FindObjectOfType<VelnodexCloudAPI>().RestorePlayerAccountDataPlayerID(restoreCode) : FindObjectOfType<VelnodexCloudAPI>().RestorePlayerAccountData1(restoreCode);
 		
 		while(!www.isDone)
 			yield return null;
@@ -89,7 +100,7 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 				//try with player id
 				Debug.Log ("************************************************************************ No data restore ************************************************************************"); 
 				
-				if(GameCenterController.playerID != null && GameCenterController.playerID != string.Empty)
+				if(!byPlayerID && GameCenterController.playerID != null && GameCenterController.playerID != string.Empty)
 				{
 					BroadcastMessage("RestoreGameDataPlayerID", GameCenterController.LoadPlayerID());
 
@@ -179,6 +190,7 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 					GlobalPilotProfile._ReadDataFromPrefs();
 					
 					GlobalPilotProfile.SaveSettings(false);
+					PlayfabSOLMENIXLib._uploadAllData = true;	// CheckPlayFabUploadFinish waits for it
 					
 					Debug.Log ("************************************************************************ Data restore done ************************************************************************"); 
 					

@@ -34,7 +34,7 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour {
 	{
 		// All three tables go into one MD5 in String, Int, Float order, so a change in any of them
 		// changes the sum.
-		string current_md5 = GlobalSecurity.Md5Sum(dataTable_String.ToStringFull()+dataTable_Int.ToStringFull()+dataTable_Float.ToStringFull());
+		string current_md5 = GlobalSecurity.Md5Sum(VelnodexCloudDataSaveRestoreManager.dataTable_String.ToStringFull()+VelnodexCloudDataSaveRestoreManager.dataTable_Int.ToStringFull()+VelnodexCloudDataSaveRestoreManager.dataTable_Float.ToStringFull());
 
 		// prev_checksum starts empty and an MD5 is never empty, so the first poll always triggers
 		// a save.

@@ -19,6 +19,7 @@ public class PlayfabDeviceNumLimitController : MonoBehaviour {
 		if (!PlayFabClientAPI.IsClientLoggedIn ()) {
 			return;
 		}
+		int login_limit = max_device_login_limit;	// as it is now, not when PlayFab answers
 		playfablib.GetPlayerData(
 			(result) => {
 				if( result.Data.ContainsKey("device_login_list") )
@@ -44,7 +45,7 @@ public class PlayfabDeviceNumLimitController : MonoBehaviour {
 						// The trailing comma adds an empty element, so "a," yields 2 entries. With
 						// a limit of 1, any non-empty list moves the other devices to the logout
 						// list.
-						if( tmp.Length > max_device_login_limit ) {
+						if( tmp.Length > login_limit ) {
 							device_logout_list = device_login_list.Replace(GlobalSecurity.DeviceID()+",", "");
 							device_login_list = string.Empty;
 						}
