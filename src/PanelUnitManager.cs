@@ -22,9 +22,11 @@ public class PanelUnitManager : MonoBehaviour {
     public string selectedGroupID = string.Empty;
 
 
+    // A constant 0f would convert to SendMessageOptions and pick the overload that sends no value,
+    // so the delay goes as an object.
     void OnEnable()
     {
-        BroadcastMessage("_UnitList",0f);
+        BroadcastMessage("_UnitList", (object)0f);
     }
     public void SelectGroup(string groupID)
     {
@@ -87,7 +89,7 @@ public class PanelUnitManager : MonoBehaviour {
     {
         page_index++;
         list_offset = page_index * page_limit;
-        BroadcastMessage("_UnitList",0f);
+        BroadcastMessage("_UnitList", (object)0f);
     }
     public void buttonPrevPage()
     {
@@ -97,7 +99,7 @@ public class PanelUnitManager : MonoBehaviour {
             page_index = 0;
         }
         list_offset = page_index * page_limit;
-        BroadcastMessage("_UnitList", 0f);
+        BroadcastMessage("_UnitList", (object)0f);
     }
 
     void Update()
@@ -198,7 +200,7 @@ public class PanelUnitManager : MonoBehaviour {
     {
         if (Time.time - prevTime > 5.0f)
         {
-            BroadcastMessage("_UnitList", 0f);
+            BroadcastMessage("_UnitList", (object)0f);
             prevTime = Time.time;
         }
     }
