@@ -79,6 +79,7 @@ public class CameraMountZoomPan: MonoBehaviour{
         //=== update control sensitivity from global input
         GlobalInput._LoadSettings();
 
+        InvokeRepeating("SlowUpdate", 1f, 1f);
     }
 
     void SlowUpdate() {

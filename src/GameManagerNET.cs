@@ -42,5 +42,7 @@ public class GameManagerNET : MonoBehaviour {
 	
 	public void OnJoinedRoom()
 	{
+		PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable() {{"mySide", Global.playerSide}});
+		BroadcastMessage("PhotonNetworkJoinedRoom", SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -35,8 +35,8 @@ public class GameNetworkSettingSync : Photon.MonoBehaviour
 	{
 		Debug.Log ("Reply Time Sync: " + hour + " : " + min);
 
-		this.BroadcastMessage ("SetSunMoonTimeHour", hour);
-		this.BroadcastMessage ("SetSunMoonTimeMintue", min);
+		this.BroadcastMessage ("SetSunMoonTimeHour", (int)hour);
+		this.BroadcastMessage ("SetSunMoonTimeMintue", (int)min);
 
 		this.Invoke ("LateAction", 1f);
 

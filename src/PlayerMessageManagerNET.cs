@@ -427,7 +427,7 @@ public class PlayerMessageManagerNET : Photon.MonoBehaviour
             Debug.Log(Time.time);
 
             player.BroadcastMessage("PartialDamage_SetName", partName);
-            player.BroadcastMessage("REMOTE_UpdatePartialHealthPercent", partHealth, SendMessageOptions.DontRequireReceiver);
+            player.BroadcastMessage("REMOTE_PartialHealth", partHealth, SendMessageOptions.DontRequireReceiver);
         }
     }
 

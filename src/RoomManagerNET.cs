@@ -125,7 +125,7 @@ public class RoomManagerNET : Photon.MonoBehaviour {
         }
         else
         {
-            RPC_ReportKillCreditTo(PhotonNetwork.player, PhotonNetwork.player, 1);
+            RPC_ReportKillAssistTo(PhotonNetwork.player, PhotonNetwork.player, 1);
         }
     }
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts the players of each side in the current room from their "mySide" property.
+/// Counts the players of each side in the current room from their "mySide" property; the master
+/// publishes the counts as the room properties "1" and "2" that the room list reads.
 /// </summary>
 public class RoomStats : MonoBehaviour {
 
@@ -21,5 +22,8 @@ public class RoomStats : MonoBehaviour {
 			if (side != null && (int)side == 2)
 				side_2_count++;
 		}
+		ExitGames.Client.Photon.Hashtable props = PhotonNetwork.room.CustomProperties;
+		if (PhotonNetwork.isMasterClient && !PhotonNetwork.offlineMode && (!Equals (props ["1"], side_1_count) || !Equals (props ["2"], side_2_count)))
+			PhotonNetwork.room.SetCustomProperties (new ExitGames.Client.Photon.Hashtable () {{"1", side_1_count}, {"2", side_2_count}});
 	}
 }

@@ -11,17 +11,17 @@ public class SelectRoomToJoinController : MonoBehaviour {
 		flightEnv = GameObject.FindGameObjectWithTag("FlightEnvironment");
 	}
 
-	void btnNewRoom()
+	public void btnNewRoom()
 	{
 		flightEnv.BroadcastMessage("CreateNewRoom");
 	}
 
-	void btnExit()
+	public void btnExit()
 	{
 		flightEnv.BroadcastMessage("GameStop");
 	}
 
-	void btnRefresh()
+	public void btnRefresh()
 	{
 		flightEnv.BroadcastMessage("RefreshRoomList");
 	}

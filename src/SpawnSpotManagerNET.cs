@@ -28,19 +28,15 @@ public class SpawnSpotManagerNET : Photon.MonoBehaviour
 
 	void RequestToSpawn(){
 
-		// Refreshed here so the spot list exists before any request is answered; SlowUpdate reads
-		// it without refreshing.
-		spawnSpots = GameObject.FindGameObjectsWithTag("spawnSpot");
-		
 		if(PhotonNetwork.offlineMode){
 			
 			// Offline there is no master to ask, so the request is queued locally through the same
 			// method the RPC would reach.
-			RPC_RequestSpawnSpot(PhotonNetwork.player,Global.TakeoffLocation,Global.PlayerAircraftType);
+			RPC_RequestSpawnSpot(PhotonNetwork.player,SpawnPanelController.spawnLocation_prefix,Global.PlayerAircraftType);
 			
 		}else{
 			
-			photonView.RPC("RPC_RequestSpawnSpot",PhotonTargets.MasterClient,PhotonNetwork.player,Global.TakeoffLocation,Global.PlayerAircraftType);
+			photonView.RPC("RPC_RequestSpawnSpot",PhotonTargets.MasterClient,PhotonNetwork.player,SpawnPanelController.spawnLocation_prefix,Global.PlayerAircraftType);
 			
 			
 		}
@@ -148,6 +144,8 @@ public class SpawnSpotManagerNET : Photon.MonoBehaviour
 	[PunRPC]
 	void RPC_RequestSpawnSpot(PhotonPlayer sender,string location,string acfType){
 
+		// Refreshed here, on the master, so the spot list exists before the request is answered.
+		spawnSpots = GameObject.FindGameObjectsWithTag("spawnSpot");
 		requestQ.Add(sender);
 		locationQ.Add(location);
 		acfTypeQ.Add(acfType);

@@ -230,6 +230,9 @@ public class WeaponsManager : MonoBehaviour {
 		}
 		else if (source == "tapFireCannon") { 
 			FireWeaponCannon();
+			if (!isRemote){
+				SendMessageUpwards("RemoteFireWeaponCannon", SendMessageOptions.DontRequireReceiver);
+			}
 		}
 	}
 	
