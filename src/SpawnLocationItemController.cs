@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One row of the spawn location list; a tap selects its location in the spawn panel above it.
+/// One row of the spawn location list; a tap selects its location in the spawn panel above it
+/// (sent from the row's parent, since this row's own SelectButton_Click would take it too).
 /// </summary>
 public class SpawnLocationItemController : MonoBehaviour {
 
@@ -11,6 +12,6 @@ public class SpawnLocationItemController : MonoBehaviour {
 
 	public void SelectButton_Click ()
 	{
-		SendMessageUpwards ("SelectButton_Click", spawnLocation);
+		transform.parent.SendMessageUpwards ("SelectButton_Click", spawnLocation);
 	}
 }

@@ -64,6 +64,323 @@ public class MultiplayerTests : GameTest
 		return env;
 	}
 
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		return go.AddComponent<T>();
+	}
+
+	// The message box above the panels, as the scene holds it.
+	static MessageBoxCaller MessageBox(GameObject above)
+	{
+		var box = above.AddComponent<MessageBoxCaller>();
+		box.boxPanel = new GameObject("BoxPanel");
+		box.messageText = Child<Text>(box.boxPanel, "Message");
+		box.okButton = new GameObject("OK"); box.yesButton = new GameObject("Yes");
+		box.noButton = new GameObject("No"); box.cancelButton = new GameObject("Cancel");
+		box.inputField = Child<InputField>(box.boxPanel, "Input");
+		return box;
+	}
+
+	// The room-select panel under the flight environment, with its toggles and list.
+	static RoomSelectPanelController RoomSelectPanel(GameObject env)
+	{
+		MilitaryUnitManager.myUnitID = MilitaryUnitManager.myUnitRoleId = string.Empty;
+		IAP_Subs_Manager.currentSubLevel = IAP_Subs_Manager.SubLevel.None;
+		var panel = Child<RoomSelectPanelController>(env, "RoomSelectPanel");
+		var go = panel.gameObject;
+		panel.toggleSmallRoom = Child<Toggle>(go, "Small");
+		panel.toggleSmallRoom.isOn = true;
+		panel.toggleMediumRoom = Child<Toggle>(go, "Medium");
+		panel.toggleLargeRoom = Child<Toggle>(go, "Large");
+		panel.toggleVeryLargeRoom = Child<Toggle>(go, "VeryLarge");
+		panel.togglePrivateRoom = Child<Toggle>(go, "Private");
+		panel.toggleInviteMember = Child<Toggle>(go, "Invite");
+		panel.textPasscode = Child<Text>(go, "Passcode");
+		panel.txtCreateRoomButtonText = Child<Text>(go, "CreateRoomText");
+		panel.roomListPanel = new GameObject("RoomList");
+		panel.roomListPanel.transform.SetParent(go.transform);
+		panel.uiLoadingPanel = new GameObject("Loading");
+		var row = new GameObject("RoomItem");
+		row.AddComponent<RoomItemController>();
+		Child<Text>(row, "Label");
+		panel.roomItemPrefab = Engine.Prefab(row);
+		return panel;
+	}
+
+	static RoomOptions ListedRoom(int side1Players, int side2Players)
+	{
+		return new RoomOptions { MaxPlayers = 8, CustomRoomProperties = new Hashtable { { "1", side1Players }, { "2", side2Players } },
+			CustomRoomPropertiesForLobby = new[] { "1", "2" } };
+	}
+
+	// J29: the room list shows each open room with its sides; a tap on a row joins that room, and
+	// Proceed joins a public room where the player's side has room.
+	[Fact]
+	public void Room_list_shows_sides_and_the_player_joins_a_balanced_room()
+	{
+		Global.playerSide = 2;
+		ChatVik chat;
+		var env = FlightEnvironment(out chat);
+		var panel = RoomSelectPanel(env);
+		PhotonNetwork.AddLobbyRoom(Region, Version, "1.5~Ace~~", ListedRoom(4, 1), "Ace");
+		PhotonNetwork.AddLobbyRoom(Region, Version, "2.5~Bob~(Private)~1234", ListedRoom(1, 0), "Bob");
+		Connect();
+		Engine.Step(0.02f);
+
+		var rows = panel.roomListPanel.GetComponentsInChildren<RoomItemController>();
+		Assert.Equal(2, rows.Length);
+		Assert.Contains("By [Ace]  - (4 Allies vs 1 Axis ) - 1 of 8 max ", rows[0].GetComponentInChildren<Text>().text);
+		Assert.Equal("Join Random Room\nCreate Private Room", panel.txtCreateRoomButtonText.text);
+
+		panel.btnProceed_OnClick();
+		Engine.Step(0.02f);
+		Assert.Equal("1.5~Ace~~", PhotonNetwork.room.Name);
+		Assert.True(panel.uiLoadingPanel.activeSelf);
+		Assert.Equal(2, PhotonNetwork.player.CustomProperties["mySide"]);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J29: when the player's side is full everywhere, Proceed creates a passcode room of the chosen
+	// size, whose master publishes the side counts for the list.
+	[Fact]
+	public void A_full_side_leaves_Proceed_to_create_a_passcode_room()
+	{
+		Global.playerSide = 1;
+		ChatVik chat;
+		var env = FlightEnvironment(out chat);
+		env.AddComponent<RoomStats>();
+		MessageBox(env);
+		var panel = RoomSelectPanel(env);
+		PhotonNetwork.AddLobbyRoom(Region, Version, "1.5~Ace~~", ListedRoom(4, 1), "Ace");
+		Connect();
+		Engine.Step(0.02f);
+		Assert.Equal("Create New Room", panel.txtCreateRoomButtonText.text);
+
+		panel.togglePrivateRoom.isOn = true;
+		panel.OnPrivateToggleSelected();
+		var box = env.GetComponent<MessageBoxCaller>();
+		box.inputField.text = "4321";
+		box.OKButtonClick();
+		Assert.Equal("Passcode: 4321", panel.textPasscode.text);
+		panel.btnProceed_OnClick();
+		Engine.Step(0.02f);
+		Engine.Step(0.02f);
+
+		Assert.EndsWith("~(Private)~4321", PhotonNetwork.room.Name);
+		Assert.Equal(8, PhotonNetwork.room.MaxPlayers);
+		Assert.True(PhotonNetwork.isMasterClient);
+		Assert.Equal(1, PhotonNetwork.room.CustomProperties["1"]);
+		Assert.Equal(0, PhotonNetwork.room.CustomProperties["2"]);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J29: an invitation's room is joined as soon as the room list comes.
+	[Fact]
+	public void An_invited_player_joins_the_invited_room()
+	{
+		ChatVik chat;
+		var panel = RoomSelectPanel(FlightEnvironment(out chat));
+		PhotonNetwork.AddLobbyRoom(Region, Version, "1.5~Ace~~", ListedRoom(1, 1), "Ace");
+		PhotonNetwork.AddLobbyRoom(Region, Version, "2.5~Bob~~", ListedRoom(1, 1), "Bob");
+		RoomSelectPanelController.presetRoomName = "2.5~Bob~~";
+		Connect();
+		Engine.Step(0.02f);
+
+		Assert.Equal("2.5~Bob~~", PhotonNetwork.room.Name);
+		Assert.Equal(string.Empty, RoomSelectPanelController.presetRoomName);
+	}
+
+	// The MainGamePlay scene's flight environment (not yet active) with its spawn allocator, sea level,
+	// a runway, the spawn spots and the touch controls; the player's "Spitfire_network" and its local
+	// aircraft in Resources; the cloud data table kept from the start scene.
+	static GameManager FlightSession()
+	{
+		Global.PlayerAircraftName = "Spitfire";
+		Global.PlayerAircraftType = "land_fighter";
+		GlobalGamePlayInterface.playerAircraftType = AircraftInfo.AircraftType.land_fighter;
+		GlobalGamePlayInterface.gameDiffMode = GlobalGamePlayInterface.GameDiffMode.Hard;
+		Global.playerSide = 1;
+		SpawnPanelController.spawnLocation_prefix = string.Empty;
+		new GameObject("CloudData").AddComponent<VelnodexCloudDataSaveRestoreManager>();
+		Tagged("SeaLevel", "SeaLevel");
+		var runway = new GameObject("Runway");
+		runway.layer = 8;
+		runway.AddComponent<BoxCollider>().size = new Vector3(20000, 1, 20000);
+		Tagged("Dover_land_fighter_1", "spawnSpot", new Vector3(0, 1, 0));
+		Tagged("Manston_land_fighter_1", "spawnSpot", new Vector3(5000, 1000, 0));
+
+		var net = new GameObject("Spitfire_network");
+		net.AddComponent<PhotonView>();
+		var manager = net.AddComponent<PlayerManagerNET>();
+		manager.playerPrefabPath = "Players/";
+		manager.playerPrefabName = "Spitfire";
+		Resources.Add("Spitfire_network", Engine.Prefab(net));
+		var plane = new GameObject("Spitfire");
+		plane.tag = "Player";
+		plane.AddComponent<Rigidbody>();
+		plane.AddComponent<StateSyncNET>();
+		plane.AddComponent<SimDamagablePart>();
+		plane.AddComponent<SnapOnTerrain>();
+		Resources.Add("Players/Spitfire", Engine.Prefab(plane));
+
+		var controls = new GameObject("TouchControls");
+		controls.SetActive(false);
+		var touch = controls.AddComponent<BasicTouchControlManager>();
+		touch.advTouchControl = Child<AdvancedTouchControlController>(controls, "Advanced");
+		touch.advTouchControl.sldThrottle = Child<Slider>(controls, "Throttle");
+		touch.advTouchControl.sldThrottle.gameObject.AddComponent<UISliderLock>();
+		touch.buttonChat = Child<Button>(controls, "Chat");
+		touch.textSCORE = Child<Text>(controls, "Score");
+		controls.SetActive(true);
+
+		var env = Tagged("FlightEnvironment", "FlightEnvironment");
+		env.SetActive(false);
+		env.AddComponent<PhotonView>();
+		var game = env.AddComponent<GameManager>();
+		game.cameraManager = Child<CameraManager>(env, "Cameras");
+		game.cameraManager.cameraControllers = new CameraController[0];
+		game.terrainGameObj = new GameObject("Terrain");
+		env.AddComponent<GameManagerNET>();
+		env.AddComponent<SpawnSpotManagerNET>();
+		MessageBox(env);
+		new GameObject("SpawnButton").AddComponent<MenuMapSpawnPanelController>();
+		return game;
+	}
+
+	// The spawn panel under the flight environment (closed), with its map camera and location rows.
+	static SpawnPanelController SpawnPanel(GameObject env)
+	{
+		var map = new GameObject("MapCamera");
+		var mapCam = map.AddComponent<MapCameraController>();
+		mapCam.myCamera = map.AddComponent<Camera>();
+		mapCam.myLight = map.AddComponent<Light>();
+		mapCam.pinchZoom = map.AddComponent<PinchZoom>();
+		mapCam.translateCamera = Child<TranslateCamera>(map, "Pan");
+		mapCam.sunLight = Child<Light>(map, "Sun");
+		mapCam.moonLight = Child<Light>(map, "Moon");
+		var mapUI = new GameObject("MapUI");
+		mapUI.SetActive(false);
+		mapCam.mapUIController = Child<MapUIController>(mapUI, "Icons");
+
+		var go = new GameObject("SpawnPanel");
+		go.SetActive(false);
+		go.transform.SetParent(env.transform);
+		var panel = go.AddComponent<SpawnPanelController>();
+		panel.mapCamController = mapCam;
+		panel.listItemPanel = new GameObject("List").transform;
+		panel.listItemPanel.SetParent(go.transform);
+		panel.txtDesc = Child<Text>(go, "Desc");
+		panel.btnSpawn = Child<Button>(go, "Spawn");
+		panel.btnSpawn.onClick.AddListener(() => Object.FindObjectOfType<MenuMapSpawnPanelController>().btnRespawn(0));
+		var row = new GameObject("LocationRow");
+		row.AddComponent<SpawnLocationItemController>().txtLocName = Child<Text>(row, "Name");
+		panel.spawnLocationItem_prefab = Engine.Prefab(row);
+		foreach (var name in new[] { "Dover", "Manston" })
+		{
+			var loc = new GameObject(name).AddComponent<SpawnLocation>();
+			loc.spawnType = AircraftInfo.AircraftType.land_fighter;
+			loc.locationName = name;
+			loc.spawnSpotNamePrefix = name;
+		}
+		return panel;
+	}
+
+	// J30: offline, the session starts, spawns the player's aircraft at a spot the allocator clears,
+	// and Stop returns to the main menu.
+	[Fact]
+	public void An_offline_flight_session_spawns_the_aircraft_and_stops_back_to_the_menu()
+	{
+		Global.playOnlineMode = false;
+		var game = FlightSession();
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		Assert.True(PhotonNetwork.offlineMode);
+
+		Object.FindObjectOfType<MenuMapSpawnPanelController>().btnRespawn(0);
+		Engine.Run(1.5f);
+		var plane = GameObject.FindGameObjectWithTag("Player");
+		Assert.NotNull(game.player);
+		Assert.StartsWith("Spitfire(Clone)~", plane.name);
+		Assert.Equal(0f, plane.transform.position.x);
+		Assert.Equal(1, plane.GetComponent<SimDamagablePart>().mySide);
+
+		game.gameObject.BroadcastMessage("GameStop");
+		Engine.Run(1.5f);
+		Assert.Equal("MainUI", Engine.SceneName);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J30: online, the session connects to the chosen region as the pilot with the unit tag.
+	[Fact]
+	public void An_online_flight_session_connects_with_the_unit_tag_in_the_name()
+	{
+		Global.playOnlineMode = true;
+		MilitaryUnitManager.myUnitTag = "abc";
+		var game = FlightSession();
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		Engine.Step(0.02f);
+		MilitaryUnitManager.myUnitTag = string.Empty;
+
+		Assert.Equal("Guest << ABC >>", PhotonNetwork.playerName);
+		Assert.True(PhotonNetwork.connected && !PhotonNetwork.offlineMode);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J31: the spawn panel lists the locations for the aircraft and side; the chosen one's spot is
+	// handed out, here an air start with speed and half throttle.
+	[Fact]
+	public void The_player_spawns_at_the_chosen_location()
+	{
+		Global.playOnlineMode = false;
+		var game = FlightSession();
+		var panel = SpawnPanel(game.gameObject);
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		panel.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+
+		var rows = panel.listItemPanel.GetComponentsInChildren<SpawnLocationItemController>();
+		Assert.Equal(new[] { "Dover", "Manston" }, rows.Select(r => r.txtLocName.text).OrderBy(n => n));
+		rows.First(r => r.txtLocName.text == "Manston").SelectButton_Click();
+		Assert.Equal("Manston", panel.txtDesc.text);
+		panel.btnSpawn.onClick.Invoke();
+		Engine.Run(1.5f);
+
+		var plane = GameObject.FindGameObjectWithTag("Player");
+		Assert.InRange(Vector3.Distance(new Vector3(5000, 1000, 0), plane.transform.position), 0f, 100f);
+		Assert.True(plane.GetComponent<Rigidbody>().velocity.magnitude > 100f);
+		Assert.Equal(0.5f, Object.FindObjectOfType<BasicTouchControlManager>().advTouchControl.sldThrottle.value);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J31: the master hands another player's request the first free spot at that location, though it
+	// never asked for a spot itself.
+	[Fact]
+	public void The_master_clears_a_free_spot_at_the_requested_location()
+	{
+		Global.playOnlineMode = true;
+		var game = FlightSession();
+		Tagged("Dover_land_fighter_2", "spawnSpot", new Vector3(100, 1, 0));
+		var parked = Tagged("ParkedSpitfire", "Aircraft", new Vector3(0, 1, 0));
+		parked.AddComponent<BoxCollider>();
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 8 }, null);
+		Engine.Step(0.02f);
+		var ace = RemotePlayer("Ace", 1);
+
+		PhotonNetwork.RemoteRPC(ace, game.GetComponent<PhotonView>(), "RPC_RequestSpawnSpot", ace, "Dover", "land_fighter");
+		Engine.Run(1.1f);
+
+		var cleared = PhotonNetwork.SentRPCs.Single(r => r.methodName == "RPC_ClearedToSpawn");
+		Assert.Equal(ace, cleared.targetPlayer);
+		Assert.Equal("Dover_land_fighter_2", cleared.parameters[0]);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// J33: a remote player joins; my aircraft goes down after two enemies hit it: the last one gets the
 	// air kill and the score, the other the assist, and the chat tells it.
 	[Fact]
