@@ -79,7 +79,9 @@ public class CameraMountZoomPan: MonoBehaviour{
         //=== update control sensitivity from global input
         GlobalInput._LoadSettings();
 
-        InvokeRepeating("SlowUpdate", 1f, 1f);
+        // The mount flagged in the inspector relays the pilot's head angle to the other players.
+        if (SendHeadAngleDataUpward)
+            InvokeRepeating("SlowUpdate", 1f, 1f);
     }
 
     void SlowUpdate() {

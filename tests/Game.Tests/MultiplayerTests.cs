@@ -193,8 +193,9 @@ public class MultiplayerTests : GameTest
 	}
 
 	// The MainGamePlay scene's flight environment (not yet active) with its spawn allocator, sea level,
-	// a runway, the spawn spots and the touch controls; the player's "Spitfire_network" and its local
-	// aircraft in Resources; the cloud data table kept from the start scene.
+	// a runway, the spawn spots and the touch controls; the player's "Spitfire_network", its local
+	// aircraft and the observer copy shown for others in Resources; the cloud data table kept from the
+	// start scene.
 	static GameManager FlightSession()
 	{
 		Global.PlayerAircraftName = "Spitfire";
@@ -216,13 +217,33 @@ public class MultiplayerTests : GameTest
 		var manager = net.AddComponent<PlayerManagerNET>();
 		manager.playerPrefabPath = "Players/";
 		manager.playerPrefabName = "Spitfire";
+		manager.obsrvrPrefabPath = "Observers/";
+		manager.obsrvrPrefabName = "Spitfire";
+		manager.vehicleType = AircraftInfo.AircraftType.land_fighter;
+		net.AddComponent<PlayerMessageManagerNET>().playerManager = manager;
 		Resources.Add("Spitfire_network", Engine.Prefab(net));
+		var observer = new GameObject("SpitfireObserver");
+		observer.AddComponent<Rigidbody>();
+		observer.AddComponent<StateSyncRemoteNET>();
+		observer.AddComponent<OwnerInfo>();
+		observer.AddComponent<SimDamagablePart>();
+		var gear = observer.AddComponent<StateObserverController>();
+		gear.wheelColliders = new WheelCollider[0];
+		gear.goLandingGearUp = new GameObject("GearUp");
+		gear.goLandingGearUp.transform.SetParent(observer.transform);
+		gear.goLandingGearDown = new GameObject("GearDown");
+		gear.goLandingGearDown.transform.SetParent(observer.transform);
+		Child<PartialDamageController>(observer, "Wing_L").isRemote = true;
+		Resources.Add("Observers/Spitfire", Engine.Prefab(observer));
 		var plane = new GameObject("Spitfire");
 		plane.tag = "Player";
 		plane.AddComponent<Rigidbody>();
 		plane.AddComponent<StateSyncNET>();
 		plane.AddComponent<SimDamagablePart>();
 		plane.AddComponent<SnapOnTerrain>();
+		var head = Child<CameraMountZoomPan>(plane, "CockpitCamMount");
+		head.SendHeadAngleDataUpward = true;
+		head.ignoreZoomHeadTurnSense = true;
 		Resources.Add("Players/Spitfire", Engine.Prefab(plane));
 
 		var controls = new GameObject("TouchControls");
@@ -234,6 +255,10 @@ public class MultiplayerTests : GameTest
 		touch.buttonChat = Child<Button>(controls, "Chat");
 		touch.textSCORE = Child<Text>(controls, "Score");
 		controls.SetActive(true);
+		var pan = new GameObject("CameraZoomPanTouch");
+		pan.SetActive(false);
+		pan.AddComponent<CameraZoomPanTouchController>().pointOver = pan.AddComponent<UITestPointerOver>();
+		pan.SetActive(true);
 
 		var env = Tagged("FlightEnvironment", "FlightEnvironment");
 		env.SetActive(false);
@@ -378,6 +403,71 @@ public class MultiplayerTests : GameTest
 		var cleared = PhotonNetwork.SentRPCs.Single(r => r.methodName == "RPC_ClearedToSpawn");
 		Assert.Equal(ace, cleared.targetPlayer);
 		Assert.Equal("Dover_land_fighter_2", cleared.parameters[0]);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J32: another player's aircraft appears with its owner and side, follows the streamed state,
+	// mirrors the gear and part health, and hits on it go to its owner.
+	[Fact]
+	public void Another_players_aircraft_appears_moves_and_mirrors_its_state()
+	{
+		Global.playOnlineMode = true;
+		var game = FlightSession();
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 8 }, null);
+		Engine.Step(0.02f);
+		var ace = RemotePlayer("Ace", 2);
+		var start = new Vector3(1000, 500, 0);
+		var net = PhotonNetwork.RemoteInstantiate(ace, "Spitfire_network", start, Quaternion.identity, new object[] { start, 2 });
+		var view = net.GetComponent<PhotonView>();
+		Engine.Run(7f);
+
+		var copy = net.GetComponent<PlayerManagerNET>().player;
+		Assert.StartsWith("SpitfireObserver(Clone)~" + view.viewID, copy.name);
+		Assert.Equal("Ace", copy.GetComponent<OwnerInfo>().ownerName);
+		Assert.Equal(2, copy.GetComponent<SimDamagablePart>().mySide);
+		PhotonNetwork.RemoteSerialize(ace, view, Vector3.zero, Quaternion.identity, new Vector3(0, 0, 100));
+		Engine.Run(1f);
+		Assert.InRange(copy.transform.position.z, 50f, 150f);
+		Assert.InRange(Vector3.Distance(new Vector3(start.x, start.y, copy.transform.position.z), copy.transform.position), 0f, 5f);
+
+		PhotonNetwork.RemoteRPC(ace, view, "RPC_LandingGearDown");
+		PhotonNetwork.RemoteRPC(ace, view, "RPC_UpdatePartialHealthPercent", "Wing_L_collider", 40f);
+		Assert.False(copy.GetComponent<StateObserverController>().gearUp);
+		Assert.Equal(40f, copy.GetComponentInChildren<PartialDamageController>().myHealthPercentage);
+		copy.SendMessage("Damage", new Vector2(30, 1));
+		Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_Damage" && r.targetPlayer == ace);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J32: my own aircraft streams its state to the others and relays its systems, here the gear and
+	// the pilot's head turn.
+	[Fact]
+	public void My_aircraft_streams_its_state_and_relays_gear_and_head_turn_to_the_others()
+	{
+		Global.playOnlineMode = true;
+		var game = FlightSession();
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 8 }, null);
+		Engine.Step(0.02f);
+		RemotePlayer("Ace", 2);
+		Object.FindObjectOfType<MenuMapSpawnPanelController>().btnRespawn(0);
+		Engine.Run(1.5f);
+		var view = game.player.GetComponent<PhotonView>();
+		var plane = GameObject.FindGameObjectWithTag("Player");
+
+		var state = PhotonNetwork.LastSerialized(view);
+		Assert.Equal(3, state.Length);
+		plane.SendMessage("LandingGearDown");
+		Input.SetAxis("Look Yaw", 1f);
+		Engine.Run(1f);
+
+		var sent = PhotonNetwork.SentRPCs.Where(r => r.viewID == view.viewID).ToList();
+		Assert.Contains(sent, r => r.methodName == "RPC_LandingGearDown" && r.target == PhotonTargets.Others);
+		var turn = sent.Last(r => r.methodName == "RPC_UpdatePilotHeadRotation");
+		Assert.True(((Vector2)turn.parameters[0]).y != 0f);
 		Assert.Empty(Engine.Errors);
 	}
 
