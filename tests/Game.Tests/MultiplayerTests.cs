@@ -337,9 +337,10 @@ public class MultiplayerTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	// J30: online, the session connects to the chosen region as the pilot with the unit tag.
+	// J30: online, the session connects as the pilot with the unit tag; the app going to the
+	// background drops it back to the menu.
 	[Fact]
-	public void An_online_flight_session_connects_with_the_unit_tag_in_the_name()
+	public void An_online_flight_session_connects_with_the_unit_tag_and_ends_when_the_app_pauses()
 	{
 		Global.playOnlineMode = true;
 		MilitaryUnitManager.myUnitTag = "abc";
@@ -351,6 +352,12 @@ public class MultiplayerTests : GameTest
 
 		Assert.Equal("Guest << ABC >>", PhotonNetwork.playerName);
 		Assert.True(PhotonNetwork.connected && !PhotonNetwork.offlineMode);
+
+		game.SendMessage("OnApplicationPause", true);
+		Engine.Step(0.02f);
+		Engine.Step(0.02f);
+		Assert.False(PhotonNetwork.connected);
+		Assert.Equal("MainUI", Engine.SceneName);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -404,6 +411,36 @@ public class MultiplayerTests : GameTest
 		Assert.Equal(ace, cleared.targetPlayer);
 		Assert.Equal("Dover_land_fighter_2", cleared.parameters[0]);
 		Assert.Empty(Engine.Errors);
+	}
+
+	// J29: an invitation whose room has gone is dropped on the back end; the player is told, or put in
+	// another open room once there is one.
+	[Fact]
+	public void An_invitation_to_a_room_that_is_gone_tells_so_or_joins_an_open_room()
+	{
+		var server = GameServer.Server.Start(0);
+		VelnodexCloudAPI.URL = server.Url;
+		try
+		{
+			ChatVik chat;
+			var env = FlightEnvironment(out chat);
+			var box = MessageBox(env);
+			RoomSelectPanel(env);
+			RoomSelectPanelController.presetRoomName = "gone";
+			Connect();
+			Engine.Step(0.02f);
+			Assert.Equal("The room that you were joining is no longer exist!", box.messageText.text);
+			Assert.True(box.boxPanel.activeSelf);
+			Assert.Null(PhotonNetwork.room);
+
+			RoomSelectPanelController.presetRoomName = "gone";
+			PhotonNetwork.AddLobbyRoom(Region, Version, "1.5~Ace~~", ListedRoom(1, 1), "Ace");
+			Engine.Step(0.02f);
+			Engine.Step(0.02f);
+			Assert.Equal("1.5~Ace~~", PhotonNetwork.room.Name);
+			Assert.Empty(Engine.Errors);
+		}
+		finally { server.Stop(); }
 	}
 
 	// J32: another player's aircraft appears with its owner and side, follows the streamed state,
