@@ -4,10 +4,33 @@ using UnityEngine.UI;
 using Xunit;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-public class MultiplayerTests : GameTest
+public class MultiplayerTests : GameTest, System.IDisposable
 {
 	const CloudRegionCode Region = CloudRegionCode.eu;
 	const string Version = "WW2_1.0_test";
+
+	// The game's statics these tests set, put back after each test for the other test files.
+	readonly int side = Global.playerSide;
+	readonly bool online = Global.playOnlineMode;
+	readonly string aircraftName = Global.PlayerAircraftName, aircraftType = Global.PlayerAircraftType, url = VelnodexCloudAPI.URL;
+	readonly AircraftInfo.AircraftType playerAircraftType = GlobalGamePlayInterface.playerAircraftType;
+	readonly GlobalGamePlayInterface.GameDiffMode diffMode = GlobalGamePlayInterface.gameDiffMode;
+	readonly bool[] rules = { GlobalNetwork.isAllowCollisions, GlobalNetwork.isAllowFriendlyFires, GlobalNetwork.isNoDamage,
+		GlobalNetwork.isUnlimitedAmmo, GlobalNetwork.isUnlimitedFuel, GlobalNetwork.isNoHUD };
+
+	public void Dispose()
+	{
+		Global.playerSide = side;
+		Global.playOnlineMode = online;
+		Global.PlayerAircraftName = aircraftName;
+		Global.PlayerAircraftType = aircraftType;
+		VelnodexCloudAPI.URL = url;
+		GlobalGamePlayInterface.playerAircraftType = playerAircraftType;
+		GlobalGamePlayInterface.gameDiffMode = diffMode;
+		GlobalNetwork.isAllowCollisions = rules[0]; GlobalNetwork.isAllowFriendlyFires = rules[1]; GlobalNetwork.isNoDamage = rules[2];
+		GlobalNetwork.isUnlimitedAmmo = rules[3]; GlobalNetwork.isUnlimitedFuel = rules[4]; GlobalNetwork.isNoHUD = rules[5];
+		GlobalGameSession.displaySummaryPanel = false;
+	}
 
 	// Connects to the region's lobby, as GameManager.GameStart does.
 	static void Connect()
@@ -313,11 +336,14 @@ public class MultiplayerTests : GameTest
 	}
 
 	// J30: offline, the session starts, spawns the player's aircraft at a spot the allocator clears,
-	// and Stop returns to the main menu.
+	// and Stop returns to the main menu, where the battle summary opens.
 	[Fact]
 	public void An_offline_flight_session_spawns_the_aircraft_and_stops_back_to_the_menu()
 	{
 		Global.playOnlineMode = false;
+		GlobalGameSession.reset();
+		GlobalGameSession.displaySummaryPanel = true;
+		GlobalGameSession.save();
 		var game = FlightSession();
 		game.gameObject.SetActive(true);
 		Engine.Step(0.02f);
@@ -334,6 +360,18 @@ public class MultiplayerTests : GameTest
 		game.gameObject.BroadcastMessage("GameStop");
 		Engine.Run(1.5f);
 		Assert.Equal("MainUI", Engine.SceneName);
+
+		var menu = new GameObject("BattleSummary");
+		menu.SetActive(false);
+		var summary = menu.AddComponent<BattleSummaryManager>();
+		summary.UnClickablePanel = new GameObject("UnClickable");
+		summary.summaryPanel = Child<GlobalGameSession>(menu, "SummaryPanel");
+		summary.summaryPanel.gameObject.SetActive(false);
+		summary.summaryPanel.summaryText = Child<Text>(summary.summaryPanel.gameObject, "Text");
+		menu.SetActive(true);
+		Engine.Run(1.1f);
+		Assert.True(summary.summaryPanel.gameObject.activeSelf);
+		Assert.StartsWith("Air kills: 0", summary.summaryPanel.summaryText.text);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -444,7 +482,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	// J32: another player's aircraft appears with its owner and side, follows the streamed state,
-	// mirrors the gear and part health, and hits on it go to its owner.
+	// mirrors the gear and part health, hits on it go to its owner, and it goes when the owner leaves.
 	[Fact]
 	public void Another_players_aircraft_appears_moves_and_mirrors_its_state()
 	{
@@ -475,6 +513,10 @@ public class MultiplayerTests : GameTest
 		Assert.Equal(40f, copy.GetComponentInChildren<PartialDamageController>().myHealthPercentage);
 		copy.SendMessage("Damage", new Vector2(30, 1));
 		Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_Damage" && r.targetPlayer == ace);
+
+		PhotonNetwork.RemoveRemotePlayer(ace);
+		Engine.Step(0.02f);
+		Assert.True(copy == null);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -620,6 +662,40 @@ public class MultiplayerTests : GameTest
 		Assert.Same(point.transform, copies[0].transform.parent);
 		Assert.Equal(spawn.id, copies[0].id);
 		Assert.Equal(new Vector3(100, 0, 50), copies[0].transform.position);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J35: a guest adopts the master's copy by its id under its own spawn point and takes the
+	// master's health for it.
+	[Fact]
+	public void A_guest_adopts_the_masters_scene_object_and_its_health()
+	{
+		Tagged("SeaLevel", "SeaLevel", new Vector3(0, -5, 0));
+		var tank = new GameObject("Tank");
+		tank.AddComponent<PhotonView>();
+		var sync = tank.AddComponent<AIGroundSyncDamage>();
+		sync.simDamageChildren = new SimDamagablePart[0];
+		sync.simDamage = tank.AddComponent<SimDamagablePart>();
+		Resources.Add("Tank", Engine.Prefab(tank));
+		var world = new GameObject("World");
+		var point = new GameObject("TankSpawn");
+		point.transform.SetParent(world.transform);
+		point.transform.position = new Vector3(100, 0, 50);
+		point.SetActive(false);
+		point.AddComponent<SpawnOnStart>().resourcesName = "Tank";
+		var master = JoinRoomOfRemoteMaster();
+		point.SetActive(true);
+		Engine.Run(21f);
+		Assert.Empty(Object.FindObjectsOfType<AIGroundSyncDamage>());
+
+		var id = GlobalSecurity.Md5Sum("TankSpawn/World");
+		var copy = PhotonNetwork.RemoteInstantiate(master, "Tank", new Vector3(100, 0, 50), Quaternion.identity,
+			new object[] { id, new Vector3(0, -5, 0) - new Vector3(100, 0, 50) }, true);
+		Engine.Step(0.02f);
+		Assert.Same(point.transform, copy.transform.parent);
+		Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_Request_health" && r.target == PhotonTargets.MasterClient);
+		PhotonNetwork.RemoteRPC(master, copy.GetComponent<PhotonView>(), "RPC_Update_health", 40f);
+		Assert.Equal(40f, copy.GetComponent<SimDamagablePart>().health);
 		Assert.Empty(Engine.Errors);
 	}
 
