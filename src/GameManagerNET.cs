@@ -42,7 +42,8 @@ public class GameManagerNET : MonoBehaviour {
 	
 	public void OnJoinedRoom()
 	{
+		GameObject.FindGameObjectWithTag("FlightEnvironment").BroadcastMessage("PhotonNetworkJoinedRoom", SendMessageOptions.DontRequireReceiver);
+		// Kill credit and the room's side counts read the player's side from this property.
 		PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable() {{"mySide", Global.playerSide}});
-		BroadcastMessage("PhotonNetworkJoinedRoom", SendMessageOptions.DontRequireReceiver);
 	}
 }
