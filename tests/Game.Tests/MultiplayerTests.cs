@@ -399,6 +399,30 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	// J30: once armed (10 s after load) the catcher below the map removes whatever falls into it.
+	[Fact]
+	public void The_catcher_removes_objects_leaving_the_map_once_armed()
+	{
+		var catcher = new GameObject("Catcher");
+		catcher.transform.position = new Vector3(0, -1000, 0);
+		var box = catcher.AddComponent<BoxCollider>();
+		box.size = new Vector3(50000, 100, 50000);
+		box.isTrigger = true;
+		box.enabled = false;
+		catcher.AddComponent<CatcherCollider>();
+		var wreck = new GameObject("Wreck");
+		wreck.AddComponent<Rigidbody>();
+		wreck.AddComponent<SphereCollider>();
+		Engine.Run(10.5f);
+		Assert.True(box.enabled);
+		Assert.True(wreck != null);
+
+		wreck.transform.position = new Vector3(0, -1000, 0);
+		Engine.Run(0.1f);
+		Assert.True(wreck == null);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// J31: the spawn panel lists the locations for the aircraft and side; the chosen one's spot is
 	// handed out, here an air start with speed and half throttle.
 	[Fact]
