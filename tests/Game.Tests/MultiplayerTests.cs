@@ -544,10 +544,10 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
-	// J32: my own aircraft streams its state to the others and relays its systems, here the gear and
-	// the pilot's head turn.
+	// J32: my own aircraft streams its state to the others and relays its systems, here the gear, the
+	// cannon and the pilot's head turn.
 	[Fact]
-	public void My_aircraft_streams_its_state_and_relays_gear_and_head_turn_to_the_others()
+	public void My_aircraft_streams_its_state_and_relays_gear_cannon_and_head_turn_to_the_others()
 	{
 		Global.playOnlineMode = true;
 		var game = FlightSession();
@@ -561,14 +561,28 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		var view = game.player.GetComponent<PhotonView>();
 		var plane = GameObject.FindGameObjectWithTag("Player");
 
+		var weapons = new GameObject("Weapons");
+		weapons.SetActive(false);
+		weapons.transform.SetParent(plane.transform);
+		var cannon = Child<MultipleGunShootManager>(weapons, "Cannon");
+		cannon.Weapons = new GameObject[0];
+		var manager = weapons.AddComponent<WeaponsManager>();
+		manager.Weapons = new[] { cannon.gameObject };
+		manager.Gunsights = manager.tapFires = new GameObject[0];
+		manager.AIGunnersToDisable = new AIGunner[0];
+		weapons.SetActive(true);
+		Engine.Step(0.02f);
+
 		var state = PhotonNetwork.LastSerialized(view);
 		Assert.Equal(3, state.Length);
 		plane.SendMessage("LandingGearDown");
+		weapons.BroadcastMessage("TouchHold", "tapFireCannon");
 		Input.SetAxis("Look Yaw", 1f);
 		Engine.Run(1f);
 
 		var sent = PhotonNetwork.SentRPCs.Where(r => r.viewID == view.viewID).ToList();
 		Assert.Contains(sent, r => r.methodName == "RPC_LandingGearDown" && r.target == PhotonTargets.Others);
+		Assert.Contains(sent, r => r.methodName == "RPC_FireWeaponCannon");
 		var turn = sent.Last(r => r.methodName == "RPC_UpdatePilotHeadRotation");
 		Assert.True(((Vector2)turn.parameters[0]).y != 0f);
 		Assert.Empty(Engine.Errors);
