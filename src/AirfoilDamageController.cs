@@ -73,7 +73,8 @@ public class AirfoilDamageController : MonoBehaviour {
 			// 0.2 per hit. It is clamped so the area never goes below zero.
 			targetAirfoil.wingArea = Mathf.Max(targetAirfoil.wingArea - damageController.myHealthPercentage/damageFactor, 0);
 
-			if (Random.Range (0f, control_surface_damage_health_percentThreshold) > control_surface_damage_health_percentThreshold) {
+			// The chance rises as the part's health falls below the threshold.
+			if (Random.Range (0f, control_surface_damage_health_percentThreshold) > damageController.myHealthPercentage) {
 
 				if (!this.controlDamaged) {
 					ForceDamageControlSurface (true);

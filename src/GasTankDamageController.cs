@@ -127,8 +127,8 @@ public class GasTankDamageController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An exploded tank stays as it is; otherwise the burn timer stops and spawned fire effects are
-	/// removed.
+	/// An exploded tank stays as it is; otherwise the burn timer stops, spawned fire effects are
+	/// removed and the tank can catch fire again.
 	/// </summary>
 	void RePair()
 	{
@@ -138,6 +138,7 @@ public class GasTankDamageController : MonoBehaviour
 		if (IsInvoking("Timer")) {
 			CancelInvoke("Timer");
 		}
+		fireEffect = false;
 		// Destroys every child, so anything parented here besides fire effects is removed too.
 		for (int i = 0; i < transform.childCount; i++) {
 			Destroy(transform.GetChild(i).gameObject);

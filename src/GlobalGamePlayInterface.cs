@@ -35,18 +35,24 @@ public class GlobalGamePlayInterface : MonoBehaviour {
 		gameDiffMode = GameDiffMode.Easy;
 		GlobalInput.easyFlightModel = true;
 		GlobalNetwork.isNoBlackOut = true;
+		GlobalNetwork.isNoOutsideView = false;
 	}
 
 	public static void ApplyHardMode() {
 		gameDiffMode = GameDiffMode.Hard;
 		GlobalInput.easyFlightModel = false;
 		GlobalNetwork.isNoBlackOut = false;
+		GlobalNetwork.isNoOutsideView = false;
 	}
 
+	/// <summary>
+	/// Realistic: cockpit view only, so the gyro gunsight computes its lead.
+	/// </summary>
 	public static void ApplyRealisticMode() {
 		gameDiffMode = GameDiffMode.Realistic;
 		GlobalInput.easyFlightModel = false;
 		GlobalNetwork.isNoBlackOut = false;
+		GlobalNetwork.isNoOutsideView = true;
 	}
 
 	/// <summary>

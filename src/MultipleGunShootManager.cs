@@ -76,6 +76,8 @@ public class MultipleGunShootManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		// A shot that was due and not taken means the trigger is off: the continuous sound stops.
+		if(rateCounter >= fireRateCounter) StopSoundEffect();
 		if(rateCounter < fireRateCounter)
 			rateCounter += Time.deltaTime;
 		
@@ -130,12 +132,10 @@ public class MultipleGunShootManager : MonoBehaviour {
 		TriggerCannon(weaponIndex);
 		
 		ReplyWithDesc();
-		StopSoundEffect();
 	}
 
 	void TriggerCannon(int weaponIndex) {
-		// When rateCounter is not ready, the shot is skipped, but the clamp and the stop-sound
-		// below still run.
+		// When rateCounter is not ready, the shot is skipped, but the clamp below still runs.
 		if(rateCounter >= fireRateCounter) {
 			rateCounter = 0;
 			
@@ -186,7 +186,6 @@ public class MultipleGunShootManager : MonoBehaviour {
 		// Firing all barrels at once can push count below zero. For example, 1 minus 4 gives -3,
 		// which is clamped to 0.
 		if(count < 0) count = 0;
-		StopSoundEffect();
 	
 	}
 

@@ -138,7 +138,8 @@ public class PartBreakableController : MonoBehaviour
 	void LateEject()
 	{
 		damageController.simDamage.BroadcastMessage("EjectNow");
-		SendMessageUpwards("_EjectNow", SendMessageOptions.DontRequireReceiver);
+		// Sent from the aircraft, since this part has been unparented by then.
+		damageController.simDamage.SendMessageUpwards("_EjectNow", SendMessageOptions.DontRequireReceiver);
 	}
 
 

@@ -49,7 +49,7 @@ public class SimDamagablePart : MonoBehaviour
         // New units ignore collisions and hits until Global.spawnGraceDamageTime has passed, since
         // damageActive starts false.
         Invoke("DamageActive", Global.spawnGraceDamageTime);
-        BroadcastMessage("SetSide", mySide, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage("SetSide", (int)mySide, SendMessageOptions.DontRequireReceiver);
         InvokeRepeating("SlowUpdate", .25f, .25f);
         // The unit type is appended to the name, for example "Tank" of type GND becomes
         // "Tank_gnd". Anything that looks the unit up by name has to expect this suffix.
@@ -266,7 +266,7 @@ public class SimDamagablePart : MonoBehaviour
 
     void SlowStart()
     {
-        BroadcastMessage("SetSide", mySide, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage("SetSide", (int)mySide, SendMessageOptions.DontRequireReceiver);
     }
     //Synching Health
     void RequestSyncConnnect(GameObject source)
@@ -425,8 +425,8 @@ public class SimDamagablePart : MonoBehaviour
     void SetLastDamageByPlayer(PhotonPlayer _lastDamageByPlayer)
     {
         lastDamageByPlayer = _lastDamageByPlayer;
-        // The attacker's side is read from their Photon custom property "mySide". That property
-        // must be set and must hold an int, or the cast throws.
+        // The attacker's side is read from their Photon custom property "mySide", which
+        // GameManager.Spawn sets when the player spawns.
         lastDamageBySide = (int)lastDamageByPlayer.CustomProperties["mySide"];
         Debug.Log("Player took damage from side: " + lastDamageBySide);
 

@@ -132,9 +132,10 @@ public class SimMachineGun : MonoBehaviour {
 				if(myCollider!=null)Physics.IgnoreCollision(bulletCol,myCollider);
 			}
 
-			// The bullet prefab must carry SimBullet. Its speed is the carrier's velocity plus
-			// muzzle speed along the barrel.
-			Vector3 bulletV = bullet.transform.forward * bullet.GetComponent<SimBullet>().bulletSpeed;
+			// A SimBullet's speed is the carrier's velocity plus muzzle speed along the barrel; other
+			// projectiles (gravity, tank, flak) take the carrier's speed from SetStartSpeed below.
+			SimBullet spBullet = bullet.GetComponent<SimBullet>();
+			Vector3 bulletV = spBullet ? bullet.transform.forward * spBullet.bulletSpeed : Vector3.zero;
 			if(simAircraft)bullet.GetComponent<Rigidbody>().velocity = simAircraft.myRigid.velocity + bulletV;
 			else if(aircraftRig) {
 				bullet.GetComponent<Rigidbody>().velocity = aircraftRig.velocity + bulletV;
@@ -146,6 +147,7 @@ public class SimMachineGun : MonoBehaviour {
 			else bullet.GetComponent<Rigidbody>().velocity = bulletV;
 
 			bullet.SetActive(true);
+			bullet.BroadcastMessage("SetStartSpeed", (bullet.GetComponent<Rigidbody>().velocity - bulletV).magnitude, SendMessageOptions.DontRequireReceiver);
 
 			// Observers set neither side nor owner on their bullets.
 			if(isObserver){

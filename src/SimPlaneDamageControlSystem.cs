@@ -109,7 +109,7 @@ public class SimPlaneDamageControlSystem : MonoBehaviour {
 		// surface is already marked damaged.
 		BroadcastMessage("PlanePartDamage", partName, SendMessageOptions.DontRequireReceiver);
 		
-		GameObject[] partRenders = ail_left_renders;
+		GameObject[] partRenders = new GameObject[0];
 		
 		string statMsg = string.Empty;
 		
