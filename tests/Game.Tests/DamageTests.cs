@@ -240,6 +240,91 @@ public class DamageTests : GameTest
 	}
 
 	[Fact]
+	public void Hits_on_a_wing_shrink_its_lift_area_and_break_off_its_aileron()
+	{
+		var plane = new GameObject("Spitfire");
+		plane.SetActive(false);
+		plane.AddComponent<Rigidbody>().useGravity = false;
+		var aircraft = plane.AddComponent<SimDamagablePart>();
+		aircraft.health_total = 1000f;
+		aircraft.DamageModelV2 = true;   // downed by its parts, not at zero health
+		plane.AddComponent<SimDamagePartBlowUp>();
+		plane.AddComponent<StateSyncNET>();
+		var airfoil = plane.AddComponent<SimAirfoil>();
+		airfoil.enabled = false;   // the flight model (J05) is not run here; its wing data is
+		airfoil.wingArea = 10f;
+		var wing = new GameObject("LeftWing");
+		wing.transform.parent = plane.transform;
+		wing.AddComponent<BoxCollider>();
+		var part = wing.AddComponent<PartialDamageController>();
+		part.simDamage = aircraft;
+		part.damagableObjects = new GameObject[0];
+		var wingDamage = wing.AddComponent<AirfoilDamageController>();
+		wingDamage.targetAirfoil = airfoil;
+		var aileron = new GameObject("LeftAileron");
+		aileron.transform.parent = wing.transform;
+		wingDamage.controlSurfacePivot = aileron;
+		plane.SetActive(true);
+		Engine.Run(5.1f);
+
+		foreach (float hit in new[] { 300f, 300f, 500f })   // as bullets hitting the wing
+			wing.SendMessageUpwards("Damage", new Vector2(hit, 2f));
+		Assert.True(part.myHealthPercentage <= 0f);
+		Assert.True(airfoil.wingArea < 10f);
+		Engine.Run(2.1f);
+
+		Assert.False(aileron.activeSelf);
+		Assert.NotNull(GameObject.Find("LeftAileron(Clone)"));   // the debris
+		Assert.Equal(0f, airfoil.control_damage);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void A_part_shot_off_an_AI_plane_falls_away_and_its_pilot_ejects_ending_the_network_sync()
+	{
+		PhotonNetwork.offlineMode = true;   // this client runs the AI (master)
+		var net = new GameObject("AI_Zero_network");
+		net.SetActive(false);
+		net.AddComponent<PhotonView>();
+		var sync = net.AddComponent<SyncMovement>();
+		var plane = new GameObject("Zero");
+		plane.transform.parent = net.transform;
+		sync.rigActor = plane.AddComponent<Rigidbody>();   // the actor's body, as its AIManagerNET hands it over
+		sync.rigActor.useGravity = false;
+		var aircraft = plane.AddComponent<SimDamagablePart>();
+		aircraft.health_total = 1000f;
+		aircraft.DamageModelV2 = true;
+		plane.AddComponent<SimDamagePartBlowUp>();
+		plane.AddComponent<StateSyncNET>();
+		plane.AddComponent<CarpetBombing_AI>().weaponDrops = new WeaponDrop[0];
+		var wing = new GameObject("RightWing");
+		wing.transform.parent = plane.transform;
+		wing.AddComponent<BoxCollider>();
+		var part = wing.AddComponent<PartialDamageController>();
+		part.simDamage = aircraft;
+		part.damagableObjects = new GameObject[0];
+		var breakable = wing.AddComponent<PartBreakableController>();
+		breakable.willReportCrashWhenBreak = true;
+		breakable.targetGameObjects = new GameObject[0];
+		breakable.targetToDestroyGameObjects = new GameObject[0];
+		breakable.childParts = new PartBreakableController[0];
+		net.SetActive(true);
+		plane.BroadcastMessage("SetAIAircraft");   // as AIManagerNET marks its actor
+		Engine.Run(5.1f);
+
+		wing.SendMessageUpwards("Damage", new Vector2(700f, 1f));
+		Assert.True(breakable.isBroken);
+		Assert.EndsWith("_downed", plane.name);
+		Engine.Run(1.1f);
+		Assert.Null(wing.transform.parent);
+		Assert.NotNull(net.GetComponent<SyncMovement>());
+
+		Engine.Run(10f);
+		Assert.Null(net.GetComponent<SyncMovement>());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void A_remote_wing_hit_breaks_no_aileron_and_a_remote_aileron_hit_breaks_that_aileron()
 	{
 		var copy = new GameObject("P-51 observer");
