@@ -277,6 +277,7 @@ public class EjectionPilotController : MonoBehaviour {
 	}
 	
 	private void AddColliderForSeat(){
+		rigSeat.gameObject.AddComponent<BoxCollider>();
 		rigSeat.gameObject.AddComponent<TimedDestroy>().timeOut = 20;
 	}
 

@@ -481,6 +481,7 @@ public class DamageTests : GameTest
 		Assert.False(fired.go_2_ChuteOpen.activeSelf);
 		Engine.Run(3.5f);
 		Assert.Null(fired.goSeat.transform.parent);
+		Assert.NotNull(fired.goSeat.GetComponent<Collider>());   // the seat falls as a solid body
 		Assert.True(fired.go_2_ChuteOpen.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
