@@ -224,6 +224,43 @@ public class WeaponsTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void With_unlimited_cannon_saved_an_emptied_gun_reloads_itself_after_30_seconds()
+	{
+		bool collisions = GlobalNetwork.isAllowCollisions, friendlyFire = GlobalNetwork.isAllowFriendlyFires, publicGame = GlobalNetwork.isPublicSelected;
+		PlayerPrefs.SetInt("MaxPlayersPerRoom", 8);
+		PlayerPrefs.SetInt("isUnlimitedCannon", 1);
+		GlobalNetwork.LoadSettings();   // as GameManager.Start does
+		try
+		{
+			var env = new GameObject("FlightEnvironment");
+			env.tag = "FlightEnvironment";
+			env.AddComponent<NaviText>().guiStyle = new GUIStyle();
+			var group = new GameObject("Cannon");
+			group.SetActive(false);
+			var guns = group.AddComponent<MultipleGunShootManager>();
+			guns.fullLoad = 4;
+			guns.Weapons = new[] { new GameObject("Barrel") };
+			guns.Weapons[0].transform.parent = group.transform;
+			group.SetActive(true);
+
+			for (int i = 0; i < 40; i++) { group.SendMessage("Trigger"); Engine.Step(0.02f); }
+			Assert.Equal(0, guns.count);
+			Engine.Run(29f);
+			Assert.Equal(0, guns.count);
+			Engine.Run(1.5f);
+			Assert.Equal(4, guns.count);
+			Assert.Empty(Engine.Errors);
+		}
+		finally
+		{
+			GlobalNetwork.LoadDefault();
+			GlobalNetwork.isAllowCollisions = collisions;
+			GlobalNetwork.isAllowFriendlyFires = friendlyFire;
+			GlobalNetwork.isPublicSelected = publicGame;
+		}
+	}
+
 	// ---- J17 -------------------------------------------------------------------------------
 
 	[Fact]
