@@ -267,6 +267,8 @@ public class SimDamagablePart : MonoBehaviour
     void SlowStart()
     {
         BroadcastMessage("SetSide", (int)mySide, SendMessageOptions.DontRequireReceiver);
+        // The broadcast reaches this part's own SetSide too, which would re-arm it every 2 s.
+        CancelInvoke("SlowStart");
     }
     //Synching Health
     void RequestSyncConnnect(GameObject source)

@@ -163,6 +163,7 @@ public class DamageTests : GameTest
 			tank.unitType = GlobalPilotProfile.UnitType.AMOR1;
 			Engine.Run(5.1f);
 			Assert.Equal(2, gun.mySide);
+			Assert.False(ship.IsInvoking("SlowStart"));   // the side is passed on once more, not for ever
 
 			GlobalNetwork.isAllowFriendlyFires = false;
 			ship.SendMessage("Damage", new Vector2(50f, 2f));
