@@ -239,8 +239,6 @@ public class GameManager : MonoBehaviour {
 		// side.
 		objData[0] = spawnSpot.position - seaLevelGO.position;
 		objData[1] = Global.playerSide;
-		// Kill and assist credit read the attacker's side from this player property.
-		PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "mySide", Global.playerSide } });
 		
 		// The networked prefab name is the aircraft name plus "_network".
 		spawnedPlane = PhotonNetwork.Instantiate(Global.PlayerAircraftName + "_network", spawnSpot.position, spawnSpot.rotation, 0, objData);

@@ -428,7 +428,7 @@ public class SimDamagablePart : MonoBehaviour
     {
         lastDamageByPlayer = _lastDamageByPlayer;
         // The attacker's side is read from their Photon custom property "mySide", which
-        // GameManager.Spawn sets when the player spawns.
+        // GameManagerNET.OnJoinedRoom sets when the player joins the room.
         lastDamageBySide = (int)lastDamageByPlayer.CustomProperties["mySide"];
         Debug.Log("Player took damage from side: " + lastDamageBySide);
 

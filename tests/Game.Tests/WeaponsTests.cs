@@ -7,14 +7,15 @@ public class WeaponsTests : GameTest
 {
 	// ---- the scene parts the jobs use ------------------------------------------------------
 
-	// The player spawns as GameManager.Spawn does offline: the networked aircraft and the "mySide"
-	// player property that kill credit reads.
+	// The player joins with a side, which sets the "mySide" player property that kill credit reads
+	// (as GameManagerNET.OnJoinedRoom does), and spawns as GameManager.Spawn does offline.
 	static void Spawn(string callsign, int side)
 	{
 		PhotonNetwork.offlineMode = true;
 		PhotonNetwork.InstantiateInRoomOnly = false;
 		PhotonNetwork.playerName = callsign;
 		Global.playerSide = side;
+		PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "mySide", side } });
 		Global.PlayerAircraftName = "P-51";
 		new GameObject("SeaLevel").tag = "SeaLevel";
 		var net = new GameObject("P-51_network");
