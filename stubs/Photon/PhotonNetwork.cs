@@ -24,7 +24,6 @@ public static class PhotonNetwork
     static ServerRoom currentServerRoom;
     static Room currentRoom;
     static PhotonPlayer localPlayer;
-    static List<Action> pending = new List<Action>();
     static readonly List<ServerRoom> rooms = new List<ServerRoom>();
     static readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
     static readonly Dictionary<int, int> lastViewSubId = new Dictionary<int, int>();
@@ -49,7 +48,6 @@ public static class PhotonNetwork
         sendRateField = 20; sendRateOnSerializeField = 10; serializeTimer = 0f;
         currentServerRoom = null; currentRoom = null;
         localPlayer = new PhotonPlayer(true, -1, "");
-        pending = new List<Action>();
         rooms.Clear(); views.Clear(); lastViewSubId.Clear(); lastSerialized.Clear();
         SentRPCs.Clear();
         gameVersion = null; AuthValues = null;
@@ -513,13 +511,10 @@ public static class PhotonNetwork
         return rpcMethods[key] = l.ToArray();
     }
 
-    // ---- each frame: server answers, callbacks and OnPhotonSerializeView --------------------------
+    // ---- each frame: OnPhotonSerializeView (server answers and callbacks come through Engine.Later) --
 
     static void OnBeforeUpdate()
     {
-        var now = pending;
-        pending = new List<Action>();
-        foreach (var a in now) a();
         if (offline || state != State.InRoom) { serializeTimer = 0f; return; }
         serializeTimer += Time.unscaledDeltaTime;
         float interval = 1f / sendRateOnSerializeField;
@@ -558,7 +553,7 @@ public static class PhotonNetwork
     static void Later(Action a)
     {
         int s = session;
-        pending.Add(() => { if (s == session) a(); });
+        Engine.Later(() => { if (s == session) a(); });
     }
 
     // PUN's callbacks: by name to every active GameObject that has a MonoBehaviour.

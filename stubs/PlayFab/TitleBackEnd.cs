@@ -1,5 +1,5 @@
 // Stand-in for the PlayFab title back end (PlayFab's servers behind the Unity SDK), kept in memory, written for this project.
-// Requests are answered on a later frame: each call is queued and carried out from Engine.BeforeUpdate.
+// Requests are answered on a later frame: each call is queued and carried out through Engine.Later.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,30 +61,16 @@ namespace PlayFab
 		public static Dictionary<string, KeyValuePair<string, int>> Catalog = new Dictionary<string, KeyValuePair<string, int>>();  // item -> (currency, price)
 		public static Account Session;
 		static ulong idSeq;
-		static List<Action> queue = new List<Action>();
 
 		static Title()   // on first use
 		{
-			Engine.BeforeUpdate += Deliver;
 			Engine.Resetting += Clear;
 		}
 
 		static void Clear()
 		{
 			Accounts.Clear(); CustomIds.Clear(); AndroidIds.Clear(); Groups.Clear(); Catalog.Clear();
-			Session = null; idSeq = 0; queue.Clear();
-		}
-
-		static void Deliver()
-		{
-			if (queue.Count == 0) return;
-			var batch = queue;               // calls made while delivering wait for the next frame
-			queue = new List<Action>();
-			foreach (var answer in batch)
-			{
-				try { answer(); }
-				catch (Exception e) { Debug.LogException(e); }
-			}
+			Session = null; idSeq = 0;
 		}
 
 		// Sends a call: it is carried out on a later frame with the session that was current when it was sent.
@@ -92,7 +78,7 @@ namespace PlayFab
 			object customData, bool needsLogin, Func<Account, TResult> work) where TResult : PlayFabResultCommon
 		{
 			var session = Session;
-			queue.Add(() => {
+			Engine.Later(() => {
 				TResult result = null;
 				PlayFabError error = null;
 				try

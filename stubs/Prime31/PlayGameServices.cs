@@ -28,7 +28,6 @@ namespace Prime31
 	{
 		static GPGPlayerInfo devicePlayer;   // the Google player who accepts sign-in on this device (set by a test)
 		static GPGPlayerInfo signedIn;
-		static List<Action> pending = new List<Action>();
 		static bool hooked;
 
 		public static bool isSignedIn() { return signedIn != null; }
@@ -40,7 +39,7 @@ namespace Prime31
 
 		public static void authenticate()
 		{
-			pending.Add(() => {
+			Engine.Later(() => {
 				if (devicePlayer == null) { GPGManager.RaiseFailed("Sign-in failed: no Google Play Games account signed in"); return; }
 				signedIn = devicePlayer;
 				GPGManager.RaiseSucceeded(signedIn.playerId);
@@ -59,25 +58,12 @@ namespace Prime31
 		{
 			if (hooked) return;
 			hooked = true;
-			Engine.BeforeUpdate += Deliver;
 			Engine.Resetting += Clear;
-		}
-
-		static void Deliver()
-		{
-			if (pending.Count == 0) return;
-			var batch = pending;
-			pending = new List<Action>();
-			foreach (var answer in batch)
-			{
-				try { answer(); }
-				catch (Exception e) { Debug.LogException(e); }
-			}
 		}
 
 		static void Clear()
 		{
-			devicePlayer = null; signedIn = null; pending.Clear();
+			devicePlayer = null; signedIn = null;
 			GPGManager.ClearHandlers();
 		}
 	}

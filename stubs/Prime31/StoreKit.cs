@@ -1,5 +1,5 @@
 // Stand-in for Prime31's StoreKit plug-in (iOS in-app purchases), written for this project.
-// The App Store's products and the buyer live in this process. Answers arrive on a later frame (Engine.BeforeUpdate).
+// The App Store's products and the buyer live in this process. Answers arrive on a later frame (Engine.Later).
 // A purchase fails (unpaid) unless a test's own call, PayForTest, has the buyer pay for that product.
 using System;
 using System.Collections.Generic;
@@ -49,7 +49,6 @@ namespace Prime31
 		static readonly Dictionary<string, Product> products = new Dictionary<string, Product>();
 		static readonly HashSet<string> paying = new HashSet<string>();          // products the buyer will pay for
 		static readonly List<StoreKitTransaction> owned = new List<StoreKitTransaction>();   // non-consumables bought
-		static List<Action> pending = new List<Action>();
 		static int nextTransaction = 1000;
 		static bool hooked;
 
@@ -57,7 +56,7 @@ namespace Prime31
 		public static void requestProductData(string[] productIdentifiers)
 		{
 			var ids = (string[])productIdentifiers.Clone();
-			pending.Add(() => {
+			Engine.Later(() => {
 				var list = new List<StoreKitProduct>();
 				foreach (var id in ids)
 				{
@@ -73,7 +72,7 @@ namespace Prime31
 		// Succeeds only for a known product the buyer pays for (PayForTest); otherwise the payment fails.
 		public static void purchaseProduct(string productIdentifier, int quantity)
 		{
-			pending.Add(() => {
+			Engine.Later(() => {
 				Product p;
 				if (productIdentifier == null || !products.TryGetValue(productIdentifier, out p)) { StoreKitManager.RaiseFailed("Invalid product identifier: " + productIdentifier); return; }
 				if (!paying.Remove(productIdentifier)) { StoreKitManager.RaiseFailed("Payment not completed"); return; }
@@ -87,7 +86,7 @@ namespace Prime31
 		// Sends each non-consumable bought before as a successful purchase again, then says it has finished.
 		public static void restoreCompletedTransactions()
 		{
-			pending.Add(() => {
+			Engine.Later(() => {
 				foreach (var t in owned.ToArray()) StoreKitManager.RaiseSuccess(t);
 				StoreKitManager.RaiseRestoreFinished();
 			});
@@ -110,25 +109,12 @@ namespace Prime31
 		{
 			if (hooked) return;
 			hooked = true;
-			Engine.BeforeUpdate += Deliver;
 			Engine.Resetting += Clear;
-		}
-
-		static void Deliver()
-		{
-			if (pending.Count == 0) return;
-			var batch = pending;
-			pending = new List<Action>();
-			foreach (var answer in batch)
-			{
-				try { answer(); }
-				catch (Exception e) { Debug.LogException(e); }
-			}
 		}
 
 		static void Clear()
 		{
-			products.Clear(); paying.Clear(); owned.Clear(); pending.Clear();
+			products.Clear(); paying.Clear(); owned.Clear();
 			StoreKitManager.ClearHandlers();
 		}
 	}

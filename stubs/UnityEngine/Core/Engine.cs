@@ -23,6 +23,10 @@ namespace UnityEngine
         public static event Action Resetting;
         /// Raised each frame after the fixed steps, before Start and Update.
         public static event Action BeforeUpdate;
+        /// Answers of the service stand-ins, carried out on the next frame before BeforeUpdate, as over
+        /// the network; what is queued while they run waits one more frame.
+        public static void Later(Action answer) { s_Later.Add(answer); }
+        static List<Action> s_Later = new List<Action>();
         /// Raised when a scene load has been carried out, with the scene's name.
         public static event Action<string> SceneLoaded;
         /// Application.OpenURL records each URL here.
@@ -62,6 +66,7 @@ namespace UnityEngine
             OpenedURLs.Clear();
             QuitRequested = false;
             Errors.Clear();
+            s_Later.Clear();
             if (Resetting != null) Resetting();
         }
 
@@ -110,6 +115,9 @@ namespace UnityEngine
                 }
                 finally { Time.s_InFixed = false; }
             }
+            var answers = s_Later;
+            s_Later = new List<Action>();
+            foreach (var answer in answers) Raise(answer, null);
             Raise(BeforeUpdate, null);
             CallStarts();
             CallAll("Update");
