@@ -8,7 +8,7 @@ using UnityEngine;
 /// This client's connection, lobby, room, networked objects and RPCs. The server side (one lobby of
 /// rooms per region and game version) lives in this process; other players are what a test adds
 /// through the driving members at the end. Server answers and PUN's callbacks arrive on a later frame
-/// (Engine.BeforeUpdate), sent by name to every active GameObject as PUN classic does.
+/// (Engine.Later), sent by name to every active GameObject as PUN classic does.
 public static class PhotonNetwork
 {
     public const int MAX_VIEW_IDS = 1000;
