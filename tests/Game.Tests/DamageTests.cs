@@ -7,24 +7,6 @@ public class DamageTests : GameTest
 {
 	// ---- the scene parts the jobs use ------------------------------------------------------
 
-	// The player joins with a side, which sets the "mySide" player property that kill credit reads
-	// (as GameManagerNET.OnJoinedRoom does), and spawns as GameManager.Spawn does offline.
-	static void Spawn(string callsign, int side)
-	{
-		PhotonNetwork.offlineMode = true;
-		PhotonNetwork.InstantiateInRoomOnly = false;
-		PhotonNetwork.playerName = callsign;
-		Global.playerSide = side;
-		PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "mySide", side } });
-		Global.PlayerAircraftName = "P-51";
-		new GameObject("SeaLevel").tag = "SeaLevel";
-		var net = new GameObject("P-51_network");
-		net.AddComponent<PhotonView>();
-		Resources.Add("P-51_network", Engine.Prefab(net));
-		var gm = new GameObject("GameManager");
-		gm.SetActive(false);
-		gm.AddComponent<GameManager>().Spawn(new GameObject("SpawnSpot").transform);
-	}
 
 	// The flight environment: the room manager that scores, and the subtitle line for its texts.
 	static GameObject FlightEnvironment()
@@ -44,13 +26,6 @@ public class DamageTests : GameTest
 		cam.AddComponent<Camera>();
 	}
 
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go.AddComponent<T>();
-	}
 
 	static SimDamagablePart Unit(string name, int side, float health)
 	{

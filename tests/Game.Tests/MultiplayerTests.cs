@@ -87,12 +87,6 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		return env;
 	}
 
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform);
-		return go.AddComponent<T>();
-	}
 
 	// The message box above the panels, as the scene holds it.
 	static MessageBoxCaller MessageBox(GameObject above)

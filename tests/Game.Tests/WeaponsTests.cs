@@ -7,24 +7,6 @@ public class WeaponsTests : GameTest
 {
 	// ---- the scene parts the jobs use ------------------------------------------------------
 
-	// The player joins with a side, which sets the "mySide" player property that kill credit reads
-	// (as GameManagerNET.OnJoinedRoom does), and spawns as GameManager.Spawn does offline.
-	static void Spawn(string callsign, int side)
-	{
-		PhotonNetwork.offlineMode = true;
-		PhotonNetwork.InstantiateInRoomOnly = false;
-		PhotonNetwork.playerName = callsign;
-		Global.playerSide = side;
-		PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "mySide", side } });
-		Global.PlayerAircraftName = "P-51";
-		new GameObject("SeaLevel").tag = "SeaLevel";
-		var net = new GameObject("P-51_network");
-		net.AddComponent<PhotonView>();
-		Resources.Add("P-51_network", Engine.Prefab(net));
-		var gm = new GameObject("GameManager");
-		gm.SetActive(false);
-		gm.AddComponent<GameManager>().Spawn(new GameObject("SpawnSpot").transform);
-	}
 
 	// The touch-control canvas: the weapon text and button, and what its Update reads.
 	static AdvancedTouchControlController TouchControls()
@@ -44,12 +26,6 @@ public class WeaponsTests : GameTest
 		return c;
 	}
 
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
-	}
 
 	// The player's aircraft (inactive until the test has set it up) with its weapons manager.
 	static WeaponsManager PlayerAircraft(out GameObject plane)
