@@ -442,24 +442,6 @@ public class AccountTests : GameTest, IDisposable
 		return box;
 	}
 
-	// A panel under parent with T on it and its UI fields filled, as the scene holds them.
-	static T Panel<T>(Component parent, string name) where T : MonoBehaviour
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent.transform);
-		var c = go.AddComponent<T>();
-		foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			bool ui = f.FieldType.Namespace == "UnityEngine.UI" && typeof(Component).IsAssignableFrom(f.FieldType);
-			if (!ui && f.FieldType != typeof(GameObject)) continue;
-			var part = new GameObject(f.Name);
-			part.transform.SetParent(go.transform);
-			f.SetValue(c, ui ? part.AddComponent(f.FieldType.IsAbstract ? typeof(Image) : f.FieldType) : part);
-		}
-		go.SetActive(true);
-		return c;
-	}
 
 	static PlayfabLib PlayFabSync(Component parent)
 	{
@@ -473,16 +455,7 @@ public class AccountTests : GameTest, IDisposable
 		box.OKButtonClick();
 	}
 
-	static void Until(Func<bool> done, int frames = 400)
-	{
-		for (int i = 0; i < frames && !done(); i++) { Engine.Step(0.02f); Thread.Sleep(5); }
-	}
 
-	static WWW Wait(WWW w)
-	{
-		while (!w.isDone) Thread.Sleep(2);
-		return w;
-	}
 
 	string CloudSave()
 	{

@@ -1,4 +1,8 @@
+using System;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's world and the services' state are static, as Unity's are: tests run one at a time.
@@ -38,5 +42,38 @@ public abstract class GameTest
 		var gm = new GameObject("GameManager");
 		gm.SetActive(false);
 		gm.AddComponent<GameManager>().Spawn(new GameObject("SpawnSpot").transform);
+	}
+
+	// A panel under parent with T on it and its UI fields filled, as the scene holds them.
+	protected static T Panel<T>(Component parent, string name, bool active = true) where T : MonoBehaviour
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent.transform);
+		var c = go.AddComponent<T>();
+		foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			bool ui = f.FieldType.Namespace == "UnityEngine.UI" && typeof(Component).IsAssignableFrom(f.FieldType);
+			if (!ui && f.FieldType != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(f.FieldType)) continue;
+			var part = new GameObject(f.Name);
+			part.transform.SetParent(go.transform);
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, part);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(c, part.transform);
+			else f.SetValue(c, part.AddComponent(f.FieldType.IsAbstract ? typeof(Image) : f.FieldType));
+		}
+		go.SetActive(active);
+		return c;
+	}
+
+	// Steps frames in real time too, for what arrives over HTTP or takes real time.
+	protected static void Until(Func<bool> done, int frames = 400)
+	{
+		for (int i = 0; i < frames && !done(); i++) { Engine.Step(0.02f); Thread.Sleep(5); }
+	}
+
+	protected static WWW Wait(WWW w)
+	{
+		while (!w.isDone) Thread.Sleep(2);
+		return w;
 	}
 }

@@ -22,11 +22,6 @@ public class MenuTests : GameTest
 		return s;
 	}
 
-	// Steps frames in real time too, for what arrives over HTTP or takes real time.
-	private static void RunUntil(Func<bool> done, int frames = 1000)
-	{
-		for (int i = 0; i < frames && !done(); i++) { Engine.Step(0.02f); Thread.Sleep(2); }
-	}
 
 	// J02
 	[Fact]
@@ -150,7 +145,7 @@ public class MenuTests : GameTest
 
 			region.dropDownServerSelector.value = 3;
 			Assert.Equal(CloudRegionCode.eu, GlobalGamePlayRegionController.selected_region_code);
-			RunUntil(() => events.txtEvents.text.Length > 0);
+			Until(() => events.txtEvents.text.Length > 0);
 			Engine.Run(10f);
 			Assert.Equal("(3 playing)", midway.txtText.text);
 			Assert.Equal(string.Empty, stalingrad.txtText.text);     // the aircraft can't fly there
@@ -160,7 +155,7 @@ public class MenuTests : GameTest
 
 			region.dropDownServerSelector.value = 2;
 			Assert.Equal("Updating...", midway.txtText.text);
-			RunUntil(() => events.txtEvents.text.Length == 0);
+			Until(() => events.txtEvents.text.Length == 0);
 			Engine.Run(10f);
 			Assert.Equal("(0 playing)", midway.txtText.text);
 			Assert.Equal("(0 playing)", sum.txtSUM.text);
