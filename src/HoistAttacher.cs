@@ -46,7 +46,7 @@ public class HoistAttacher : MonoBehaviour {
 			joint.connectedBody = tHoist.parent.GetComponent<Rigidbody>();
 			hoistStatus = HoistStatus.Attached;
 			if(isMaster){
-				SendMessageUpwards("HoistAttached");
+				SendMessageUpwards("HoistAttached", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		
@@ -76,7 +76,7 @@ public class HoistAttacher : MonoBehaviour {
 		tHoist = null;
 
 		if(isMaster){
-			SendMessageUpwards("HoistReleased");
+			SendMessageUpwards("HoistReleased", SendMessageOptions.DontRequireReceiver);
 		}
 		
 		// The cargo stays in Waiting for 30 seconds after release before it can be hooked again.

@@ -208,8 +208,9 @@ public class SimAircraft : MonoBehaviour {
 			airDensity = atm.density + (Mathf.Pow(altitude - serviceCeiling_meter,1.15f) * 0.001f);
 		}
 
-		// Drag eases toward its target instead of jumping; gear adds half its coefficient.
-		myRigid.drag = Mathf.Lerp(myRigid.drag, (bodyDragCo + gearDrag + airbrakeDrag) * (airDensity), Time.deltaTime * 4.0f);
+		// Drag eases toward its target instead of jumping; gear adds half its coefficient; the
+		// altitude factor (SimAircraftDragPerformance) scales it.
+		myRigid.drag = Mathf.Lerp(myRigid.drag, (bodyDragCo + gearDrag + airbrakeDrag) * (airDensity) * dragAltitudeFactor, Time.deltaTime * 4.0f);
 		
 		if (transformCG)
 			myRigid.centerOfMass = transformCG.localPosition;

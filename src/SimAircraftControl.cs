@@ -147,6 +147,15 @@ public class SimAircraftControl : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The winch has let the glider go (SimWinchLaunch.ReleaseHook).
+	/// </summary>
+	void hookReleased (bool released) {
+		if (statsText) {
+			statsText.AddText ("Hook released");
+		}
+	}
+
 	void FlapsUp () {
 		if (flapIndex > 0) {
 			SetFlapIndex (flapIndex - 1);

@@ -16,6 +16,10 @@ public bool hasBlastDoors = true;
 	}
 	
 	void OnPhotonPlayerConnected(){
+		// The master tells a joining player the wave phase (RoomManagerNET.SyncWaveNow).
+		if(PhotonNetwork.isMasterClient){
+			SendMessageUpwards("SyncWaveNow", GetComponent<Animation>()["wave"].time);
+		}
 	}
 	void remoteSyncWaveNow(float waveTime){
 		// Sets the wave clip time so clients can share the same wave phase.

@@ -69,7 +69,9 @@ public class SimFuelConsumption : MonoBehaviour
 
     void SlowStart()
     {
-        currentIntFuel = maxIntFuel * GlobalDifficulty.fuelLoad;
+        // The player's fuel load; an AI keeps its own load (Start, SetFuelLoadPercent).
+        if (!isAI)
+            currentIntFuel = maxIntFuel * GlobalDifficulty.fuelLoad;
 
         foreach (GameObject go in dropTankRacks)
         {

@@ -159,15 +159,27 @@ public class SimTurbineEngine : MonoBehaviour
 			}
 		} else {
 			if (engineON) {
-				engineRPM = Mathf.Lerp (engineRPM, engineMaxRPM, Time.fixedDeltaTime * engineUPResponse);
+				engineRPM = Mathf.Lerp (engineRPM, engineMaxRPM, Time.deltaTime * engineUPResponse);
 			} else {
-				engineRPM = Mathf.Lerp (engineRPM, 0f, Time.fixedDeltaTime * engineDNResponse);
+				engineRPM = Mathf.Lerp (engineRPM, 0f, Time.deltaTime * engineDNResponse);
 			}
 		}
 
 		// 0 at idle and 1 at max, floored at 0 below idle. 3500 RPM gives 0.5.
 		enginePercent = Mathf.Max ((engineRPM - engineMinRPM) / (engineMaxRPM - engineMinRPM), 0);
 
+		// A running jet engine lights the afterburner at full throttle and puts it out below.
+		bool burn = useThrottle && engineON && !engineDestroyed && !isPistonEngine && aircraftControl.inputThrottle >= 0.99f;
+		if (burn != afterBurner) {
+			afterBurner = burn;
+			SendMessageUpwards (burn ? "AfterburnON" : "AfterburnOFF", SendMessageOptions.DontRequireReceiver);
+		}
+		if (afterBurnerRenderer) {
+			afterBurnerRenderer.enabled = afterBurner;
+		}
+		if (afterBurnerRenderer2) {
+			afterBurnerRenderer2.enabled = afterBurner;
+		}
 
 
 	}

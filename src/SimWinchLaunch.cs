@@ -28,6 +28,10 @@ public class SimWinchLaunch : MonoBehaviour {
 		touchHookRelease.touchEventTarget = this.gameObject;
 
 		FlightEnvironment = GameObject.FindGameObjectWithTag ("FlightEnvironment");
+
+		// The hook button of the touch controls releases the cable.
+		FindObjectOfType<AdvancedTouchControlController> ().goHook = gameObject;
+		FindObjectOfType<AdvancedTouchControlController> ().EnableTapHook (true);
 	}
 
 	IEnumerator StartLauncher(){
@@ -40,7 +44,7 @@ public class SimWinchLaunch : MonoBehaviour {
 
 	void TouchTap(string source)
 	{
-		if (source == "hook")
+		if (source == "hook" || source == "tapHook")
 		{
 			FlightEnvironment.BroadcastMessage("ReleaseHook");
 		}

@@ -70,6 +70,9 @@ public class TankMechanicControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		// An AI tank takes neither the player's joystick nor the player's HUD speed.
+		if (isAI)
+			return;
 		// Capped at limit + 10 so the readout stays bounded, e.g. 16.5 m/s shows as about 37 mph.
 		speed = Mathf.Min(mainRig.velocity.magnitude, maxSpeed_ms + 10);
 		advControl.textSPEED.text = Mathf.RoundToInt(speed * conv_factor).ToString();

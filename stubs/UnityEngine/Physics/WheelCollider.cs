@@ -12,7 +12,8 @@ namespace UnityEngine
     }
 
     /// The wheel hangs from its centre down the object's -up axis. Its ground test is a ray of
-    /// suspensionDistance + radius against other colliders' bounds. Each physics step, on the ground, the motor
+    /// suspensionDistance + radius against other colliders' bounds. Each physics step, on the ground, the suspension
+    /// spring and damper push the body up at the contact, the motor
     /// pushes the body along the wheel's heading (motorTorque / radius, level with the centre of mass) and the brake holds it back (brakeTorque / radius,
     /// never past a stop); rpm follows the body's speed along the heading, and dies away by wheelDampingRate in the air.
     public class WheelCollider : Collider
@@ -109,6 +110,10 @@ namespace UnityEngine
                 rpm = speed / (2f * Mathf.PI * r) * 60f;
                 if (body != null && !body.isKinematic && dt > 0f)
                 {
+                    // The suspension holds the body up: spring on the compression, damper on its speed, never pulling.
+                    JointSpring s = suspensionSpring;
+                    float hold = Math.Max(0f, s.spring * compression + s.damper * m_CompressionSpeed);
+                    if (hold > 0f) body.AddForceAtPosition(transform.up * hold, rh.point);
                     float push = motorTorque / r;
                     if (brakeTorque > 0f && speed != 0f)
                     {

@@ -1,0 +1,228 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs J05-J14: fly, touch controls, autopilot, systems, fuel, helicopter, carrier, winch, sling load, vehicles.
+public class FlightTests : GameTest
+{
+	// The flight HUD canvas with its touch controls, as the scene holds it; the controls' statics start neutral.
+	static AdvancedTouchControlController Controls()
+	{
+		AdvancedTouchControlController.aileronControl = AdvancedTouchControlController.elevatorControl = 0f;
+		AdvancedTouchControlController.rudderControl = AdvancedTouchControlController.throttleControl = 0f;
+		AdvancedTouchControlController.aileronCalibrate = AdvancedTouchControlController.elevatorCalibrate = 0f;
+		AdvancedTouchControlController.aileronTrimControl = AdvancedTouchControlController.elevatorTrimControl = 0f;
+		AdvancedTouchControlController.rudderTrimControl = 0f;
+		AdvancedTouchControlController.useAccleroZ = false;
+		AdvancedTouchControlController.vehicle_joyStick = Vector2.zero;
+		GlobalInput.easyFlightModel = false;
+		GlobalInput.jetEngineStartTimeFactor = 0.1f;
+		GlobalInput.inputRudSense = GlobalInput.inputEleSense = GlobalInput.inputAilSense = 1f;
+		GlobalGraphics.simplifyGraphic = 1;
+		GlobalNetwork.isUnlimitedFuel = false;
+		Global.onlineMode = Global.OnlineMode.Survival;
+		PhotonNetwork.offlineMode = true;
+		new GameObject("FlightEnvironment").tag = "FlightEnvironment";
+		new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+
+		var canvas = new GameObject("Gui_Canvas_B_AdvTouchControl");
+		var c = canvas.AddComponent<AdvancedTouchControlController>();
+		c.sldThrottle = Child<Slider>(canvas, "Throttle");
+		c.sldRudder = Child<Slider>(canvas, "Rudder");
+		c.sldRudder.minValue = -1f;
+		c.vehicle_joystickController = Child<JoystickController>(canvas, "Joystick");
+		c.textTHRPercent = Child<Text>(canvas, "THR");
+		c.textSPEED = Child<Text>(canvas, "SPEED");
+		c.textSPEEDUnit = Child<Text>(canvas, "SPEEDUnit");
+		c.textFuelPercent = Child<Text>(canvas, "Fuel");
+		c.textFLAPS = Child<Text>(canvas, "FLAPS");
+		c.buttonGear = Child<Button>(canvas, "Gear");
+		c.buttonHook = Child<Button>(canvas, "Hook");
+		c.buttonAuto = Child<Button>(canvas, "Auto");
+		c.statsTextManager = Child<StatTextManager>(canvas, "Stats");
+		c.statsTextManager.textStatText = Child<Text>(canvas, "StatsText");
+		c.statsTextManager.aud = c.statsTextManager.gameObject.AddComponent<AudioSource>();
+		return c;
+	}
+
+	static GameObject Node(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Node(parent, name).AddComponent<T>();
+	}
+
+	static SimAirfoil Airfoil(GameObject parent, SimAircraft aircraft, string name, Vector3 pos, float area, float roll = 0f)
+	{
+		var f = Child<SimAirfoil>(parent, name);
+		f.transform.localPosition = pos;
+		f.transform.localEulerAngles = new Vector3(0f, 0f, roll);
+		f.aircraft = aircraft;
+		f.atmosphere = aircraft.GetComponent<SimAtmosphere>();
+		f.wingArea = area;
+		return f;
+	}
+
+	// A 5 t jet as its prefab holds it: body, wings (NACA 2412), tail and fin (plate), a turbine with jet thrust,
+	// the pilot's controls. Flying level at the given speed and height above a sea-level marker.
+	static SimAircraft Jet(float height, float speed)
+	{
+		new GameObject("SeaLevel").tag = "SeaLevel";
+		var root = new GameObject("Jet");
+		root.tag = "Player";
+		root.transform.position = new Vector3(0f, height, 0f);
+		var rb = root.AddComponent<Rigidbody>();
+		rb.mass = 5000f;
+		rb.velocity = new Vector3(0f, 0f, speed);
+		root.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 12f);
+		var aircraft = root.AddComponent<SimAircraft>();
+		aircraft.myRigid = rb;
+		aircraft.bodyDragCo = 0.01f;
+		root.AddComponent<SimAtmosphere>().aircraft = aircraft;
+		var control = root.AddComponent<SimAircraftControl>();
+
+		var wings = Node(root, "Wings");
+		wings.AddComponent<SimNACA_2412>();
+		control.ailLeft = Airfoil(wings, aircraft, "WingL", new Vector3(-3f, 0f, 0f), 19f);
+		control.ailRight = Airfoil(wings, aircraft, "WingR", new Vector3(3f, 0f, 0f), 19f);
+		var tail = Node(root, "Tail");
+		tail.AddComponent<SimNACA_plate>().extAirfoils = new SimAirfoil[0];
+		control.eleLeft = Airfoil(tail, aircraft, "ElevatorL", new Vector3(-1.5f, 0f, -6f), 3f);
+		control.eleRight = Airfoil(tail, aircraft, "ElevatorR", new Vector3(1.5f, 0f, -6f), 3f);
+		control.rudder = Airfoil(tail, aircraft, "Fin", new Vector3(0f, 1.5f, -6f), 3f, 90f);
+
+		var engine = Child<SimTurbineEngine>(root, "Engine");
+		engine.transform.localPosition = new Vector3(0f, 0f, -5f);
+		engine.aircraftControl = control;
+		engine.useThrottle = true;
+		engine.engineON = true;
+		engine.engineRPM = 1000f;
+		var thrust = engine.gameObject.AddComponent<SimJetThrust>();
+		thrust.atmosphere = aircraft.GetComponent<SimAtmosphere>();
+		thrust.turbineEngine = engine;
+		thrust.aircraft = aircraft;
+		thrust.RPM_Thurst_Ratio = 3f;
+
+		// The relay of the aircraft's events (offline it only passes MaxPowerON to the flight environment).
+		root.AddComponent<StateSyncNET>();
+		return aircraft;
+	}
+
+	static void NoErrors()
+	{
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	static void Tilt(float x, float y)
+	{
+		Input.acceleration = new Vector3(x, y, 0f);
+	}
+
+	static float Lift(SimAircraft jet)
+	{
+		var c = jet.GetComponent<SimAircraftControl>();
+		return c.ailLeft.lift + c.ailRight.lift;
+	}
+
+
+
+	// J05: tilting the device back pulls the stick; the elevators and wings compute more lift and the jet pitches up.
+	[Fact]
+	public void Pulling_the_stick_at_speed_pitches_up_with_more_lift()
+	{
+		var controls = Controls();
+		var jet = Jet(1000f, 100f);
+		controls.sldThrottle.value = 0.6f;
+		Engine.Run(1f);
+		float pitch = jet.pitchAngle, lift = Lift(jet);
+
+		Tilt(0f, -0.5f);
+		Engine.Run(1.5f);
+
+		Assert.Equal(-0.6f, jet.GetComponent<SimAircraftControl>().inputEle, 3);
+		Assert.True(jet.pitchAngle > pitch + 5f, "pitch " + pitch + " -> " + jet.pitchAngle);
+		Assert.True(Lift(jet) > lift * 1.5f, "lift " + lift + " -> " + Lift(jet));
+		Assert.True(jet.myRigid.velocity.y > 5f);
+		NoErrors();
+	}
+
+	// J05: the throttle spools the turbine and raises thrust; full throttle lights the afterburner, less puts it out.
+	[Fact]
+	public void Thrust_rises_with_throttle_and_full_throttle_lights_the_afterburner()
+	{
+		var controls = Controls();
+		var jet = Jet(1000f, 100f);
+		var engine = jet.GetComponentInChildren<SimTurbineEngine>();
+		var thrust = jet.GetComponentInChildren<SimJetThrust>();
+		controls.sldThrottle.value = 0.3f;
+		Engine.Run(10f);
+		float low = thrust.thrustForce;
+		Assert.False(engine.afterBurner);
+
+		controls.sldThrottle.value = 1f;
+		Engine.Run(10f);
+		Assert.True(engine.afterBurner);
+		Assert.True(thrust.thrustForce > low + thrust.AfterBurnerThrust, low + " -> " + thrust.thrustForce);
+		Assert.Equal("100%", controls.textTHRPercent.text);
+
+		controls.sldThrottle.value = 0.8f;
+		Engine.Run(0.1f);
+		Assert.False(engine.afterBurner);
+		NoErrors();
+	}
+
+	// J05: the altitude drag factor scales the body drag.
+	[Fact]
+	public void Body_drag_follows_the_altitude_drag_factor()
+	{
+		Controls();
+		var jet = Jet(8000f, 150f);
+		var perf = jet.gameObject.AddComponent<SimAircraftDragPerformance>();
+		perf.simAircraft = jet;
+		perf.curveDragAltitude = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0.5f));
+		Engine.Run(3f);
+		Assert.InRange(jet.dragAltitudeFactor, 0.5f, 0.6f);
+		float density = jet.GetComponent<SimAtmosphere>().density;
+		Assert.Equal(jet.bodyDragCo * density * jet.dragAltitudeFactor, jet.myRigid.drag, 3);
+	}
+
+	// J06: tilting right rolls right; the flap buttons step the flaps; the rudder slider's sensitivity scales once.
+	[Fact]
+	public void Tilt_rolls_and_the_flap_buttons_set_the_flaps()
+	{
+		var controls = Controls();
+		var jet = Jet(1000f, 100f);
+		var control = jet.GetComponent<SimAircraftControl>();
+		control.flaps = new[] { control.ailLeft, control.ailRight };
+		controls.sldThrottle.value = 0.6f;
+		Tilt(0.3f, 0f);
+		Engine.Run(1f);
+		Assert.True(jet.bankAngle < -10f, "bank " + jet.bankAngle);
+
+		controls.TapFlapDn();
+		controls.TapFlapDn();
+		Assert.Equal(control.flapSettings[2], control.ailLeft.flap_constant);
+		Assert.Equal("FLAPS 2", controls.textFLAPS.text);
+		controls.TapFlapUp();
+		Assert.Equal(control.flapSettings[1], control.ailRight.flap_constant);
+		NoErrors();
+	}
+
+	[Fact]
+	public void Rudder_sensitivity_scales_the_slider_without_feeding_back()
+	{
+		var controls = Controls();
+		GlobalInput.inputRudSense = 2f;
+		controls.sldRudder.value = 0.25f;
+		Engine.Run(5f);
+		Assert.Equal(0.5f, AdvancedTouchControlController.rudderControl, 3);
+		GlobalInput.inputRudSense = -1f;
+		Engine.Run(5f);
+		Assert.Equal(-0.25f, AdvancedTouchControlController.rudderControl, 3);
+	}
+}
