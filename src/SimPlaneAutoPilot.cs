@@ -110,7 +110,7 @@ public class SimPlaneAutoPilot : MonoBehaviour {
 				if (!isAI) {
 					// Lets the player's throttle shift the target speed: input 0 gives -50, 0.5
 					// gives 0, 1 gives +50.
-					thrustFact = (simAircraftControl.inputThrottle*2-1)*50;
+					thrustFact = (AdvancedTouchControlController.throttleControl*2-1)*50;
 				}
 
 				// Proportional speed hold clamped to the throttle limits; e.g. 20 below target

@@ -85,6 +85,7 @@ public class FlightTests : GameTest
 		aircraft.bodyDragCo = 0.01f;
 		root.AddComponent<SimAtmosphere>().aircraft = aircraft;
 		var control = root.AddComponent<SimAircraftControl>();
+		control.pitchGain = 3f;
 
 		var wings = Node(root, "Wings");
 		wings.AddComponent<SimNACA_2412>();
@@ -224,5 +225,33 @@ public class FlightTests : GameTest
 		GlobalInput.inputRudSense = -1f;
 		Engine.Run(5f);
 		Assert.Equal(-0.25f, AdvancedTouchControlController.rudderControl, 3);
+	}
+
+	// J07: offline, the autopilot engages half a second after spawn and holds the altitude and speed it found
+	// (the stick through the elevators, the throttle by the player's lever), where the jet alone wanders
+	// ±100 m through its phugoid.
+	[Fact]
+	public void Autopilot_holds_the_set_altitude_and_speed()
+	{
+		var controls = Controls();
+		Global.onlineMode = Global.OnlineMode.Offline;
+		var jet = Jet(1000f, 100f);
+		var ap = Child<SimPlaneAutoPilot>(jet.gameObject, "AutoPilot");
+		ap.simAircraft = jet;
+		ap.simAircraftControl = jet.GetComponent<SimAircraftControl>();
+		controls.sldThrottle.value = 0.5f;
+		Engine.Run(1f);
+		Assert.True(ap.activate_auto_pilot);
+		Assert.Equal(1000f, ap.setASL, 0);
+		float worstAlt = 0f, worstSpeed = 0f;
+		for (int i = 0; i < 120; i++)
+		{
+			Engine.Run(0.5f);
+			worstAlt = Mathf.Max(worstAlt, Mathf.Abs(jet.altitude - ap.setASL));
+			worstSpeed = Mathf.Max(worstSpeed, Mathf.Abs(jet.fwdAirspeed - ap.setAirSpeed));
+		}
+		Assert.True(worstAlt < 3f, "altitude off by " + worstAlt);
+		Assert.True(worstSpeed < 5f, "speed off by " + worstSpeed);
+		NoErrors();
 	}
 }
