@@ -39,6 +39,7 @@ public class FlightTests : GameTest
 		c.buttonGear = Child<Button>(canvas, "Gear");
 		c.buttonHook = Child<Button>(canvas, "Hook");
 		c.buttonAuto = Child<Button>(canvas, "Auto");
+		foreach (var b in new[] { c.buttonGear, c.buttonHook, c.buttonAuto }) b.gameObject.AddComponent<Image>();
 		c.statsTextManager = Child<StatTextManager>(canvas, "Stats");
 		c.statsTextManager.textStatText = Child<Text>(canvas, "StatsText");
 		c.statsTextManager.aud = c.statsTextManager.gameObject.AddComponent<AudioSource>();
@@ -253,5 +254,108 @@ public class FlightTests : GameTest
 		Assert.True(worstAlt < 3f, "altitude off by " + worstAlt);
 		Assert.True(worstSpeed < 5f, "speed off by " + worstSpeed);
 		NoErrors();
+	}
+
+	// The jet's landing gear as the prefab holds it: the gear system with its animation mixer, three wheels.
+	static SimLandingGear Gear(SimAircraft jet)
+	{
+		var mixer = jet.gameObject.AddComponent<AnimationMixer>();
+		mixer.aircraft = jet;
+		mixer.aircraftControl = jet.GetComponent<SimAircraftControl>();
+		var gear = jet.gameObject.AddComponent<SimLandingGear>();
+		gear.animationMixer = mixer;
+		var wheels = new[] { new Vector3(0f, -1.5f, 4f), new Vector3(-2f, -1.5f, -1f), new Vector3(2f, -1.5f, -1f) };
+		gear.gearGOs = new GameObject[wheels.Length];
+		for (int i = 0; i < wheels.Length; i++)
+		{
+			var wheel = Child<WheelCollider>(jet.gameObject, "Wheel" + i);
+			wheel.transform.localPosition = wheels[i];
+			wheel.suspensionSpring = new JointSpring { spring = 100000f, damper = 10000f };
+			gear.gearGOs[i] = wheel.gameObject;
+		}
+		return gear;
+	}
+
+	// J08: the gear button raises the gear at any speed, but lowering it is refused above 150 m/s.
+	[Fact]
+	public void Gear_is_refused_above_its_speed()
+	{
+		var controls = Controls();
+		var jet = Jet(1000f, 160f);
+		var gear = Gear(jet);
+		controls.sldThrottle.value = 1f;
+		Engine.Run(0.1f);
+		Assert.Same(gear.gameObject, controls.goLandingGear);
+
+		controls.TapLandingGear();
+		Engine.Run(3.5f);
+		Assert.False(gear.isGearDown);
+		Assert.Equal(100000f, gear.gearGOs[0].GetComponent<WheelCollider>().brakeTorque);
+
+		controls.TapLandingGear();
+		Engine.Run(3.5f);
+		Assert.False(gear.isGearDown);
+		Assert.StartsWith("Exceed undercarriage speed.", controls.statsTextManager.textStatText.text);
+
+		jet.myRigid.velocity = new Vector3(0f, 0f, 100f);
+		Engine.Run(0.1f);
+		controls.TapLandingGear();
+		Engine.Run(3.5f);
+		Assert.True(gear.isGearDown);
+		Assert.True(gear.animationMixer.gearDown);
+		NoErrors();
+	}
+
+	// J09: the engine burns fuel by its thrust, the jet gets lighter, and the engine stops when the tank is dry.
+	[Fact]
+	public void Fuel_falls_with_burn_and_the_engine_stops_dry()
+	{
+		var controls = Controls();
+		GlobalDifficulty.fuelConsumptionScale = 1f;
+		GlobalDifficulty.fuelLoad = 1f;
+		var jet = Jet(3000f, 150f);
+		var engine = jet.GetComponentInChildren<SimTurbineEngine>();
+		var fuel = jet.gameObject.AddComponent<SimFuelConsumption>();
+		fuel.simJetThrust = jet.GetComponentInChildren<SimJetThrust>();
+		fuel.simTurbineEngine = engine;
+		fuel.aircraftRigid = jet.myRigid;
+		fuel.dropTankRacks = new GameObject[0];
+		fuel.maxIntFuel = 20f;
+		fuel.flowRate_idle_kg_per_hour = 100f;
+		controls.sldThrottle.value = 1f;
+		Engine.Run(7f);
+		Assert.InRange(fuel.currentIntFuel, 0.1f, 19.9f);
+		float mass = jet.myRigid.mass;
+		Assert.InRange(mass, fuel.emptyWeight + fuel.currentIntFuel * fuel.fuelDensity, fuel.emptyWeight + 20f * fuel.fuelDensity);
+
+		Engine.Run(30f);
+		Assert.True(fuel.currentIntFuel <= 0f);
+		Assert.False(engine.engineON);
+		Assert.False(engine.afterBurner);
+		Assert.True(jet.myRigid.mass < mass);
+		Engine.Run(20f);
+		Assert.True(engine.engineRPM < 1000f, "rpm " + engine.engineRPM);
+		NoErrors();
+	}
+
+	// J09: an AI keeps the fuel load it was given; the player's load does not overwrite it five seconds on.
+	[Fact]
+	public void An_AI_keeps_its_own_fuel_load()
+	{
+		Controls();
+		GlobalDifficulty.fuelConsumptionScale = 1f;
+		GlobalDifficulty.fuelLoad = 0.3f;
+		var jet = Jet(3000f, 150f);
+		var fuel = jet.gameObject.AddComponent<SimFuelConsumption>();
+		fuel.simJetThrust = jet.GetComponentInChildren<SimJetThrust>();
+		fuel.simTurbineEngine = jet.GetComponentInChildren<SimTurbineEngine>();
+		fuel.aircraftRigid = jet.myRigid;
+		fuel.dropTankRacks = new GameObject[0];
+		fuel.maxIntFuel = 1000f;
+		jet.BroadcastMessage("SetAIAircraft");
+		Engine.Run(1f);
+		jet.BroadcastMessage("SetFuelLoadPercent", 80f);
+		Engine.Run(6f);
+		Assert.Equal(800f, fuel.currentIntFuel, 1);
 	}
 }
