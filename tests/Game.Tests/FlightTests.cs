@@ -358,4 +358,158 @@ public class FlightTests : GameTest
 		Engine.Run(6f);
 		Assert.Equal(800f, fuel.currentIntFuel, 1);
 	}
+
+	// J10: the collective (the throttle lever) spools the turbine and the rotor; full collective climbs, low sinks;
+	// the tail rotor holds the heading against the main rotor's torque.
+	[Fact]
+	public void The_collective_lifts_the_helicopter()
+	{
+		var controls = Controls();
+		new GameObject("SeaLevel").tag = "SeaLevel";
+		var root = new GameObject("Heli");
+		root.tag = "Player";
+		root.transform.position = new Vector3(0f, 200f, 0f);
+		var rb = root.AddComponent<Rigidbody>();
+		rb.mass = 2000f;
+		root.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 10f);
+		var heli = root.AddComponent<SimAircraft>();
+		heli.isHeli = true;
+		heli.myRigid = rb;
+		heli.bodyDragCo = 0.01f;
+		var atmosphere = root.AddComponent<SimAtmosphere>();
+		atmosphere.aircraft = heli;
+		var control = root.AddComponent<SimAircraftControl>();
+		var engine = Child<SimTurbineEngine>(root, "Engine");
+		engine.aircraftControl = control;
+		engine.useThrottle = true;
+		engine.engineON = true;
+		engine.engineRPM = 3000f;
+		var rotor = Child<SimHeliRotor>(root, "Rotor");
+		rotor.transform.localPosition = new Vector3(0f, 2f, 0f);
+		rotor.rotorsAnimation = rotor.gameObject.AddComponent<Animation>();
+		rotor.rotorsAnimationClip = new AnimationClip("rotor", 1f);
+		rotor.rotorsAnimation.AddClip(rotor.rotorsAnimationClip, "rotor");
+		rotor.rotorSpinRender = new Renderer[0];
+		rotor.rotorStaticRender = new Renderer[0];
+		rotor.atmosphere = atmosphere;
+		rotor.aircraftControl = control;
+		rotor.aircraft = heli;
+		rotor.heliEngine = engine;
+
+		controls.sldThrottle.value = 1f;
+		Engine.Run(8f);
+		Assert.True(rb.velocity.y > 5f, "vy " + rb.velocity.y);
+		Assert.True(heli.altitude > 200f);
+		float full = rotor.liftForce;
+
+		controls.sldThrottle.value = 0.2f;
+		Engine.Run(8f);
+		Assert.True(rotor.liftForce < full / 2f);
+		Assert.True(rb.velocity.y < -1f, "vy " + rb.velocity.y);
+		Assert.InRange(rb.angularVelocity.y, -0.05f, 0.05f);
+		NoErrors();
+	}
+
+	// The blocker's collider in front of the wheels holds the aircraft while the catapult pulls (the stand-in
+	// solves no contacts, so this does it after each physics step).
+	class BlockerContact : MonoBehaviour
+	{
+		public SimCatapult catapult;
+		public Rigidbody body;
+		public float stopZ;
+
+		System.Collections.IEnumerator Start()
+		{
+			while (true)
+			{
+				yield return new WaitForFixedUpdate();
+				if (catapult.blocker.activeSelf && body.position.z > stopZ)
+				{
+					body.position = new Vector3(body.position.x, body.position.y, stopZ);
+					body.velocity = new Vector3(body.velocity.x, body.velocity.y, Mathf.Min(body.velocity.z, 0f));
+				}
+			}
+		}
+	}
+
+	// The carrier under the flight environment (whose room manager relays the deck events): deck, wave and blast
+	// door animations, one catapult with its blocker and the puller at the end of the track.
+	static SimCatapult Carrier()
+	{
+		var env = GameObject.FindGameObjectWithTag("FlightEnvironment");
+		env.AddComponent<RoomManagerNET>();
+		var carrier = Node(env, "Carrier");
+		var anim = carrier.AddComponent<Animation>();
+		foreach (var clip in new[] { "wave", "blast_door_3", "blast_door_4" }) anim.AddClip(new AnimationClip(clip, 2f), clip);
+		var mixer = carrier.AddComponent<SimCarrierAniMixer>();
+		var deck = Child<BoxCollider>(carrier, "Deck");
+		deck.transform.localPosition = new Vector3(0f, 10f, 0f);
+		deck.size = new Vector3(60f, 19f, 300f);
+		var catapult = Child<SimCatapult>(carrier, "Catapult3");
+		catapult.transform.localPosition = new Vector3(0f, 21f, 0f);
+		var trigger = catapult.gameObject.AddComponent<BoxCollider>();
+		trigger.isTrigger = true;
+		trigger.size = new Vector3(4f, 4f, 4f);
+		catapult.gameObject.AddComponent<AudioSource>().clip = new AudioClip("catapult", 10f);
+		catapult.catID = 3;
+		catapult.carrierAnimationMixer = mixer;
+		catapult.blocker = Node(catapult.gameObject, "Blocker");
+		catapult.tPuller = Node(carrier, "Puller").transform;
+		catapult.tPuller.localPosition = new Vector3(0f, 21f, 100f);
+		Child<ChatVik>(env, "Chat").textChat = Child<Text>(env, "ChatText");
+		return catapult;
+	}
+
+	// J11: taxied onto the catapult the jet is snapped to the track behind the blocker; after the attach delay the
+	// crew calls MAX POWER, full throttle is reported to the catapult, and 3-6 s later the blocker drops, the
+	// launch sounds and the catapult throws the jet off the bow.
+	[Fact]
+	public void The_catapult_launches_after_max_power()
+	{
+		var controls = Controls();
+		Random.InitState(1);
+		var catapult = Carrier();
+		var jet = Jet(22.7f, 0f);
+		jet.transform.position = new Vector3(0.5f, 22.7f, 0f);
+		jet.gameObject.AddComponent<SimCatapultData>().launchForce = 150000f;
+		jet.gameObject.AddComponent<AudioSource>().clip = new AudioClip("launch", 10f);
+		jet.gameObject.AddComponent<CatapultCockpitSoundPlayer>();
+		var gear = Gear(jet);
+		var contact = catapult.gameObject.AddComponent<BlockerContact>();
+		contact.catapult = catapult;
+		contact.body = jet.myRigid;
+		contact.stopZ = 0.5f;
+		var chat = Object.FindObjectOfType<ChatVik>().textChat;
+
+		Engine.Run(1f);
+		Assert.Equal(SimCatapult.CatMode.Attach, catapult.catMode);
+		Assert.Equal(0f, jet.transform.position.x, 3);
+		Assert.True(catapult.blocker.activeSelf);
+		Assert.Equal(0f, gear.animationMixer.ouSteering);
+		Assert.Equal("IDLE your throttle!", chat.text);
+		Assert.True(catapult.carrierAnimationMixer.GetComponent<Animation>()["blast_door_3"].speed > 0f);
+
+		Engine.Run(10f);
+		Assert.Equal(SimCatapult.CatMode.Rampup, catapult.catMode);
+		Assert.EndsWith("MAX POWER!", chat.text);
+		Assert.InRange(jet.transform.position.z, 0f, 0.6f);
+
+		controls.sldThrottle.value = 1f;
+		Engine.Run(0.1f);
+		Assert.Equal(SimCatapult.CatMode.Launch, catapult.catMode);
+		Engine.Run(2.8f);
+		Assert.True(catapult.blocker.activeSelf);
+		Assert.InRange(jet.transform.position.z, 0f, 0.6f);
+
+		Engine.Run(3.2f);
+		Assert.False(catapult.blocker.activeSelf);
+		Assert.True(jet.GetComponent<AudioSource>().isPlaying);
+		Assert.True(catapult.GetComponent<AudioSource>().isPlaying);
+		Engine.Run(5f);
+		Assert.Equal(SimCatapult.CatMode.Idle, catapult.catMode);
+		Assert.Null(catapult.tAircraft);
+		Assert.Equal(1f, gear.animationMixer.ouSteering);
+		Assert.True(jet.myRigid.velocity.z > 40f, "speed " + jet.myRigid.velocity.z);
+		NoErrors();
+	}
 }
