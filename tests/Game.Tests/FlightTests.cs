@@ -512,4 +512,106 @@ public class FlightTests : GameTest
 		Assert.True(jet.myRigid.velocity.z > 40f, "speed " + jet.myRigid.velocity.z);
 		NoErrors();
 	}
+
+	// J11: the hook button lowers the hook; the hook catches the deck wire and the wire pulls the landing jet to
+	// a stop; raising the hook lets the wire go.
+	[Fact]
+	public void A_wire_stops_a_landing_aircraft()
+	{
+		var controls = Controls();
+		var carrier = Carrier().transform.parent.gameObject;
+		var wire = Child<SimArresterWire>(carrier, "Wire1");
+		wire.transform.localPosition = new Vector3(0f, 20f, 60f);
+		var wireBox = wire.gameObject.AddComponent<BoxCollider>();
+		wireBox.isTrigger = true;
+		wireBox.size = new Vector3(30f, 1f, 1f);
+		wire.tLeftMail = Node(wire.gameObject, "NailL").transform;
+		wire.tRightNail = Node(wire.gameObject, "NailR").transform;
+		wire.wireRenderer1 = Child<LineRenderer>(wire.gameObject, "Line1");
+		wire.wireRenderer2 = Child<LineRenderer>(wire.gameObject, "Line2");
+
+		var jet = Jet(21.6f, 35f);
+		jet.transform.position = new Vector3(0f, 21.6f, -20f);
+		Gear(jet);
+		var hookControl = jet.gameObject.AddComponent<SimAircraftHookControl>();
+		var hook = Child<SimArresterHook>(jet.gameObject, "Hook");
+		hook.tag = "PlayerHook";
+		hook.transform.localPosition = new Vector3(0f, -1.5f, -6f);
+		hook.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+		hook.aircraftRig = jet.myRigid;
+		hook.tHookTop = Node(hook.gameObject, "HookTop").transform;
+		hook.hookController = hookControl;
+
+		Engine.Run(0.1f);
+		Assert.Same(jet.gameObject, controls.goHook);
+		controls.TapHook();
+		Assert.True(hookControl.hookDown);
+		Engine.Run(8f);
+		Assert.Same(wire.transform, hook.caughtWire);
+		Assert.Same(jet.transform, wire.tAircraft);
+		Assert.InRange(jet.myRigid.velocity.z, -1f, 1f);
+		Assert.InRange(jet.transform.position.z, 60f, 110f);
+		Assert.Equal(hook.tHookTop.position, wire.wireRenderer1.GetPosition(1));
+
+		controls.TapHook();
+		Engine.Run(0.1f);
+		Assert.False(hookControl.hookDown);
+		Assert.Null(wire.tAircraft);
+		Assert.Null(hook.caughtWire);
+		NoErrors();
+	}
+
+	// J12: "ready for takeoff" starts the winch, which tows the glider two seconds later; the hook button
+	// releases the cable and the glider is told.
+	[Fact]
+	public void The_winch_tows_the_glider_until_the_hook_is_released()
+	{
+		var controls = Controls();
+		var env = GameObject.FindGameObjectWithTag("FlightEnvironment");
+		var ground = Child<BoxCollider>(env, "Ground");
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.size = new Vector3(100f, 1f, 1000f);
+		Child<TouchReceiver>(controls.gameObject, "hook").tag = "uiControlHook";
+
+		var glider = new GameObject("Glider");
+		glider.tag = "Player";
+		glider.transform.position = new Vector3(0f, 1f, 300f);
+		var rb = glider.AddComponent<Rigidbody>();
+		rb.mass = 300f;
+		glider.AddComponent<BoxCollider>().size = new Vector3(15f, 1f, 7f);
+		glider.AddComponent<SimAircraftControl>();
+		foreach (float z in new[] { 1.5f, -1.5f })
+		{
+			var wheel = Child<WheelCollider>(glider, "Wheel");
+			wheel.transform.localPosition = new Vector3(0f, -0.5f, z);
+			wheel.radius = 0.3f;
+		}
+
+		var winch = Child<SimWinchLaunch>(env, "Winch");
+		winch.glider = rb;
+		winch.winchHook = Node(glider, "WinchHook").transform;
+		winch.winchHook.localPosition = new Vector3(0f, 0f, 2f);
+		winch.powerFactor = 3000f;
+		var panel = new GameObject("InFlightPanel").AddComponent<InFlightPanelScript>();
+		panel.FlightEnvironmentObject = env;
+		panel.ReadyForTakeoff = Node(panel.gameObject, "ReadyForTakeoff");
+		panel.cameraMover = Child<CameraMover>(panel.gameObject, "UICamera");
+
+		Engine.Run(1f);
+		Assert.Same(winch.gameObject, controls.goHook);
+		Assert.InRange(rb.velocity.magnitude, 0f, 0.1f);
+		panel.SendMessage("TouchTap", "tapReadyForTakeoff");
+		Assert.False(panel.ReadyForTakeoff.activeSelf);
+		Engine.Run(1.9f);
+		Assert.True(winch.release);
+		Engine.Run(2f);
+		Assert.False(winch.release);
+		Assert.True(rb.velocity.z < -3f, "speed " + rb.velocity.z);
+
+		controls.TapHook();
+		Assert.True(winch.release);
+		Assert.Null(winch.glider);
+		Assert.StartsWith("Hook released", controls.statsTextManager.textStatText.text);
+		NoErrors();
+	}
 }
