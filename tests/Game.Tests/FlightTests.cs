@@ -614,4 +614,53 @@ public class FlightTests : GameTest
 		Assert.StartsWith("Hook released", controls.statsTextManager.textStatText.text);
 		NoErrors();
 	}
+
+	// J13: the helicopter's hook touches the cargo, which is slung on a spring joint and a cable; carried into the
+	// drop-off zone it counts down and is let go three seconds later, and can be hooked again after 30 s.
+	[Fact]
+	public void A_sling_load_is_hooked_carried_and_released_in_the_zone()
+	{
+		Controls();
+		var env = GameObject.FindGameObjectWithTag("FlightEnvironment");
+		env.AddComponent<NaviText>().guiStyle = new GUIStyle();
+		var zone = Child<BoxCollider>(env, "DropOffZone");
+		zone.isTrigger = true;
+		zone.transform.position = new Vector3(0f, 0f, 200f);
+		zone.size = new Vector3(20f, 10f, 20f);
+		var cargo = Child<HoistAttacher>(env, "Cargo");
+		cargo.goCargo = cargo.gameObject;
+		cargo.lineRenderer = cargo.gameObject.AddComponent<LineRenderer>();
+		cargo.gameObject.AddComponent<Rigidbody>().useGravity = false;
+		cargo.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+
+		var heli = new GameObject("Heli");
+		heli.transform.position = new Vector3(0f, 10f, 0f);
+		var heliBody = heli.AddComponent<Rigidbody>();
+		heliBody.useGravity = false;
+		var hook = Child<BoxCollider>(heli, "Hook");
+		hook.tag = "Hoist";
+		hook.isTrigger = true;
+		hook.transform.localPosition = new Vector3(0f, -9f, 0f);
+		Engine.Run(0.1f);
+
+		var joint = cargo.GetComponent<SpringJoint>();
+		Assert.Equal(HoistAttacher.HoistStatus.Attached, cargo.hoistStatus);
+		Assert.Same(heliBody, joint.connectedBody);
+		Assert.Equal(cargo.slingLength, joint.maxDistance);
+		Assert.True(cargo.lineRenderer.enabled);
+		Assert.Equal(hook.transform.position, cargo.lineRenderer.GetPosition(1));
+
+		// Flown to the zone (the stand-in has no joint solver, so both are moved there).
+		heli.transform.position = new Vector3(0f, 10f, 200f);
+		cargo.transform.position = new Vector3(0f, 1f, 200f);
+		Engine.Run(2.5f);
+		Assert.Equal(HoistAttacher.HoistStatus.Waiting, cargo.hoistStatus);
+		Assert.NotNull(cargo.GetComponent<SpringJoint>());
+		Engine.Run(1f);
+		Assert.Null(cargo.GetComponent<SpringJoint>());
+		Assert.False(cargo.lineRenderer.enabled);
+		Engine.Run(30f);
+		Assert.Equal(HoistAttacher.HoistStatus.Released, cargo.hoistStatus);
+		NoErrors();
+	}
 }
