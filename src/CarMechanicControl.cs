@@ -97,9 +97,11 @@ public class CarMechanicControl : MonoBehaviour
 
 	void ApplyPowerToWheel (WheelCollider wheel, float maxBrakeTorque)
 	{
-		// In the ±0.1 dead zone the wheel brakes with the torque passed in: 2500 front, 1500 rear.
+		// In the ±0.1 dead zone the motor is off and the wheel brakes with the torque passed in: 2500
+		// front, 1500 rear.
 		if (Mathf.Abs (throttle) <= 0.1f) {
 			wheel.brakeTorque = maxBrakeTorque;
+			wheel.motorTorque = 0f;
 		} else {
 			wheel.brakeTorque = 0f;
 			// 90 HP at full throttle gives 1800.

@@ -663,4 +663,101 @@ public class FlightTests : GameTest
 		Assert.Equal(HoistAttacher.HoistStatus.Released, cargo.hoistStatus);
 		NoErrors();
 	}
+
+	static void Stick(AdvancedTouchControlController controls, float x, float y)
+	{
+		var data = new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(x, y) };
+		if (x == 0f && y == 0f) controls.vehicle_joystickController.OnPointerUp(data);
+		else controls.vehicle_joystickController.OnDrag(data);
+	}
+
+	static BoxCollider Ground()
+	{
+		var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.size = new Vector3(1000f, 1f, 1000f);
+		return ground;
+	}
+
+	// J14: in vehicle mode the touch joystick drives the car: motor torque on the wheels up to its top speed,
+	// steering by speed, the speed on the HUD; let go, the wheels brake it to a stop.
+	[Fact]
+	public void A_car_drives_with_the_joystick()
+	{
+		var controls = Controls();
+		Ground();
+		var root = new GameObject("Car");
+		root.tag = "Player";
+		root.transform.position = new Vector3(0f, 1f, 0f);
+		var rb = root.AddComponent<Rigidbody>();
+		rb.mass = 1500f;
+		root.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
+		var car = root.AddComponent<CarMechanicControl>();
+		car.mainRig = rb;
+		var wheels = new WheelCollider[4];
+		for (int i = 0; i < 4; i++)
+		{
+			wheels[i] = Child<WheelCollider>(root, "Wheel" + i);
+			wheels[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, -0.4f, i < 2 ? 1.4f : -1.4f);
+			wheels[i].radius = 0.35f;
+		}
+		car.tractionWheels_Front = car.steeringWheels = new[] { wheels[0], wheels[1] };
+		car.tractionWheels_Rear = new[] { wheels[2], wheels[3] };
+		Engine.Run(1f);
+		Assert.Equal("mph", controls.textSPEEDUnit.text);
+		Assert.InRange(root.transform.position.y, 0.8f, 1f);
+
+		Stick(controls, 100f, 150f);
+		Engine.Run(3f);
+		Assert.InRange(car.speed, 3f, car.maxSpeed_ms + 1f);
+		Assert.True(root.transform.position.z > 5f);
+		Assert.True(root.transform.position.x > 0.5f);
+		Assert.Equal(Mathf.RoundToInt(car.speed * car.conv_factor).ToString(), controls.textSPEED.text);
+
+		Stick(controls, 0f, 0f);
+		Engine.Run(3f);
+		Assert.True(car.speed < 0.1f, "speed " + car.speed);
+		NoErrors();
+	}
+
+	static TankMechanicControl Tank(string name)
+	{
+		var root = new GameObject(name);
+		var tank = root.AddComponent<TankMechanicControl>();
+		tank.mainRig = root.AddComponent<Rigidbody>();
+		tank.tCG = Node(root, "CG").transform;
+		tank.wheels_L = new[] { Child<HingeJoint>(root, "WheelL") };
+		tank.wheels_R = new[] { Child<HingeJoint>(root, "WheelR") };
+		tank.mainRig.useGravity = false;
+		return tank;
+	}
+
+	// J14: the tank's joystick sets each track's wheel motors: forward and right runs the left track faster;
+	// with the stick centred and the tank stopped the wheels are locked. An AI tank takes no part in it.
+	[Fact]
+	public void The_joystick_drives_the_player_tank_tracks_and_not_an_AI_tank()
+	{
+		var controls = Controls();
+		var tank = Tank("Tank");
+		var ai = Tank("AITank");
+		ai.SendMessage("SetAIAircraft");
+		Engine.Run(0.1f);
+		Assert.True(tank.wheels_L[0].useLimits);
+
+		Stick(controls, 94f, 188f);
+		Engine.Run(0.1f);
+		Assert.Equal(1f, tank.leftWheelControl);
+		Assert.Equal(0.75f, tank.rightWheelControl, 2);
+		Assert.Equal(tank.maxWheelVelocity, tank.wheels_L[0].motor.targetVelocity);
+		Assert.InRange(tank.wheels_R[0].motor.targetVelocity, 1120f, 1130f);
+		Assert.Equal(240f * 50f, tank.wheels_L[0].motor.force);
+		Assert.False(tank.wheels_L[0].useLimits);
+		Assert.Equal(0f, ai.wheels_L[0].motor.targetVelocity);
+		Assert.Equal(0f, ai.wheels_R[0].motor.targetVelocity);
+
+		Stick(controls, 0f, -188f);
+		Engine.Run(0.1f);
+		Assert.Equal(-tank.maxWheelVelocity * 0.5f, tank.wheels_L[0].motor.targetVelocity);
+		NoErrors();
+	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
     /// suspensionDistance + radius against other colliders' bounds. Each physics step, on the ground, the suspension
     /// spring and damper push the body up at the contact, the motor
     /// pushes the body along the wheel's heading (motorTorque / radius, level with the centre of mass) and the brake holds it back (brakeTorque / radius,
-    /// never past a stop); rpm follows the body's speed along the heading, and dies away by wheelDampingRate in the air.
+    /// never past a stop), and the tyre grips against sliding sideways (up to the suspension's load); rpm follows the body's speed along the heading, and dies away by wheelDampingRate in the air.
     public class WheelCollider : Collider
     {
         float m_SpinAngle, m_Compression, m_CompressionSpeed;
@@ -115,9 +115,9 @@ namespace UnityEngine
                     float hold = Math.Max(0f, s.spring * compression + s.damper * m_CompressionSpeed);
                     if (hold > 0f) body.AddForceAtPosition(transform.up * hold, rh.point);
                     float push = motorTorque / r;
+                    int wheels = Math.Max(1, body.GetComponentsInChildren<WheelCollider>().Length);
                     if (brakeTorque > 0f && speed != 0f)
                     {
-                        int wheels = Math.Max(1, body.GetComponentsInChildren<WheelCollider>().Length);
                         float stop = Math.Abs(speed) * body.mass / dt / wheels;
                         push -= Math.Sign(speed) * Math.Min(brakeTorque / r, stop);
                     }
@@ -125,6 +125,10 @@ namespace UnityEngine
                     Vector3 up = transform.up;
                     Vector3 at = rh.point + up * Vector3.Dot(body.worldCenterOfMass - rh.point, up);
                     if (push != 0f) body.AddForceAtPosition(heading * push, at);
+                    // Sideways grip: the tyre holds against sliding across its heading, up to the load on it.
+                    Vector3 side = Vector3.Cross(up, heading).normalized;
+                    float slip = Vector3.Dot(v, side);
+                    if (slip != 0f) body.AddForceAtPosition(side * (-Math.Sign(slip) * Math.Min(Math.Abs(slip) * body.mass / dt / wheels, hold)), at);
                 }
             }
             else
