@@ -760,4 +760,31 @@ public class FlightTests : GameTest
 		Assert.Equal(-tank.maxWheelVelocity * 0.5f, tank.wheels_L[0].motor.targetVelocity);
 		NoErrors();
 	}
+
+	// J11: when a player joins, the master's carrier sends the wave phase through the room manager, so every
+	// deck rolls in step.
+	[Fact]
+	public void A_joining_player_gets_the_carrier_wave_phase()
+	{
+		PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, "1.0");
+		Engine.Run(0.2f);
+		PhotonNetwork.CreateRoom("deck", new RoomOptions(), null);
+		Engine.Run(0.2f);
+		var env = new GameObject("FlightEnvironment");
+		env.AddComponent<PhotonView>();
+		env.AddComponent<RoomManagerNET>().chatBraretia = Child<ChatVik>(env, "Chat");
+		var carrier = Node(env, "Carrier");
+		var anim = carrier.AddComponent<Animation>();
+		anim.AddClip(new AnimationClip("wave", 20f), "wave");
+		carrier.AddComponent<SimCarrierAniMixer>().hasBlastDoors = false;
+		Engine.Run(1.5f);
+
+		PhotonNetwork.AddRemotePlayer("bob");
+		Engine.Run(0.1f);
+		var sync = PhotonNetwork.SentRPCs.Find(r => r.methodName == "RPC_SyncWaveNow");
+		Assert.NotNull(sync);
+		Assert.Equal(PhotonTargets.Others, sync.target);
+		Assert.InRange((float)sync.parameters[0], 1.3f, anim["wave"].time);
+		NoErrors();
+	}
 }
