@@ -3,10 +3,20 @@ using UnityEngine.UI;
 using Xunit;
 
 // Jobs J05-J14: fly, touch controls, autopilot, systems, fuel, helicopter, carrier, winch, sling load, vehicles.
-public class FlightTests : GameTest
+public class FlightTests : GameTest, System.IDisposable
 {
-	// The flight HUD canvas with its touch controls, as the scene holds it; the controls' statics start neutral.
-	static AdvancedTouchControlController Controls()
+	// The game's statics these tests (and the aircraft they fly) change go back to their defaults.
+	public void Dispose()
+	{
+		NeutralControls();
+		GlobalGraphics.simplifyGraphic = 0;
+		Global.onlineMode = Global.OnlineMode.Offline;
+		GlobalDifficulty.fuelConsumptionScale = 3f;
+		GlobalDifficulty.fuelLoad = 1f;
+		GlobalInput.heliStabConstant = 1f;
+	}
+
+	static void NeutralControls()
 	{
 		AdvancedTouchControlController.aileronControl = AdvancedTouchControlController.elevatorControl = 0f;
 		AdvancedTouchControlController.rudderControl = AdvancedTouchControlController.throttleControl = 0f;
@@ -18,9 +28,15 @@ public class FlightTests : GameTest
 		GlobalInput.easyFlightModel = false;
 		GlobalInput.jetEngineStartTimeFactor = 0.1f;
 		GlobalInput.inputRudSense = GlobalInput.inputEleSense = GlobalInput.inputAilSense = 1f;
+	}
+
+	// The flight HUD canvas with its touch controls, as the scene holds it; the controls' statics start neutral.
+	static AdvancedTouchControlController Controls()
+	{
+		NeutralControls();
 		GlobalGraphics.simplifyGraphic = 1;
 		GlobalNetwork.isUnlimitedFuel = false;
-		Global.onlineMode = Global.OnlineMode.Survival;
+		Global.onlineMode = Global.OnlineMode.Survival;   // not offline: no autopilot engages by itself
 		PhotonNetwork.offlineMode = true;
 		new GameObject("FlightEnvironment").tag = "FlightEnvironment";
 		new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
@@ -303,6 +319,29 @@ public class FlightTests : GameTest
 		Engine.Run(3.5f);
 		Assert.True(gear.isGearDown);
 		Assert.True(gear.animationMixer.gearDown);
+		NoErrors();
+	}
+
+	// J08: the hook button lowers the hook; raising the gear raises it too.
+	[Fact]
+	public void Raising_the_gear_raises_the_hook()
+	{
+		var controls = Controls();
+		var jet = Jet(1000f, 100f);
+		var gear = Gear(jet);
+		gear.simAircraftHook = jet.gameObject.AddComponent<SimAircraftHookControl>();
+		gear.simAircraftHook.animationMixer = gear.animationMixer;
+		Engine.Run(0.1f);
+		controls.TapHook();
+		Assert.True(gear.simAircraftHook.hookDown);
+		Assert.True(gear.animationMixer.hookDown);
+		Assert.Equal(Color.green, controls.buttonHook.GetComponent<Image>().color);
+
+		controls.TapLandingGear();
+		Engine.Run(3.5f);
+		Assert.False(gear.isGearDown);
+		Assert.False(gear.simAircraftHook.hookDown);
+		Assert.False(gear.animationMixer.hookDown);
 		NoErrors();
 	}
 
