@@ -231,6 +231,46 @@ public class FlightTests : GameTest, System.IDisposable
 		NoErrors();
 	}
 
+	static void Touch(Vector2 at, TouchPhase phase)
+	{
+		Input.SetTouches(new Touch { fingerId = 0, position = at, phase = phase });
+		Engine.Step(0.02f);
+	}
+
+	// J06: a finger tapping a touch button (the touch input finds the receiver under it) sends the tap to the
+	// button's target; here the pause button, which freezes the player's aircraft.
+	[Fact]
+	public void A_screen_tap_on_the_pause_button_pauses_the_flight()
+	{
+		var controls = Controls();
+		var jet = Jet(1000f, 100f);
+		var ui = new GameObject("UICamera");
+		ui.AddComponent<Camera>();
+		ui.AddComponent<TouchInput>();
+		var pause = new GameObject("InFlightPanel").AddComponent<PausePanelScript>();
+		var button = new GameObject("tapPause").AddComponent<TouchReceiver>();
+		button.transform.position = new Vector3(0f, 0f, 10f);
+		button.gameObject.AddComponent<BoxCollider>();
+		button.allowTap = true;
+		button.touchEventTarget = pause.gameObject;
+		Engine.Run(0.5f);
+
+		var center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		Touch(center, TouchPhase.Began);
+		Touch(center, TouchPhase.Stationary);
+		Touch(center, TouchPhase.Stationary);
+		Touch(center, TouchPhase.Ended);
+		Input.SetTouches();
+		Assert.True(pause.isPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(RigidbodyConstraints.FreezeAll, jet.myRigid.constraints);
+
+		pause.ResumeGame();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.InRange(jet.myRigid.velocity.magnitude, 95f, 100f);
+		NoErrors();
+	}
+
 	[Fact]
 	public void Rudder_sensitivity_scales_the_slider_without_feeding_back()
 	{
