@@ -840,6 +840,29 @@ public class FlightTests : GameTest, System.IDisposable
 		NoErrors();
 	}
 
+	// J14: the tank's tail camera turns the turret gunner toward the spot it aims at.
+	[Fact]
+	public void The_tank_camera_aims_the_turret()
+	{
+		var tank = new GameObject("Tank");
+		tank.AddComponent<Rigidbody>().useGravity = false;
+		new GameObject("CameraManager").AddComponent<CameraManager>().cameraControllers = new CameraController[0];
+		var gunner = Child<PlayableGunnerManager>(tank, "Turret");
+		gunner.directControl = true;
+		gunner.tYaw = gunner.transform;
+		gunner.tPitch = Node(gunner.gameObject, "Gun").transform;
+		var cam = Child<TankTailCamControl>(tank, "TailCam");
+		cam.myPlayer = tank;
+		cam.turretGunnerManager = gunner;
+		cam.turretAimSpot = Node(cam.gameObject, "AimSpot").transform;
+		cam.turretAimSpot.position = new Vector3(10f, 10f * Mathf.Sqrt(2f) * Mathf.Tan(30f * Mathf.Deg2Rad), 10f);
+		Engine.Run(3f);
+		Assert.False(gunner.directControl);
+		Assert.Equal(45f, gunner.tYaw.localEulerAngles.y, 0);
+		Assert.Equal(330f, gunner.tPitch.localEulerAngles.x, 0);
+		NoErrors();
+	}
+
 	// J11: when a player joins, the master's carrier sends the wave phase through the room manager, so every
 	// deck rolls in step.
 	[Fact]
