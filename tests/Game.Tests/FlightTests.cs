@@ -209,7 +209,7 @@ public class FlightTests : GameTest, System.IDisposable
 		Assert.Equal(jet.bodyDragCo * density * jet.dragAltitudeFactor, jet.myRigid.drag, 3);
 	}
 
-	// J06: tilting right rolls right; the flap buttons step the flaps; the rudder slider's sensitivity scales once.
+	// J06: tilting the device right rolls right; the flap buttons step the flaps.
 	[Fact]
 	public void Tilt_rolls_and_the_flap_buttons_set_the_flaps()
 	{
@@ -271,6 +271,7 @@ public class FlightTests : GameTest, System.IDisposable
 		NoErrors();
 	}
 
+	// J06: the rudder slider is scaled by the rudder sensitivity once, not again every frame.
 	[Fact]
 	public void Rudder_sensitivity_scales_the_slider_without_feeding_back()
 	{
