@@ -236,7 +236,7 @@ public class UnitTests : GameTest, IDisposable
 		GlobalPilotProfile.profileCallsign = "Wingman";   // a unit member elsewhere
 		new GameObject("Menu").AddComponent<GlobalGamePlayInterface>();
 		var list = Panel<UnitGameInvitationList>(box, "Invitations");
-		Engine.Run(1.1f);
+		Engine.Step(0.02f);
 		Until(() => list.panelInvitation.activeSelf);
 
 		Assert.Equal("Realistic - Midway  - by - Maverick (0 Allies vs 0 Axis)", list.dropInvitation.options.Single().text);
