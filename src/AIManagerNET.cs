@@ -127,6 +127,7 @@ public class AIManagerNET : Photon.MonoBehaviour
 		actor.BroadcastMessage ("SetTeamID", teamID);
 		actor.BroadcastMessage ("SetSkillLevel", skillLevel);
 		actor.BroadcastMessage ("SetAIWeapon", wpIndex);
+		actor.BroadcastMessage ("RequestSyncConnnect", gameObject, SendMessageOptions.DontRequireReceiver);
 
 		yield return new WaitForSeconds (5f);
 		actor.BroadcastMessage ("SetFuelLoadPercent", fuelLoadPercent);

@@ -58,6 +58,7 @@ public class AIUnitLib : MonoBehaviour
 		"NAZI_STUKA", "GERMAN/prop_Stuka_AI", "BOMBER", "NAZI",
 		"NAZI_HE111", "GERMAN/prop_HE111_AI", "BOMBER", "NAZI",
 		"JAPAN_PREM_A6M2", "JAPAN/prop_A6M2_AI", "FIGHTER", "JAPAN",
+		"JAPAN_A6M2", "JAPAN/prop_A6M2_AI", "FIGHTER", "JAPAN",
 		"JAPAN_A5M", "JAPAN/prop_A5M_AI", "FIGHTER", "JAPAN",
 		"JAPAN_A6M3", "JAPAN/prop_A6M3_AI", "FIGHTER", "JAPAN",
 		"JAP_KI_84", "JAPAN/prop_Ki-84_AI", "FIGHTER", "JAPAN",

@@ -68,6 +68,10 @@ public class ActionTrackTarget : MonoBehaviour {
 		}
 	}
 
+	void SetSkillIndex(float skill) {
+		skillFactor = skill;
+	}
+
 	void OnDestroy() {
 		// Only tAimPoint is destroyed here; tLooker is a child of this transform and goes with it.
 		Destroy (tAimPoint);

@@ -175,7 +175,7 @@ public class DogFight_AI : MonoBehaviour {
 				}
 			} else {
 				tAimPoint.position = myTarget.position;
-				auto.setAirSpeed = aircraft.topSpeed_kmh;
+				auto.setAirSpeed = aircraft.topSpeed_ms;
 			}
 
 			tLooker.LookAt (tAimPoint);

@@ -65,7 +65,7 @@ public class SimSAMpod_controller : MonoBehaviour {
 
 			float pitAng = tLooker.localEulerAngles.x;
 			if(pitAng>180) pitAng-=360;
-			pitAng = Mathf.Max(Mathf.Min(tLooker.localEulerAngles.x,maxPitch),minPitch);
+			pitAng = Mathf.Max(Mathf.Min(pitAng,Mathf.DeltaAngle(0,maxPitch)),Mathf.DeltaAngle(0,minPitch));
 			
 			// Maps yaw from 0..360 to -180..180 before clamping it to minYaw..maxYaw.
 			float yawAng = tLooker.localEulerAngles.y;

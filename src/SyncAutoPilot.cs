@@ -32,7 +32,7 @@ public class SyncAutoPilot : Photon.MonoBehaviour
 	
 	void SlowUpdate(){
 		
-		if(PhotonNetwork.offlineMode){
+		if(PhotonNetwork.offlineMode || !PhotonNetwork.isMasterClient){
 			
 			return;
 			

@@ -36,6 +36,13 @@ public class SyncDamage : Photon.MonoBehaviour {
 
 	}
 
+	// The actor's SimDamagablePart answers AIManagerNET's RequestSyncConnnect with this.
+	void SetSyncHealth(GameObject damagable){
+		actor = damagable;
+		actor_damagable = damagable.GetComponent<SimDamagablePart>();
+		actor.BroadcastMessage("SetSyncDamageRef", this, SendMessageOptions.DontRequireReceiver);
+	}
+
 
 
 

@@ -15,6 +15,7 @@ public class WeaponsManager : MonoBehaviour {
     public bool isRemote = false;
     public bool isAI = false;
     private void SetAIAircraft() { isAI = true; }
+    private void SetAIWeapon(int weaponIndex) { SetWeapon(weaponIndex); }
 	
 	AdvancedTouchControlController controlInput;
 	

@@ -1,0 +1,194 @@
+using UnityEngine;
+using Xunit;
+
+public class AITests : GameTest
+{
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	// The sea level at y = 0 and the ground under it on layer 8, which SimAircraft measures its AGL to.
+	static void World()
+	{
+		new GameObject("SeaLevel").tag = "SeaLevel";
+		var ground = new GameObject("Ground");
+		ground.layer = 8;
+		ground.transform.position = new Vector3(0f, -5f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(100000f, 10f, 100000f);
+	}
+
+	// An AI plane laid out as its prefab: the body (damage, radar, AI flag), FlightSimulation (model,
+	// controls, autopilot), Guns (weapons manager, one gun) and AI (the action manager and its behaviours:
+	// formation, formation flying, route flying, and the target search holding the dogfight AI).
+	static ActionManager_AI Plane(Vector3 position, Vector3 velocity)
+	{
+		var root = new GameObject("AIPlane");
+		root.SetActive(false);
+		root.transform.position = position;
+		root.tag = "Aircraft";
+		root.layer = 9;
+		var rig = root.AddComponent<Rigidbody>();
+		rig.mass = 3000f;
+		rig.useGravity = false;
+		rig.velocity = velocity;
+		root.AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 10f);
+		root.AddComponent<SimDamagablePart>();
+		root.AddComponent<AircraftMasterSetting>().isAI_Aircraft = true;
+		var radar = root.AddComponent<SimRadar>();
+		radar.targetLayer = 1 << 9;
+
+		var fs = Child(root, "FlightSimulation");
+		var aircraft = fs.AddComponent<SimAircraft>();
+		aircraft.myRigid = rig;
+		aircraft.bodyDragCo = 0f;
+		aircraft.topSpeed_kmh = 600f;
+		fs.AddComponent<SimAtmosphere>().aircraft = aircraft;
+		var control = fs.AddComponent<SimAircraftControl>();
+		var autopilot = fs.AddComponent<SimPlaneAutoPilot>();
+		autopilot.simAircraft = aircraft;
+		autopilot.simAircraftControl = control;
+
+		var guns = Child(root, "Guns");
+		var gun = Child(guns, "Gun").AddComponent<MultipleGunShootManager>();
+		gun.Weapons = new[] { Child(gun.gameObject, "Barrel") };
+		var weapons = guns.AddComponent<WeaponsManager>();
+		weapons.Weapons = new[] { gun.gameObject };
+		weapons.Gunsights = new GameObject[0];
+		weapons.AIGunnersToDisable = new AIGunner[0];
+		var convergence = guns.AddComponent<SimGunConvergence>();
+		convergence.tGunAim = Child(guns, "GunAim").transform;
+		convergence.simGuns = new SimMachineGun[0];
+
+		var ai = Child(root, "AI");
+		ai.AddComponent<SphereCollider>().radius = 5f;
+		var am = ai.AddComponent<ActionManager_AI>();
+		am.myFormation = Child(ai, "Formation").AddComponent<FormationManager>();
+		am.followFlightAI = Child(ai, "FollowFlight").AddComponent<FollowFlight2_AI>();
+		am.followWPAI = Child(ai, "FollowWaypoint").AddComponent<FollowWaypoint_AI>();
+		var search = Child(ai, "TargetSearch");
+		search.SetActive(false);
+		am.targetSearchAI = search.AddComponent<TargetSearch_AI>();
+		am.targetSearchAI.dogfightAI = Child(search, "DogFight").AddComponent<DogFight_AI>();
+		am.targetSearchAI.dogfightAI.simRadar = radar;
+		root.SetActive(true);
+		return am;
+	}
+
+	static WayPoint_AI Waypoint(int index, Vector3 position, WayPoint_AI.WP_ACTION action = WayPoint_AI.WP_ACTION.NONE)
+	{
+		var go = new GameObject("WP" + index);
+		go.transform.position = position;
+		var box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(300f, 300f, 300f);
+		var wp = go.AddComponent<WayPoint_AI>();
+		wp.index = index;
+		wp.waypointAction = action;
+		return wp;
+	}
+
+	// What a spawner (InstantDogfightMainGamePlay, AIManagerNET) tells a new AI plane.
+	static void Spawned(ActionManager_AI am, string teamID, float skill, params WayPoint_AI[] route)
+	{
+		foreach (var wp in route)
+		{
+			wp.gameObject.BroadcastMessage("SetTeamID", teamID);
+		}
+		GameObject plane = am.transform.parent.gameObject;
+		plane.BroadcastMessage("SetWaypoints", route);
+		plane.BroadcastMessage("SetTeamID", teamID);
+		plane.BroadcastMessage("SetSkillLevel", skill);
+	}
+
+	static GameObject Bandit(Vector3 position, Vector3 velocity)
+	{
+		var go = new GameObject("Bandit");
+		go.tag = "Aircraft";
+		go.layer = 9;
+		go.transform.position = position;
+		go.AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 10f);
+		var rig = go.AddComponent<Rigidbody>();
+		rig.useGravity = false;
+		rig.velocity = velocity;
+		go.AddComponent<SimDamagablePart>().mySide = 2;
+		return go;
+	}
+
+	[Fact]
+	public void AI_plane_passing_its_first_waypoint_turns_toward_the_second()
+	{
+		World();
+		var am = Plane(new Vector3(0f, 2000f, 0f), new Vector3(0f, 0f, 100f));
+		var wp0 = Waypoint(0, new Vector3(0f, 2000f, 1500f));
+		var wp1 = Waypoint(1, new Vector3(3000f, 2500f, 1500f));
+		wp0.NextWP = wp1;
+		wp1.NextWP = wp0;
+		Spawned(am, "Allies", 1f, wp0, wp1);
+		var autopilot = am.aircraft.GetComponent<SimPlaneAutoPilot>();
+
+		Engine.Run(6f);
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, am.currentMode);
+		Assert.Same(wp0, am.followWPAI.wayPoint);
+		Assert.Equal(0f, autopilot.setBankAngle, 1);
+
+		Engine.Run(10f);
+		Assert.Equal(1, am.wayPointIndex);
+		Assert.Same(wp1, am.followWPAI.wayPoint);
+		Assert.True(autopilot.setBankAngle < -60f, "bank " + autopilot.setBankAngle);
+		Assert.Equal(2500f, autopilot.setASL);
+		Assert.True(am.aircraft.GetComponent<SimAircraftControl>().inputAil > 0f);
+	}
+
+	[Fact]
+	public void AI_plane_on_patrol_attacks_a_radar_target_and_fires()
+	{
+		World();
+		var am = Plane(new Vector3(0f, 2000f, 0f), new Vector3(0f, 0f, 100f));
+		var patrol = Waypoint(0, new Vector3(0f, 2000f, 50000f), WayPoint_AI.WP_ACTION.PATROL);
+		patrol.NextWP = patrol;
+		Spawned(am, "Allies", 1f, patrol);
+		var bandit = Bandit(new Vector3(100f, 2000f, 600f), new Vector3(0f, 0f, 100f));
+		var gun = am.transform.parent.GetComponentInChildren<MultipleGunShootManager>();
+		Transform plane = am.transform.parent;
+		float offBefore = Vector3.Angle(plane.forward, bandit.transform.position - plane.position);
+
+		Engine.Run(16.5f);
+		Assert.Equal(ActionManager_AI.AIMODE.ATTACK, am.currentMode);
+		Assert.Same(bandit.transform, am.targetSearchAI.dogfightAI.myTarget);
+		Assert.True(am.aircraft.GetComponent<SimAircraftControl>().inputAil > 0f);
+
+		Engine.Run(5f);
+		Assert.True(Vector3.Angle(plane.forward, bandit.transform.position - plane.position) < offBefore - 5f);
+		Assert.True(gun.count < gun.fullLoad);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Attack_on_a_target_without_velocity_runs_at_top_speed_in_m_s_and_ends_when_the_target_is_downed()
+	{
+		World();
+		var am = Plane(new Vector3(0f, 2000f, 0f), new Vector3(0f, 0f, 100f));
+		var patrol = Waypoint(0, new Vector3(0f, 2000f, 50000f), WayPoint_AI.WP_ACTION.PATROL);
+		patrol.NextWP = patrol;
+		Spawned(am, "Allies", 1f, patrol);
+		var bandit = Bandit(new Vector3(100f, 2000f, 2200f), Vector3.zero);
+		Object.Destroy(bandit.GetComponent<Rigidbody>());
+		var autopilot = am.aircraft.GetComponent<SimPlaneAutoPilot>();
+
+		Engine.Run(16.5f);
+		Assert.Equal(ActionManager_AI.AIMODE.ATTACK, am.currentMode);
+		Assert.Equal(am.aircraft.topSpeed_ms, autopilot.setAirSpeed, 2);
+
+		bandit.name = "Bandit_downed";
+		Engine.Run(2.5f);
+		Assert.Null(am.targetSearchAI.dogfightAI.myTarget);
+		Assert.False(am.targetSearchAI.dogfightAI.gameObject.activeSelf);
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, am.currentMode);
+		Assert.True(am.followWPAI.gameObject.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+}
