@@ -191,4 +191,85 @@ public class AITests : GameTest
 		Assert.True(am.followWPAI.gameObject.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// A turret as a bomber carries it: the AI controller on the mount, yaw and pitch platforms, and the gun
+	// it fires (a gun group of one barrel).
+	static GunTurretAIController Turret(GameObject group, float minYaw, float maxYaw)
+	{
+		var turret = group.AddComponent<GunTurretAIController>();
+		turret.platformYaw = Child(group, "Yaw").transform;
+		turret.platformPitch = Child(turret.platformYaw.gameObject, "Pitch").transform;
+		var gun = Child(turret.platformPitch.gameObject, "Gun").AddComponent<MultipleGunShootManager>();
+		gun.Weapons = new[] { Child(gun.gameObject, "Barrel") };
+		turret.targetGunGroup = gun.gameObject;
+		turret.targetGunGroups = new GameObject[0];
+		turret.minYawAngle = minYaw;
+		turret.maxYawAngle = maxYaw;
+		turret.minPitchAngle = -80f;
+		turret.maxPitchAngle = 10f;
+		turret.fireDelayRate = 0.1f;
+		return turret;
+	}
+
+	[Fact]
+	public void Bomber_turret_slews_to_and_fires_at_a_fighter_in_its_sector_and_not_at_one_outside_it()
+	{
+		World();
+		var bomber = new GameObject("Bomber");
+		bomber.transform.position = new Vector3(0f, 2000f, 0f);
+		var radar = bomber.AddComponent<SimRadar>();
+		radar.targetLayer = 1 << 9;
+		radar.maxYawFOV = 360f;
+		radar.maxPitchFOV = 360f;
+		var sectors = bomber.AddComponent<GunGroupManager>();
+		sectors.simRadar = radar;
+		sectors.gunGroup_Right = Child(bomber, "RightGuns");
+		sectors.gunGroup_Left = Child(bomber, "LeftGuns");
+		sectors.gunGroups360 = sectors.gunGroups_Front = sectors.gunGroups_Right = sectors.gunGroups_Left = sectors.gunGroups_Rear = new GameObject[0];
+		var right = Turret(sectors.gunGroup_Right, 0f, 180f);
+		var left = Turret(sectors.gunGroup_Left, -180f, 0f);
+		var rightGun = right.targetGunGroup.GetComponent<MultipleGunShootManager>();
+		var leftGun = left.targetGunGroup.GetComponent<MultipleGunShootManager>();
+		var fighter = Bandit(new Vector3(400f, 2100f, 300f), Vector3.zero);
+
+		Engine.Run(10f);
+		Assert.Same(fighter.transform, right.myTarget);
+		Assert.Equal(53.1f, right.platformYaw.localEulerAngles.y, 0);
+		Assert.Equal(360f - 11.3f, right.platformPitch.localEulerAngles.x, 0);
+		Assert.True(rightGun.count < rightGun.fullLoad);
+		Assert.Null(left.myTarget);
+		Assert.Equal(0f, left.platformYaw.localEulerAngles.y);
+		Assert.Equal(leftGun.fullLoad, leftGun.count);
+	}
+
+	[Fact]
+	public void SAM_pod_aims_at_its_gunners_target_and_holds_the_nearest_pitch_limit_for_one_below_it()
+	{
+		World();
+		var site = new GameObject("SAMSite");
+		site.transform.position = new Vector3(0f, 500f, 0f);
+		var radar = site.AddComponent<SimRadar>();
+		radar.targetLayer = 1 << 9;
+		radar.maxYawFOV = 360f;
+		radar.maxPitchFOV = 360f;
+		var gunner = site.AddComponent<AIGunner>();
+		gunner.simRadar = radar;
+		gunner.tGun = Child(site, "Launcher").transform;
+		var pod = site.AddComponent<SimSAMpod_controller>();
+		pod.aiGunner = gunner;
+		pod.tYaw = Child(site, "Yaw").transform;
+		pod.tPitch = Child(pod.tYaw.gameObject, "Pitch").transform;
+		pod.tYaws = pod.tPitchs = new Transform[0];
+		var bandit = Bandit(new Vector3(300f, 800f, 300f), Vector3.zero);
+
+		Engine.Run(12f);
+		Assert.Same(bandit.transform, gunner.myTarget);
+		Assert.Equal(45f, pod.tYaw.localEulerAngles.y, 0);
+		Assert.Equal(360f - 35.3f, pod.tPitch.localEulerAngles.x, 0);
+
+		bandit.transform.position = new Vector3(0f, 300f, 400f);
+		Engine.Run(12f);
+		Assert.Equal(0f, Mathf.DeltaAngle(0f, pod.tYaw.localEulerAngles.y), 0);
+		Assert.Equal(350f, pod.tPitch.localEulerAngles.x, 0);
+	}
 }
