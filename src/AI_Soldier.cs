@@ -99,6 +99,12 @@ public class AI_Soldier : MonoBehaviour {
 	}
 
 
+	private void OnBoardNow() {
+		SetMode("Transporting");
+		disable();
+	}
+
+
 	private void disable() {
 
         if (fAnimation) {

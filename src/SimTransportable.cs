@@ -76,6 +76,8 @@ public class  SimTransportable : MonoBehaviour {
 
 		if(other.gameObject.layer==personelLayerID && !isDisableCollector)
 		{
+			// AI soldiers heading for this transport answer with PleaseTakeMe.
+			other.SendMessage("GetInPermitted", gameObject, SendMessageOptions.DontRequireReceiver);
 			if(personelTagNameList.Contains(other.gameObject.tag))
 			{
 				SendMessageUpwards ("PlayerCollectPassenger", other.gameObject.name);
@@ -127,6 +129,11 @@ public class  SimTransportable : MonoBehaviour {
 		}
 	}
 	
+	void PleaseTakeMe(GameObject soldier)
+	{
+		CollectPassenger(soldier.GetComponent<Collider>());
+	}
+
 	/// <summary>
 	/// Seats fill from the last index down; with no free seat the pilot is not boarded but the mass
 	/// is still recalculated.
@@ -167,6 +174,7 @@ public class  SimTransportable : MonoBehaviour {
 			}
 
 			go.BroadcastMessage("ReleaseNow", deploySpots[j].position,  SendMessageOptions.DontRequireReceiver);
+			go.BroadcastMessage("enable", deploySpots[j], SendMessageOptions.DontRequireReceiver);
 			yield return new WaitForSeconds(1f);
 
 			j++;

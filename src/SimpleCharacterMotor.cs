@@ -23,6 +23,14 @@ public class SimpleCharacterMotor : MonoBehaviour {
 		}
 	}
 
+	// Seated in a transport the character is carried; EnableSimpleController lets it walk again.
+	void OnBoardNow () {
+		enabled = false;
+		if (controller) {
+			controller.enabled = false;
+		}
+	}
+
 	void FixedUpdate () {
 		if (controller == null || !controller.enabled) {
 			return;

@@ -272,4 +272,40 @@ public class AITests : GameTest
 		Assert.Equal(0f, Mathf.DeltaAngle(0f, pod.tYaw.localEulerAngles.y), 0);
 		Assert.Equal(350f, pod.tPitch.localEulerAngles.x, 0);
 	}
+
+	[Fact]
+	public void Soldier_runs_to_a_transport_with_a_free_seat_and_boards_it()
+	{
+		World();
+		new GameObject("FlightEnvironment").tag = "FlightEnvironment";
+		GameObject.FindWithTag("FlightEnvironment").AddComponent<NaviText>().guiStyle = new GUIStyle();
+		var truck = new GameObject("Truck");
+		truck.layer = 10;
+		truck.transform.position = new Vector3(20f, 1.5f, 0f);
+		var rig = truck.AddComponent<Rigidbody>();
+		rig.isKinematic = true;
+		var area = truck.AddComponent<BoxCollider>();
+		area.isTrigger = true;
+		area.size = new Vector3(6f, 3f, 10f);
+		var transport = truck.AddComponent<SimTransportable>();
+		transport.aircraft_rig = rig;
+		transport.seats = new[] { Child(truck, "Seat0").transform, Child(truck, "Seat1").transform };
+		transport.deploySpots = new[] { Child(truck, "Deploy").transform };
+
+		var soldier = new GameObject("Soldier");
+		soldier.layer = 21;
+		soldier.transform.position = new Vector3(0f, 1f, 0f);
+		soldier.AddComponent<CharacterController>();
+		var ai = soldier.AddComponent<AI_Soldier>();
+		ai.controller = soldier.AddComponent<SimpleCharacterMotor>();
+		ai.transportLayer = 1 << 10;
+
+		Engine.Run(15f);
+		Assert.Same(transport.seats[1], soldier.transform.parent);
+		Assert.Equal(1, transport.availableSeat);
+		Assert.Equal(1, transport.passengerCount);
+		Assert.Equal(AI_Soldier.AIMode.Transporting, ai.actionMode);
+		Assert.False(ai.isEnable);
+		Assert.Empty(Engine.Errors);
+	}
 }
