@@ -69,7 +69,9 @@ public class SimFuelConsumption : MonoBehaviour
 
     void SlowStart()
     {
-        currentIntFuel = maxIntFuel * GlobalDifficulty.fuelLoad;
+        // AI aircraft keep the load their spawner gave them (SetFuelLoadPercent).
+        if (!isAI)
+            currentIntFuel = maxIntFuel * GlobalDifficulty.fuelLoad;
 
         foreach (GameObject go in dropTankRacks)
         {

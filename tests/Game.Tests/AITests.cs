@@ -24,7 +24,7 @@ public class AITests : GameTest
 	// An AI plane laid out as its prefab: the body (damage, radar, AI flag), FlightSimulation (model,
 	// controls, autopilot), Guns (weapons manager, one gun) and AI (the action manager and its behaviours:
 	// formation, formation flying, route flying, and the target search holding the dogfight AI).
-	static ActionManager_AI Plane(Vector3 position, Vector3 velocity)
+	static ActionManager_AI Plane(Vector3 position, Vector3 velocity, bool asPrefab = false)
 	{
 		var root = new GameObject("AIPlane");
 		root.SetActive(false);
@@ -74,6 +74,10 @@ public class AITests : GameTest
 		am.targetSearchAI = search.AddComponent<TargetSearch_AI>();
 		am.targetSearchAI.dogfightAI = Child(search, "DogFight").AddComponent<DogFight_AI>();
 		am.targetSearchAI.dogfightAI.simRadar = radar;
+		if (asPrefab)
+		{
+			Engine.Prefab(root);
+		}
 		root.SetActive(true);
 		return am;
 	}
@@ -306,6 +310,79 @@ public class AITests : GameTest
 		Assert.Equal(1, transport.passengerCount);
 		Assert.Equal(AI_Soldier.AIMode.Transporting, ai.actionMode);
 		Assert.False(ai.isEnable);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Master_spawns_an_AI_group_and_feeds_each_unit_team_skill_weapon_route_fuel_and_skin()
+	{
+		World();
+		new GameObject("CloudData").AddComponent<VelnodexCloudDataSaveRestoreManager>();
+		PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, "test");
+		Engine.Step(0.02f);
+		PhotonNetwork.CreateRoom("Room", null, null);
+		Engine.Step(0.02f);
+		Assert.True(PhotonNetwork.isMasterClient && !PhotonNetwork.offlineMode);
+
+		// The networked AI prefab: its manager with the sync parts, and the plane it spawns.
+		var plane = Plane(Vector3.zero, Vector3.zero, true).transform.parent.gameObject;
+		var guns = plane.GetComponentInChildren<WeaponsManager>();
+		var rocket = Child(guns.gameObject, "Rockets");
+		guns.Weapons = new[] { guns.Weapons[0], rocket };
+		var fuel = plane.AddComponent<SimFuelConsumption>();
+		fuel.aircraftRigid = plane.GetComponent<Rigidbody>();
+		fuel.dropTankRacks = new GameObject[0];
+		var skins = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
+		var skin = plane.AddComponent<UpgradableSkin>();
+		skin.skins = skins;
+		skin.renderers = new Renderer[] { Child(plane, "Body").AddComponent<MeshRenderer>() };
+		var net = new GameObject("AI_P51_network");
+		net.AddComponent<PhotonView>();
+		net.AddComponent<AIManagerNET>().actorPrefab = plane;
+		net.AddComponent<SyncAutoPilot>();
+		net.AddComponent<SyncDamage>();
+		Resources.Add("AI_P51_network", Engine.Prefab(net));
+
+		var spot = new GameObject("AxisGroup");
+		spot.SetActive(false);
+		spot.transform.position = new Vector3(0f, 1500f, 0f);
+		var group = spot.AddComponent<AIGroupSpawnNET>();
+		group.teamID = "Axis";
+		group.wayPoints = new[] { Waypoint(7, new Vector3(0f, 1500f, 5000f)), Waypoint(7, new Vector3(5000f, 1500f, 5000f)) };
+		group.AI_network_prefab = new[] { net };
+		group.unitCount = 2;
+		group.skillLevel = 0.6f;
+		group.weaponIndex = 1;
+		group.fuelLoadPercent = 50f;
+		group.skinSelect = 1;
+		group.startDelay = 1f;
+		spot.SetActive(true);
+
+		Engine.Run(17f);
+		var units = Object.FindObjectsOfType<AIManagerNET>();
+		Assert.Equal(2, units.Length);
+		Assert.Equal(new Vector3(0f, 1500f, 0f), units[0].actor.transform.position);
+		Assert.Equal(new Vector3(-60f, 1500f, -60f), units[1].actor.transform.position);
+		foreach (var unit in units)
+		{
+			var am = unit.actor.GetComponentInChildren<ActionManager_AI>();
+			Assert.Equal("Axis", am.teamID);
+			Assert.Same(group.wayPoints, am.waypoints);
+			Assert.Equal(new[] { 0, 1 }, new[] { am.waypoints[0].index, am.waypoints[1].index });
+			Assert.Equal("Axis", am.waypoints[1].teamID);
+			Assert.Equal(0.6f, am.targetSearchAI.dogfightAI.skillFactor);
+			Assert.Equal(1, unit.actor.GetComponentInChildren<WeaponsManager>().currentWeaponIndex);
+			var unitFuel = unit.actor.GetComponent<SimFuelConsumption>();
+			Assert.Equal(unitFuel.maxIntFuel * 0.5f, unitFuel.currentIntFuel);
+			Assert.Same(skins[1], unit.actor.GetComponentInChildren<MeshRenderer>().sharedMaterial);
+			Assert.Same(am.aircraft.GetComponent<SimPlaneAutoPilot>(), unit.GetComponent<SyncAutoPilot>().autoPilot);
+			Assert.Same(unit.actor, unit.GetComponent<SyncDamage>().actor);
+		}
+		var leader = units[0].actor.GetComponentInChildren<ActionManager_AI>();
+		var wingman = units[1].actor.GetComponentInChildren<ActionManager_AI>();
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, leader.currentMode);
+		Assert.Equal(ActionManager_AI.AIMODE.FORMATION, wingman.currentMode);
+		Assert.Same(leader.myFormation.transform, wingman.followFlightAI.tTarget.parent);
 		Assert.Empty(Engine.Errors);
 	}
 }
