@@ -196,6 +196,45 @@ public class AITests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void AI_bomber_drops_its_salvo_on_a_BOMB_waypoint_and_flies_on_to_the_next()
+	{
+		World();
+		var am = Plane(new Vector3(0f, 1000f, 0f), new Vector3(0f, 0f, 100f));
+		var drop = Child(am.transform.parent.Find("Guns").gameObject, "Bombs").AddComponent<WeaponDrop>();
+		drop.dropRate = 2f;
+		drop.fullLoad = 2;
+		drop.loads = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			drop.loads[i] = Child(drop.gameObject, "Bomb" + i);
+			drop.loads[i].AddComponent<Rigidbody>().isKinematic = true;
+			drop.loads[i].AddComponent<BoxCollider>();
+			drop.loads[i].AddComponent<SimBomb>();
+		}
+		var bombing = Child(am.gameObject, "CarpetBombing");
+		bombing.SetActive(false);
+		am.carpetBombingAI = bombing.AddComponent<CarpetBombing_AI>();
+		am.carpetBombingAI.aircraft = am.aircraft;
+		am.carpetBombingAI.weaponDrops = new[] { drop };
+		var target = Waypoint(0, new Vector3(0f, 1000f, 5000f), WayPoint_AI.WP_ACTION.BOMB);
+		var home = Waypoint(1, new Vector3(0f, 1000f, 20000f));
+		target.NextWP = home;
+		home.NextWP = target;
+		Spawned(am, "Allies", 1f, target, home);
+
+		Engine.Run(20f);
+		Assert.True(bombing.activeSelf);
+		Assert.Equal(2, drop.count);
+
+		Engine.Run(27f);
+		Assert.Equal(0, drop.count);
+		Assert.True(drop.loads[0].GetComponent<SimBomb>().isArmed && drop.loads[1].GetComponent<SimBomb>().isArmed);
+		Assert.Equal(1, am.wayPointIndex);
+		Assert.False(bombing.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// A turret as a bomber carries it: the AI controller on the mount, yaw and pitch platforms, and the gun
 	// it fires (a gun group of one barrel).
 	static GunTurretAIController Turret(GameObject group, float minYaw, float maxYaw)
