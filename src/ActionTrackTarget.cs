@@ -74,7 +74,7 @@ public class ActionTrackTarget : MonoBehaviour {
 
 	void OnDestroy() {
 		// Only tAimPoint is destroyed here; tLooker is a child of this transform and goes with it.
-		Destroy (tAimPoint);
+		Destroy (tAimPoint.gameObject);
 	}
 
 	void OnEnable() {

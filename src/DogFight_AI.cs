@@ -84,7 +84,7 @@ public class DogFight_AI : MonoBehaviour {
 	}
 
 	void OnDestroy () {
-		Destroy (tAimPoint);
+		Destroy (tAimPoint.gameObject);
 	}
 
 	void OnEnable() {
