@@ -3,6 +3,7 @@ using Xunit;
 
 public class AITests : GameTest
 {
+
 	static GameObject Child(GameObject parent, string name)
 	{
 		var go = new GameObject(name);
@@ -422,6 +423,69 @@ public class AITests : GameTest
 		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, leader.currentMode);
 		Assert.Equal(ActionManager_AI.AIMODE.FORMATION, wingman.currentMode);
 		Assert.Same(leader.myFormation.transform, wingman.followFlightAI.tTarget.parent);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Player_takes_the_door_gun_from_the_AI_gunner_with_the_aim_camera_and_the_autopilot_on()
+	{
+		var heli = new GameObject("Heli");
+		heli.SetActive(false);
+		var parked = Child(heli, "Parked");      // parts that only lend their state here
+		parked.SetActive(false);
+		var heliAP = parked.AddComponent<SimHeliAutoPilot>();
+		heliAP.activate = true;
+		var weapons = Child(heli, "Weapons").AddComponent<WeaponsManager>();
+		var doorGun = Child(weapons.gameObject, "DoorGun");
+		doorGun.AddComponent<MultipleGunShootManager>().Weapons = new[] { Child(doorGun, "Barrel") };
+		weapons.Weapons = new[] { doorGun };
+		weapons.Gunsights = new GameObject[0];
+		weapons.AIGunnersToDisable = new AIGunner[0];
+		var gunner = doorGun.AddComponent<AIGunner>();
+		gunner.tGun = doorGun.transform.Find("Barrel");
+		gunner.tGun.localPosition = new Vector3(2f, 0f, 0f);
+
+		var mount = Child(heli, "AimMount");
+		mount.transform.localEulerAngles = new Vector3(0f, 30f, 0f);
+		var pan = mount.AddComponent<CameraMountAccelPan>();
+		pan.heliAutoPilot = heliAP;
+		pan.enabled = false;
+		var control = mount.AddComponent<GunTurretController>();
+		control.cameraMountAccelPan = pan;
+		control.cameraMountZoomPan = parked.AddComponent<CameraMountZoomPan>();
+		control.AIGunnerToDisable = gunner;
+		control.heliAP = heliAP;
+		control.wpManager = weapons;
+		control.tGun = gunner.tGun;
+		control.hitLayer = 1 << 12;
+		var wall = new GameObject("Wall");
+		wall.layer = 12;
+		wall.transform.position = new Vector3(0f, 0f, 200f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(1000f, 1000f, 1f);
+		var camera = new GameObject("cameraAim");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		heli.SetActive(true);
+
+		Engine.Run(0.1f);
+		Assert.True(control.isActive);
+		Assert.False(gunner.enabled);
+		Assert.True(pan.enabled);
+
+		// The player pans the aim 30 degrees right (the tilt InputModuleController reads), then holds.
+		InputModuleController.aileronControl = 1f;
+		Engine.Run(0.6f);
+		InputModuleController.aileronControl = 0f;
+		Engine.Run(0.1f);
+		Assert.Equal(30f, mount.transform.localEulerAngles.y, 0);
+		Assert.True(Vector3.Distance(new Vector3(115.2f, 0f, 199.5f), control.hitPoint) < 0.5f);
+		Assert.Equal(0f, Vector3.Angle(control.hitPoint - gunner.tGun.position, gunner.tGun.forward), 0);
+
+		camera.name = "cameraCockpit";
+		Engine.Run(1f);
+		Assert.False(control.isActive);
+		Assert.True(gunner.enabled);
+		Assert.Equal(Vector3.forward, gunner.tGun.forward);
 		Assert.Empty(Engine.Errors);
 	}
 }
