@@ -198,6 +198,35 @@ public class AITests : GameTest
 	}
 
 	[Fact]
+	public void When_the_formation_leader_goes_down_the_first_wingman_leads_and_the_other_reforms_on_it()
+	{
+		World();
+		var route = new[] { Waypoint(0, new Vector3(0f, 50f, 20000f)), Waypoint(1, new Vector3(20000f, 50f, 20000f)) };
+		route[0].NextWP = route[1];
+		route[1].NextWP = route[0];
+		var planes = new ActionManager_AI[3];
+		for (int i = 0; i < 3; i++)
+		{
+			planes[i] = Plane(new Vector3(i * 60f, 50f, -i * 60f), new Vector3(0f, 0f, 100f));
+			Spawned(planes[i], "Allies", 1f, route);
+		}
+
+		Engine.Run(6f);
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, planes[0].currentMode);
+		Assert.Equal(ActionManager_AI.AIMODE.FORMATION, planes[1].currentMode);
+		Assert.Equal(ActionManager_AI.AIMODE.FORMATION, planes[2].currentMode);
+
+		planes[0].simDamage.SendMessage("Damage", new Vector2(200f, 2f));
+		Engine.Run(2f);
+		Assert.False(planes[0].myFormation.gameObject.activeSelf);
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, planes[1].currentMode);
+		Assert.True(planes[1].myFormation.gameObject.activeSelf);
+		Assert.Equal(ActionManager_AI.AIMODE.FORMATION, planes[2].currentMode);
+		Assert.Same(planes[1].myFormation.transform, planes[2].followFlightAI.tTarget.parent);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void AI_bomber_drops_its_salvo_on_a_BOMB_waypoint_and_flies_on_to_the_next()
 	{
 		World();
