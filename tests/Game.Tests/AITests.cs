@@ -198,6 +198,34 @@ public class AITests : GameTest
 	}
 
 	[Fact]
+	public void Attack_diving_too_low_breaks_off_to_the_route_and_re_engages_later()
+	{
+		World();
+		var am = Plane(new Vector3(0f, 400f, 0f), Vector3.zero);
+		Transform plane = am.transform.parent;
+		plane.eulerAngles = new Vector3(45f, 0f, 0f);
+		var patrol = Waypoint(0, new Vector3(0f, 400f, 50000f), WayPoint_AI.WP_ACTION.PATROL);
+		patrol.NextWP = patrol;
+		Spawned(am, "Allies", 1f, patrol);
+		Bandit(plane.position + plane.forward * 500f, Vector3.zero);
+
+		Engine.Run(15.9f);
+		plane.GetComponent<Rigidbody>().velocity = plane.forward * 100f;
+		Engine.Run(0.3f);
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, am.currentMode);
+		Assert.False(am.targetSearchAI.dogfightAI.gameObject.activeSelf);
+		Assert.True(am.targetSearchAI.gameObject.activeSelf);
+
+		plane.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Engine.Run(4f);
+		Assert.Equal(ActionManager_AI.AIMODE.WAYPOINT, am.currentMode);
+		Engine.Run(2f);
+		Assert.Equal(ActionManager_AI.AIMODE.ATTACK, am.currentMode);
+		Assert.True(am.targetSearchAI.dogfightAI.gameObject.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void When_the_formation_leader_goes_down_the_first_wingman_leads_and_the_other_reforms_on_it()
 	{
 		World();
