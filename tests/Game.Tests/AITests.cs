@@ -474,6 +474,8 @@ public class AITests : GameTest
 			Assert.Same(skins[1], unit.actor.GetComponentInChildren<MeshRenderer>().sharedMaterial);
 			Assert.Same(am.aircraft.GetComponent<SimPlaneAutoPilot>(), unit.GetComponent<SyncAutoPilot>().autoPilot);
 			Assert.Same(unit.actor, unit.GetComponent<SyncDamage>().actor);
+			Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_UpdateAutoPilot" && r.viewID == unit.photonView.viewID);
+			Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_Sync_AI_Waypoint" && r.viewID == unit.photonView.viewID && (int)r.parameters[0] == 0);
 		}
 		var leader = units[0].actor.GetComponentInChildren<ActionManager_AI>();
 		var wingman = units[1].actor.GetComponentInChildren<ActionManager_AI>();
