@@ -407,6 +407,16 @@ public class AITests : GameTest
 		Assert.Equal(1, transport.passengerCount);
 		Assert.Equal(AI_Soldier.AIMode.Transporting, ai.actionMode);
 		Assert.False(ai.isEnable);
+
+		// The transport lets its passengers out (as its copies do when the owner releases them).
+		transport.deploySpots[0].position = new Vector3(20f, 1f, 50f);
+		truck.SendMessage("RequestReleasePassengers", PhotonNetwork.player);
+		Engine.Run(10f);
+		Assert.Null(soldier.transform.parent);
+		Assert.Equal(AI_Soldier.AIMode.Deployed, ai.actionMode);
+		Assert.True(ai.isEnable && ai.controller.enabled);
+		Assert.True(Vector3.Distance(soldier.transform.position, transport.deploySpots[0].position) > 3f);
+		Assert.Equal(2, transport.availableSeat);
 		Assert.Empty(Engine.Errors);
 	}
 
