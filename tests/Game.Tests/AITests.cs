@@ -123,6 +123,83 @@ public class AITests : GameTest
 		return go;
 	}
 
+	static void MasterInRoom()
+	{
+		PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, "test");
+		Engine.Step(0.02f);
+		PhotonNetwork.CreateRoom("Room", null, null);
+		Engine.Step(0.02f);
+		Assert.True(PhotonNetwork.isMasterClient && !PhotonNetwork.offlineMode);
+	}
+
+	// A scene AI plane (AutoSceneSpawn's network prefab): body with radar and team work, FlightSimulation
+	// with the waypoint flyer, the target tracker with its friendly radar, and a gun; registered in Resources.
+	static void ScenePlanePrefab(string name)
+	{
+		var root = new GameObject(name);
+		root.SetActive(false);
+		root.tag = "Aircraft";
+		root.layer = 9;
+		root.AddComponent<PhotonView>();
+		var rig = root.AddComponent<Rigidbody>();
+		rig.mass = 3000f;
+		rig.useGravity = false;
+		root.AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 10f);
+		root.AddComponent<SimDamagablePart>();
+		root.AddComponent<AircraftMasterSetting>().isAI_Aircraft = true;
+		var team = root.AddComponent<AITeamWork>();
+		var radar = root.AddComponent<SimRadar>();
+		radar.targetLayer = 1 << 9;
+
+		var fs = Child(root, "FlightSimulation");
+		var aircraft = fs.AddComponent<SimAircraft>();
+		aircraft.myRigid = rig;
+		aircraft.bodyDragCo = 0f;
+		aircraft.topSpeed_kmh = 600f;
+		fs.AddComponent<SimAtmosphere>().aircraft = aircraft;
+		var control = fs.AddComponent<SimAircraftControl>();
+		var autopilot = fs.AddComponent<SimPlaneAutoPilot>();
+		autopilot.simAircraft = aircraft;
+		autopilot.simAircraftControl = control;
+		var route = fs.AddComponent<ActionWayPoint>();
+		route.aircraft = aircraft;
+		route.control = control;
+		route.autopilot = autopilot;
+
+		var guns = Child(root, "Guns");
+		var gun = Child(guns, "Gun").AddComponent<MultipleGunShootManager>();
+		gun.Weapons = new[] { Child(gun.gameObject, "Barrel") };
+		var weapons = guns.AddComponent<WeaponsManager>();
+		weapons.Weapons = new[] { gun.gameObject };
+		weapons.Gunsights = new GameObject[0];
+		weapons.AIGunnersToDisable = new AIGunner[0];
+
+		var track = Child(root, "Track").AddComponent<ActionTrackTarget>();
+		track.aircraft = aircraft;
+		track.control = control;
+		track.auto = autopilot;
+		track.simRadar = radar;
+		track.friendlyRadar = Child(root, "FriendlyRadar").AddComponent<SimRadar>();
+		track.friendlyRadar.targetLayer = 1 << 11;
+		track.aiTeamWork = team;
+		track.weaponGroup = guns;
+		Resources.Add(name, Engine.Prefab(root));
+		root.SetActive(true);
+	}
+
+	static AutoSceneSpawn SceneSpawn(string prefab, Vector3 position, float skill, params Transform[] route)
+	{
+		var go = new GameObject("AutoSceneSpawn");
+		go.SetActive(false);
+		go.transform.position = position;
+		var spawn = go.AddComponent<AutoSceneSpawn>();
+		spawn.objectNetworkPrefab = Resources.Load(prefab) as GameObject;
+		spawn.wayPoints = route;
+		spawn.skillIndex = skill;
+		go.SetActive(true);
+		return spawn;
+	}
+
 	[Fact]
 	public void AI_plane_passing_its_first_waypoint_turns_toward_the_second()
 	{
@@ -293,6 +370,62 @@ public class AITests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void Scene_AI_plane_gets_its_skill_and_flies_its_action_waypoints_in_turn()
+	{
+		World();
+		MasterInRoom();
+		ScenePlanePrefab("AI_Zero");
+		var wp0 = new GameObject("WP0").transform;
+		wp0.position = new Vector3(0f, 1000f, 3000f);
+		var wp1 = new GameObject("WP1").transform;
+		wp1.position = new Vector3(3000f, 1500f, 3000f);
+		var spawn = SceneSpawn("AI_Zero", new Vector3(0f, 1000f, 0f), 0.7f, wp0, wp1);
+
+		Engine.Run(8.1f);
+		GameObject plane = spawn.sceneObj;
+		Assert.Equal(new Vector3(0f, 1000f, 0f), plane.transform.position);
+		Assert.Equal(0.7f, plane.GetComponentInChildren<ActionTrackTarget>().skillFactor);
+		plane.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 100f);
+		var route = plane.GetComponentInChildren<ActionWayPoint>();
+		var autopilot = plane.GetComponentInChildren<SimPlaneAutoPilot>();
+
+		Engine.Run(12f);
+		Assert.Same(wp0, route.currentWP);
+		Assert.Equal(1000f, autopilot.setASL);
+
+		Engine.Run(14f);
+		Assert.Equal(1, route.wpIndex);
+		Assert.True(autopilot.setBankAngle < -20f, "bank " + autopilot.setBankAngle);
+		Assert.Equal(1500f, autopilot.setASL);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Scene_AI_plane_tracks_a_radar_target_tells_its_team_and_fires()
+	{
+		World();
+		MasterInRoom();
+		ScenePlanePrefab("AI_Zero");
+		var wp0 = new GameObject("WP0").transform;
+		wp0.position = new Vector3(0f, 1000f, 30000f);
+		var spawn = SceneSpawn("AI_Zero", new Vector3(0f, 1000f, 0f), 1f, wp0);
+
+		Engine.Run(8.1f);
+		GameObject plane = spawn.sceneObj;
+		plane.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 100f);
+		var bandit = Bandit(new Vector3(40f, 1000f, 700f), new Vector3(0f, 0f, 100f));
+		var track = plane.GetComponentInChildren<ActionTrackTarget>();
+		var gun = plane.GetComponentInChildren<MultipleGunShootManager>();
+
+		Engine.Run(3f);
+		Assert.Same(bandit.transform, track.myTarget);
+		Assert.Same(bandit, plane.GetComponent<AITeamWork>().targetEngaging);
+		Assert.True(track.inAileron > 0f);
+		Assert.True(gun.count < gun.fullLoad);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// A turret as a bomber carries it: the AI controller on the mount, yaw and pitch platforms, and the gun
 	// it fires (a gun group of one barrel).
 	static GunTurretAIController Turret(GameObject group, float minYaw, float maxYaw)
@@ -425,11 +558,7 @@ public class AITests : GameTest
 	{
 		World();
 		new GameObject("CloudData").AddComponent<VelnodexCloudDataSaveRestoreManager>();
-		PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, "test");
-		Engine.Step(0.02f);
-		PhotonNetwork.CreateRoom("Room", null, null);
-		Engine.Step(0.02f);
-		Assert.True(PhotonNetwork.isMasterClient && !PhotonNetwork.offlineMode);
+		MasterInRoom();
 
 		// The networked AI prefab: its manager with the sync parts, and the plane it spawns.
 		var plane = Plane(Vector3.zero, Vector3.zero, true).transform.parent.gameObject;
