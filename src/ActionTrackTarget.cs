@@ -68,9 +68,13 @@ public class ActionTrackTarget : MonoBehaviour {
 		}
 	}
 
+	void SetSkillIndex(float skill) {
+		skillFactor = skill;
+	}
+
 	void OnDestroy() {
 		// Only tAimPoint is destroyed here; tLooker is a child of this transform and goes with it.
-		Destroy (tAimPoint);
+		Destroy (tAimPoint.gameObject);
 	}
 
 	void OnEnable() {

@@ -76,6 +76,8 @@ public class  SimTransportable : MonoBehaviour {
 
 		if(other.gameObject.layer==personelLayerID && !isDisableCollector)
 		{
+			// AI soldiers heading for this transport answer with PleaseTakeMe.
+			other.SendMessage("GetInPermitted", gameObject, SendMessageOptions.DontRequireReceiver);
 			if(personelTagNameList.Contains(other.gameObject.tag))
 			{
 				SendMessageUpwards ("PlayerCollectPassenger", other.gameObject.name);
@@ -127,6 +129,11 @@ public class  SimTransportable : MonoBehaviour {
 		}
 	}
 	
+	void PleaseTakeMe(GameObject soldier)
+	{
+		CollectPassenger(soldier.GetComponent<Collider>());
+	}
+
 	/// <summary>
 	/// Seats fill from the last index down; with no free seat the pilot is not boarded but the mass
 	/// is still recalculated.
@@ -135,7 +142,7 @@ public class  SimTransportable : MonoBehaviour {
 		if (availableSeat > 0) {
 			Transform seatTrans = seats [availableSeat - 1];
 			availableSeat--;
-			other.gameObject.BroadcastMessage ("disable");
+			other.gameObject.BroadcastMessage ("OnBoardNow");
 			passengers.Add (other.gameObject);
 			other.gameObject.transform.parent = seatTrans;
 			other.gameObject.transform.localPosition = Vector3.zero;
