@@ -605,16 +605,6 @@ public static class PhotonNetwork
         get { return currentServerRoom != null ? currentServerRoom.Players.ToArray() : new PhotonPlayer[0]; }
     }
 
-    /// The other players in this client's room.
-    public static PhotonPlayer[] otherPlayers
-    {
-        get
-        {
-            var l = new List<PhotonPlayer>();
-            if (currentServerRoom != null) foreach (var p in currentServerRoom.Players) if (p != localPlayer) l.Add(p);
-            return l.ToArray();
-        }
-    }
 
     /// Another player joins this client's room (OnPhotonPlayerConnected on a later frame); null when
     /// not in an online room or the room is closed or full.

@@ -495,7 +495,6 @@ namespace UnityEngine
         /// The frame's scaled duration; inside FixedUpdate, fixedDeltaTime.
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return (float)s_FixedTime; } }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
         public static int frameCount { get { return s_FrameCount; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }

@@ -406,9 +406,7 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null, null); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine, null); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, null, null, methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null, null); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// Finds message methods by name (public or private, through the class hierarchy) and calls them.

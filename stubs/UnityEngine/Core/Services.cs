@@ -173,8 +173,6 @@ namespace UnityEngine
 
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        /// Driving member as in Unity: the screen size the game sees.
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
         /// Dots per inch (96 here); settable by a test (driving member).
         public static float dpi { get; set; } = 96f;
         public static bool autorotateToLandscapeLeft { get; set; } = true;

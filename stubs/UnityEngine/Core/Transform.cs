@@ -99,13 +99,6 @@ namespace UnityEngine
             var worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
             rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
         }
-        /// Moves and turns the transform by angle degrees about a world axis through point.
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
         /// Unity's old RotateAroundLocal: turns about a local axis by angle in radians.
         public void RotateAroundLocal(Vector3 axis, float angle)
         {

@@ -105,7 +105,6 @@ namespace UnityEngine
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
         }
-        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
 
         /// The renderer's own instance: on first read the shared material is copied, named "... (Instance)".
         public Material material
@@ -153,7 +152,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[2];
-        public int positionCount { get { return m_Positions.Length; } set { System.Array.Resize(ref m_Positions, Mathf.Max(0, value)); } }
         public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < m_Positions.Length) m_Positions[index] = position; }
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }

@@ -120,7 +120,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override Bounds WorldBounds()
         {
             if (sharedMesh == null) return new Bounds(transform.position, Vector3.zero);

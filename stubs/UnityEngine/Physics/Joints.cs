@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public float targetVelocity;
         public float force;
-        public bool freeSpin;
     }
 
     public struct JointLimits
@@ -28,7 +27,6 @@ namespace UnityEngine
         public Vector3 anchor { get; set; }
         public Vector3 axis { get; set; } = Vector3.right;
         public float breakForce { get; set; } = Mathf.Infinity;
-        public float breakTorque { get; set; } = Mathf.Infinity;
     }
 
     public class FixedJoint : Joint { }
@@ -36,11 +34,9 @@ namespace UnityEngine
     public class HingeJoint : Joint
     {
         public JointMotor motor { get; set; }
-        public bool useMotor { get; set; }
         public JointLimits limits { get; set; }
         public bool useLimits { get; set; }
         public JointSpring spring { get; set; }
-        public bool useSpring { get; set; }
     }
 
     public class SpringJoint : Joint

@@ -44,7 +44,6 @@ namespace UnityEngine.EventSystems
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
-        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
         /// Calls functor on every active and enabled component of target that implements T; true when any did.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

@@ -74,7 +74,6 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
 
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public ContentType contentType { get; set; }
         public int characterLimit { get; set; }
