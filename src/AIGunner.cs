@@ -126,20 +126,7 @@ public class AIGunner : MonoBehaviour {
 		if (list == null) {
 			return null;
 		}
-		Transform best = null;
-		float bestDist = float.MaxValue;
-		foreach (object o in list) {
-			Transform target = o as Transform;
-			if (!IsValidTarget (target)) {
-				continue;
-			}
-			float d = Vector3.Distance (tGun.position, target.position);
-			if (d < bestDist) {
-				best = target;
-				bestDist = d;
-			}
-		}
-		return best;
+		return GNDRadarDisplay.Nearest (list, tGun.position, IsValidTarget);
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -20,22 +21,31 @@ public class GNDRadarDisplay : MonoBehaviour {
 		if (simRadar == null) {
 			return;
 		}
+		Transform best = Nearest (simRadar.targetList, transform.position, null);
+		if (best) {
+			fixTarget = best;
+			lastFix = best;
+		}
+	}
+
+	/// <summary>
+	/// The radar contact nearest to from that is not destroyed, not downed and (when valid is given) valid;
+	/// the AI's target searches share it.
+	/// </summary>
+	public static Transform Nearest (IEnumerable contacts, Vector3 from, System.Predicate<Transform> valid) {
 		Transform best = null;
 		float bestDist = float.MaxValue;
-		foreach (object o in simRadar.targetList) {
+		foreach (object o in contacts) {
 			Transform target = o as Transform;
-			if (target == null || target.name.ToLower ().Contains ("downed")) {
+			if (target == null || target.name.ToLower ().Contains ("downed") || (valid != null && !valid (target))) {
 				continue;
 			}
-			float d = Vector3.Distance (transform.position, target.position);
+			float d = Vector3.Distance (from, target.position);
 			if (d < bestDist) {
 				best = target;
 				bestDist = d;
 			}
 		}
-		if (best) {
-			fixTarget = best;
-			lastFix = best;
-		}
+		return best;
 	}
 }

@@ -17,25 +17,13 @@ public class SOLMENIXAccountWWW {
 	// Reply: the email when the account was created, empty when the email was already taken.
 	public WWW AccountSignUp (string email, string password)
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("email", email);
-		form.AddField("password", password);
-		
-		WWW w = new WWW(VelnodexCloudAPI.URL + "Account/SignUp.php", form);
-		
-		return w;
+		return EmailPasswordForm("SignUp", email, password);
 	}
 	
 	// Reply: a new access token, empty on a wrong email or password.
 	public WWW AccountSignIn (string email, string password)
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("email", email);
-		form.AddField("password", password);
-		
-		WWW w = new WWW(VelnodexCloudAPI.URL + "Account/SignIn.php", form);
-		
-		return w;
+		return EmailPasswordForm("SignIn", email, password);
 	}
 	
 	// Reply: the email when a temporary password was mailed to it, empty when no account has it.
@@ -71,6 +59,14 @@ public class SOLMENIXAccountWWW {
 		WWW w = new WWW(VelnodexCloudAPI.URL + "Account/LoadData.php?token=" + System.Uri.EscapeDataString(access_token == null ? string.Empty : access_token));
 		
 		return w;
+	}
+	
+	static WWW EmailPasswordForm (string page, string email, string password)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField("email", email);
+		form.AddField("password", password);
+		return new WWW(VelnodexCloudAPI.URL + "Account/" + page + ".php", form);
 	}
 	
 	// A table not made yet (no VelnodexCloudDataSaveRestoreManager has woken) is sent empty.

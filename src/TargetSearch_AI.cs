@@ -71,29 +71,15 @@ public class TargetSearch_AI : MonoBehaviour {
 			return null;
 		}
 		float mySide = actionManager.simDamage.mySide;
-		Transform best = null;
-		float bestDist = float.MaxValue;
-		foreach (object o in simRadar.targetList) {
-			Transform target = o as Transform;
-			if (target == null || target.name.ToLower ().Contains ("downed")) {
-				continue;
-			}
+		return GNDRadarDisplay.Nearest (simRadar.targetList, transform.position, target => {
 			SimDamagablePart part = null;
 			Transform p = target;
 			while (p != null && part == null) {
 				part = p.GetComponent<SimDamagablePart> ();
 				p = p.parent;
 			}
-			if (part != null && (part == actionManager.simDamage || part.mySide == mySide || part.name.ToLower ().Contains ("downed"))) {
-				continue;
-			}
-			float d = Vector3.Distance (transform.position, target.position);
-			if (d < bestDist) {
-				best = target;
-				bestDist = d;
-			}
-		}
-		return best;
+			return part == null || !(part == actionManager.simDamage || part.mySide == mySide || part.name.ToLower ().Contains ("downed"));
+		});
 	}
 
 	void DisableAttackMode () {

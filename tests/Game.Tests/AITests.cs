@@ -22,25 +22,19 @@ public class AITests : GameTest
 		ground.AddComponent<BoxCollider>().size = new Vector3(100000f, 10f, 100000f);
 	}
 
-	// An AI plane laid out as its prefab: the body (damage, radar, AI flag), FlightSimulation (model,
-	// controls, autopilot), Guns (weapons manager, one gun) and AI (the action manager and its behaviours:
-	// formation, formation flying, route flying, and the target search holding the dogfight AI).
-	static ActionManager_AI Plane(Vector3 position, Vector3 velocity, bool asPrefab = false)
+	// The airframe AI planes share, as their prefabs lay it out: the body (damage, AI flag, radar),
+	// FlightSimulation (model, controls, autopilot) and Guns (weapons manager, one gun).
+	static SimPlaneAutoPilot Airframe(GameObject root)
 	{
-		var root = new GameObject("AIPlane");
-		root.SetActive(false);
-		root.transform.position = position;
 		root.tag = "Aircraft";
 		root.layer = 9;
 		var rig = root.AddComponent<Rigidbody>();
 		rig.mass = 3000f;
 		rig.useGravity = false;
-		rig.velocity = velocity;
 		root.AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 10f);
 		root.AddComponent<SimDamagablePart>();
 		root.AddComponent<AircraftMasterSetting>().isAI_Aircraft = true;
-		var radar = root.AddComponent<SimRadar>();
-		radar.targetLayer = 1 << 9;
+		root.AddComponent<SimRadar>().targetLayer = 1 << 9;
 
 		var fs = Child(root, "FlightSimulation");
 		var aircraft = fs.AddComponent<SimAircraft>();
@@ -60,6 +54,19 @@ public class AITests : GameTest
 		weapons.Weapons = new[] { gun.gameObject };
 		weapons.Gunsights = new GameObject[0];
 		weapons.AIGunnersToDisable = new AIGunner[0];
+		return autopilot;
+	}
+
+	// An AI plane laid out as its prefab: the airframe, the guns' convergence and AI (the action manager
+	// and its behaviours: formation, formation flying, route flying, and the target search holding the dogfight AI).
+	static ActionManager_AI Plane(Vector3 position, Vector3 velocity, bool asPrefab = false)
+	{
+		var root = new GameObject("AIPlane");
+		root.SetActive(false);
+		root.transform.position = position;
+		Airframe(root);
+		root.GetComponent<Rigidbody>().velocity = velocity;
+		var guns = root.transform.Find("Guns").gameObject;
 		var convergence = guns.AddComponent<SimGunConvergence>();
 		convergence.tGunAim = Child(guns, "GunAim").transform;
 		convergence.simGuns = new SimMachineGun[0];
@@ -74,7 +81,7 @@ public class AITests : GameTest
 		search.SetActive(false);
 		am.targetSearchAI = search.AddComponent<TargetSearch_AI>();
 		am.targetSearchAI.dogfightAI = Child(search, "DogFight").AddComponent<DogFight_AI>();
-		am.targetSearchAI.dogfightAI.simRadar = radar;
+		am.targetSearchAI.dogfightAI.simRadar = root.GetComponent<SimRadar>();
 		if (asPrefab)
 		{
 			Engine.Prefab(root);
@@ -138,51 +145,23 @@ public class AITests : GameTest
 	{
 		var root = new GameObject(name);
 		root.SetActive(false);
-		root.tag = "Aircraft";
-		root.layer = 9;
 		root.AddComponent<PhotonView>();
-		var rig = root.AddComponent<Rigidbody>();
-		rig.mass = 3000f;
-		rig.useGravity = false;
-		root.AddComponent<BoxCollider>().size = new Vector3(10f, 3f, 10f);
-		root.AddComponent<SimDamagablePart>();
-		root.AddComponent<AircraftMasterSetting>().isAI_Aircraft = true;
+		var autopilot = Airframe(root);
 		var team = root.AddComponent<AITeamWork>();
-		var radar = root.AddComponent<SimRadar>();
-		radar.targetLayer = 1 << 9;
-
-		var fs = Child(root, "FlightSimulation");
-		var aircraft = fs.AddComponent<SimAircraft>();
-		aircraft.myRigid = rig;
-		aircraft.bodyDragCo = 0f;
-		aircraft.topSpeed_kmh = 600f;
-		fs.AddComponent<SimAtmosphere>().aircraft = aircraft;
-		var control = fs.AddComponent<SimAircraftControl>();
-		var autopilot = fs.AddComponent<SimPlaneAutoPilot>();
-		autopilot.simAircraft = aircraft;
-		autopilot.simAircraftControl = control;
-		var route = fs.AddComponent<ActionWayPoint>();
-		route.aircraft = aircraft;
-		route.control = control;
+		var route = autopilot.gameObject.AddComponent<ActionWayPoint>();
+		route.aircraft = autopilot.simAircraft;
+		route.control = autopilot.simAircraftControl;
 		route.autopilot = autopilot;
 
-		var guns = Child(root, "Guns");
-		var gun = Child(guns, "Gun").AddComponent<MultipleGunShootManager>();
-		gun.Weapons = new[] { Child(gun.gameObject, "Barrel") };
-		var weapons = guns.AddComponent<WeaponsManager>();
-		weapons.Weapons = new[] { gun.gameObject };
-		weapons.Gunsights = new GameObject[0];
-		weapons.AIGunnersToDisable = new AIGunner[0];
-
 		var track = Child(root, "Track").AddComponent<ActionTrackTarget>();
-		track.aircraft = aircraft;
-		track.control = control;
+		track.aircraft = autopilot.simAircraft;
+		track.control = autopilot.simAircraftControl;
 		track.auto = autopilot;
-		track.simRadar = radar;
+		track.simRadar = root.GetComponent<SimRadar>();
 		track.friendlyRadar = Child(root, "FriendlyRadar").AddComponent<SimRadar>();
 		track.friendlyRadar.targetLayer = 1 << 11;
 		track.aiTeamWork = team;
-		track.weaponGroup = guns;
+		track.weaponGroup = root.transform.Find("Guns").gameObject;
 		Resources.Add(name, Engine.Prefab(root));
 		root.SetActive(true);
 	}
@@ -426,6 +405,18 @@ public class AITests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// An object at position with a radar that sees aircraft all round.
+	static SimRadar AllRoundRadar(string name, Vector3 position)
+	{
+		var go = new GameObject(name);
+		go.transform.position = position;
+		var radar = go.AddComponent<SimRadar>();
+		radar.targetLayer = 1 << 9;
+		radar.maxYawFOV = 360f;
+		radar.maxPitchFOV = 360f;
+		return radar;
+	}
+
 	// A turret as a bomber carries it: the AI controller on the mount, yaw and pitch platforms, and the gun
 	// it fires (a gun group of one barrel).
 	static GunTurretAIController Turret(GameObject group, float minYaw, float maxYaw)
@@ -449,12 +440,8 @@ public class AITests : GameTest
 	public void Bomber_turret_slews_to_and_fires_at_a_fighter_in_its_sector_and_not_at_one_outside_it()
 	{
 		World();
-		var bomber = new GameObject("Bomber");
-		bomber.transform.position = new Vector3(0f, 2000f, 0f);
-		var radar = bomber.AddComponent<SimRadar>();
-		radar.targetLayer = 1 << 9;
-		radar.maxYawFOV = 360f;
-		radar.maxPitchFOV = 360f;
+		var radar = AllRoundRadar("Bomber", new Vector3(0f, 2000f, 0f));
+		var bomber = radar.gameObject;
 		var sectors = bomber.AddComponent<GunGroupManager>();
 		sectors.simRadar = radar;
 		sectors.gunGroup_Right = Child(bomber, "RightGuns");
@@ -480,12 +467,8 @@ public class AITests : GameTest
 	public void SAM_pod_aims_at_its_gunners_target_and_holds_the_nearest_pitch_limit_for_one_below_it()
 	{
 		World();
-		var site = new GameObject("SAMSite");
-		site.transform.position = new Vector3(0f, 500f, 0f);
-		var radar = site.AddComponent<SimRadar>();
-		radar.targetLayer = 1 << 9;
-		radar.maxYawFOV = 360f;
-		radar.maxPitchFOV = 360f;
+		var radar = AllRoundRadar("SAMSite", new Vector3(0f, 500f, 0f));
+		var site = radar.gameObject;
 		var gunner = site.AddComponent<AIGunner>();
 		gunner.simRadar = radar;
 		gunner.tGun = Child(site, "Launcher").transform;

@@ -216,26 +216,34 @@ public class DamageTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// A plane's damage model, downed by its parts and not at zero health, with a wing part of it.
+	static PartialDamageController DamagedByParts(GameObject plane, string wing)
+	{
+		var aircraft = plane.AddComponent<SimDamagablePart>();
+		aircraft.health_total = 1000f;
+		aircraft.DamageModelV2 = true;
+		plane.AddComponent<SimDamagePartBlowUp>();
+		plane.AddComponent<StateSyncNET>();
+		var go = new GameObject(wing);
+		go.transform.parent = plane.transform;
+		go.AddComponent<BoxCollider>();
+		var part = go.AddComponent<PartialDamageController>();
+		part.simDamage = aircraft;
+		part.damagableObjects = new GameObject[0];
+		return part;
+	}
+
 	[Fact]
 	public void Hits_on_a_wing_shrink_its_lift_area_and_break_off_its_aileron()
 	{
 		var plane = new GameObject("Spitfire");
 		plane.SetActive(false);
 		plane.AddComponent<Rigidbody>().useGravity = false;
-		var aircraft = plane.AddComponent<SimDamagablePart>();
-		aircraft.health_total = 1000f;
-		aircraft.DamageModelV2 = true;   // downed by its parts, not at zero health
-		plane.AddComponent<SimDamagePartBlowUp>();
-		plane.AddComponent<StateSyncNET>();
+		var part = DamagedByParts(plane, "LeftWing");
+		var wing = part.gameObject;
 		var airfoil = plane.AddComponent<SimAirfoil>();
 		airfoil.enabled = false;   // the flight model (J05) is not run here; its wing data is
 		airfoil.wingArea = 10f;
-		var wing = new GameObject("LeftWing");
-		wing.transform.parent = plane.transform;
-		wing.AddComponent<BoxCollider>();
-		var part = wing.AddComponent<PartialDamageController>();
-		part.simDamage = aircraft;
-		part.damagableObjects = new GameObject[0];
 		var wingDamage = wing.AddComponent<AirfoilDamageController>();
 		wingDamage.targetAirfoil = airfoil;
 		var aileron = new GameObject("LeftAileron");
@@ -268,18 +276,8 @@ public class DamageTests : GameTest
 		plane.transform.parent = net.transform;
 		sync.rigActor = plane.AddComponent<Rigidbody>();   // the actor's body, as its AIManagerNET hands it over
 		sync.rigActor.useGravity = false;
-		var aircraft = plane.AddComponent<SimDamagablePart>();
-		aircraft.health_total = 1000f;
-		aircraft.DamageModelV2 = true;
-		plane.AddComponent<SimDamagePartBlowUp>();
-		plane.AddComponent<StateSyncNET>();
+		var wing = DamagedByParts(plane, "RightWing").gameObject;
 		plane.AddComponent<CarpetBombing_AI>().weaponDrops = new WeaponDrop[0];
-		var wing = new GameObject("RightWing");
-		wing.transform.parent = plane.transform;
-		wing.AddComponent<BoxCollider>();
-		var part = wing.AddComponent<PartialDamageController>();
-		part.simDamage = aircraft;
-		part.damagableObjects = new GameObject[0];
 		var breakable = wing.AddComponent<PartBreakableController>();
 		breakable.willReportCrashWhenBreak = true;
 		breakable.targetGameObjects = new GameObject[0];

@@ -62,16 +62,23 @@ public class FlightTests : GameTest, System.IDisposable
 		return c;
 	}
 
+	// The player's vehicle body: a rigidbody of that mass with a box collider, at that position.
+	static Rigidbody Body(string name, Vector3 position, float mass, Vector3 size)
+	{
+		var root = new GameObject(name);
+		root.tag = "Player";
+		root.transform.position = position;
+		var rb = root.AddComponent<Rigidbody>();
+		rb.mass = mass;
+		root.AddComponent<BoxCollider>().size = size;
+		return rb;
+	}
+
 	static GameObject Node(GameObject parent, string name)
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
 		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Node(parent, name).AddComponent<T>();
 	}
 
 	static SimAirfoil Airfoil(GameObject parent, SimAircraft aircraft, string name, Vector3 pos, float area, float roll = 0f)
@@ -90,13 +97,9 @@ public class FlightTests : GameTest, System.IDisposable
 	static SimAircraft Jet(float height, float speed)
 	{
 		new GameObject("SeaLevel").tag = "SeaLevel";
-		var root = new GameObject("Jet");
-		root.tag = "Player";
-		root.transform.position = new Vector3(0f, height, 0f);
-		var rb = root.AddComponent<Rigidbody>();
-		rb.mass = 5000f;
+		var rb = Body("Jet", new Vector3(0f, height, 0f), 5000f, new Vector3(10f, 2f, 12f));
+		var root = rb.gameObject;
 		rb.velocity = new Vector3(0f, 0f, speed);
-		root.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 12f);
 		var aircraft = root.AddComponent<SimAircraft>();
 		aircraft.myRigid = rb;
 		aircraft.bodyDragCo = 0.01f;
@@ -446,12 +449,8 @@ public class FlightTests : GameTest, System.IDisposable
 	{
 		var controls = Controls();
 		new GameObject("SeaLevel").tag = "SeaLevel";
-		var root = new GameObject("Heli");
-		root.tag = "Player";
-		root.transform.position = new Vector3(0f, 200f, 0f);
-		var rb = root.AddComponent<Rigidbody>();
-		rb.mass = 2000f;
-		root.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 10f);
+		var rb = Body("Heli", new Vector3(0f, 200f, 0f), 2000f, new Vector3(3f, 3f, 10f));
+		var root = rb.gameObject;
 		var heli = root.AddComponent<SimAircraft>();
 		heli.isHeli = true;
 		heli.myRigid = rb;
@@ -766,12 +765,8 @@ public class FlightTests : GameTest, System.IDisposable
 	{
 		var controls = Controls();
 		Ground();
-		var root = new GameObject("Car");
-		root.tag = "Player";
-		root.transform.position = new Vector3(0f, 1f, 0f);
-		var rb = root.AddComponent<Rigidbody>();
-		rb.mass = 1500f;
-		root.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
+		var rb = Body("Car", new Vector3(0f, 1f, 0f), 1500f, new Vector3(2f, 1f, 4f));
+		var root = rb.gameObject;
 		var car = root.AddComponent<CarMechanicControl>();
 		car.mainRig = rb;
 		var wheels = new WheelCollider[4];

@@ -291,6 +291,21 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		return game;
 	}
 
+	// The flight session started (online or not), and for inRoom, this client's own room made.
+	static GameManager StartedSession(bool online, bool inRoom = false)
+	{
+		Global.playOnlineMode = online;
+		var game = FlightSession();
+		game.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		if (inRoom)
+		{
+			PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 8 }, null);
+			Engine.Step(0.02f);
+		}
+		return game;
+	}
+
 	// The spawn panel under the flight environment (closed), with its map camera and location rows.
 	static SpawnPanelController SpawnPanel(GameObject env)
 	{
@@ -334,13 +349,10 @@ public class MultiplayerTests : GameTest, System.IDisposable
 	[Fact]
 	public void An_offline_flight_session_spawns_the_aircraft_and_stops_back_to_the_menu()
 	{
-		Global.playOnlineMode = false;
 		GlobalGameSession.reset();
 		GlobalGameSession.displaySummaryPanel = true;
 		GlobalGameSession.save();
-		var game = FlightSession();
-		game.gameObject.SetActive(true);
-		Engine.Step(0.02f);
+		var game = StartedSession(false);
 		Assert.True(PhotonNetwork.offlineMode);
 
 		Object.FindObjectOfType<MenuMapSpawnPanelController>().btnRespawn(0);
@@ -374,11 +386,8 @@ public class MultiplayerTests : GameTest, System.IDisposable
 	[Fact]
 	public void An_online_flight_session_connects_with_the_unit_tag_and_ends_when_the_app_pauses()
 	{
-		Global.playOnlineMode = true;
 		MilitaryUnitManager.myUnitTag = "abc";
-		var game = FlightSession();
-		game.gameObject.SetActive(true);
-		Engine.Step(0.02f);
+		var game = StartedSession(true);
 		Engine.Step(0.02f);
 		MilitaryUnitManager.myUnitTag = string.Empty;
 
@@ -504,12 +513,7 @@ public class MultiplayerTests : GameTest, System.IDisposable
 	[Fact]
 	public void Another_players_aircraft_appears_moves_and_mirrors_its_state()
 	{
-		Global.playOnlineMode = true;
-		var game = FlightSession();
-		game.gameObject.SetActive(true);
-		Engine.Step(0.02f);
-		PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 8 }, null);
-		Engine.Step(0.02f);
+		var game = StartedSession(true, true);
 		var ace = RemotePlayer("Ace", 2);
 		var start = new Vector3(1000, 500, 0);
 		var net = PhotonNetwork.RemoteInstantiate(ace, "Spitfire_network", start, Quaternion.identity, new object[] { start, 2 });
@@ -543,12 +547,7 @@ public class MultiplayerTests : GameTest, System.IDisposable
 	[Fact]
 	public void My_aircraft_streams_its_state_and_relays_gear_cannon_and_head_turn_to_the_others()
 	{
-		Global.playOnlineMode = true;
-		var game = FlightSession();
-		game.gameObject.SetActive(true);
-		Engine.Step(0.02f);
-		PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 8 }, null);
-		Engine.Step(0.02f);
+		var game = StartedSession(true, true);
 		RemotePlayer("Ace", 2);
 		Object.FindObjectOfType<MenuMapSpawnPanelController>().btnRespawn(0);
 		Engine.Run(1.5f);
@@ -668,14 +667,16 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
-	// J35: the master spawns one networked copy per spawn point and keeps it under the point.
-	[Fact]
-	public void Master_spawns_each_shared_scene_object_once()
+	// The sea level, the networked "Tank" in Resources (with its damage when withDamage) and its spawn
+	// point (not yet active) under "World".
+	static SpawnOnStart TankSpawnPoint(bool withDamage)
 	{
 		Tagged("SeaLevel", "SeaLevel", new Vector3(0, -5, 0));
 		var tank = new GameObject("Tank");
 		tank.AddComponent<PhotonView>();
-		tank.AddComponent<AIGroundSyncDamage>().simDamageChildren = new SimDamagablePart[0];
+		var sync = tank.AddComponent<AIGroundSyncDamage>();
+		sync.simDamageChildren = new SimDamagablePart[0];
+		if (withDamage) sync.simDamage = tank.AddComponent<SimDamagablePart>();
 		Resources.Add("Tank", Engine.Prefab(tank));
 		var world = new GameObject("World");
 		var point = new GameObject("TankSpawn");
@@ -684,6 +685,15 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		point.SetActive(false);
 		var spawn = point.AddComponent<SpawnOnStart>();
 		spawn.resourcesName = "Tank";
+		return spawn;
+	}
+
+	// J35: the master spawns one networked copy per spawn point and keeps it under the point.
+	[Fact]
+	public void Master_spawns_each_shared_scene_object_once()
+	{
+		var spawn = TankSpawnPoint(false);
+		var point = spawn.gameObject;
 		spawn.prefab = null;
 		CreateRoomAsMaster();
 		point.SetActive(true);
@@ -702,19 +712,7 @@ public class MultiplayerTests : GameTest, System.IDisposable
 	[Fact]
 	public void A_guest_adopts_the_masters_scene_object_and_its_health()
 	{
-		Tagged("SeaLevel", "SeaLevel", new Vector3(0, -5, 0));
-		var tank = new GameObject("Tank");
-		tank.AddComponent<PhotonView>();
-		var sync = tank.AddComponent<AIGroundSyncDamage>();
-		sync.simDamageChildren = new SimDamagablePart[0];
-		sync.simDamage = tank.AddComponent<SimDamagablePart>();
-		Resources.Add("Tank", Engine.Prefab(tank));
-		var world = new GameObject("World");
-		var point = new GameObject("TankSpawn");
-		point.transform.SetParent(world.transform);
-		point.transform.position = new Vector3(100, 0, 50);
-		point.SetActive(false);
-		point.AddComponent<SpawnOnStart>().resourcesName = "Tank";
+		var point = TankSpawnPoint(true).gameObject;
 		var master = JoinRoomOfRemoteMaster();
 		point.SetActive(true);
 		Engine.Run(21f);

@@ -212,9 +212,10 @@ public class ShopTests : GameTest
 		Assert.False(bobButton.interactable);
 	}
 
-	// The gold shop: IAP_Manager with the store bridge under it.
-	static IAP_Manager Store(GameObject root)
+	// The gold shop (IAP_Manager with the store bridge under it) on the canvas, open.
+	static IAP_Manager Store(out MessageBoxCaller box)
 	{
+		box = Canvas(out var root);
 		var shopGo = Obj("GoldShop", root);
 		var iap = shopGo.AddComponent<IAP_Manager>();
 		iap.btnAdsFree = UI<Button>("AdsFree", shopGo);
@@ -232,6 +233,9 @@ public class ShopTests : GameTest
 		StoreKitBinding.AddProductForTest("Gold1", "1,000 G", 0.99m, true);
 		StoreKitBinding.AddProductForTest("Gold10", "10,000 G", 7.99m, true);
 		StoreKitBinding.AddProductForTest("AdsFree1", "No ads", 2.99m, false);
+		root.SetActive(true);
+		shopGo.SetActive(true);
+		Engine.Step(0.02f);
 		return iap;
 	}
 
@@ -240,11 +244,7 @@ public class ShopTests : GameTest
 	{
 		GlobalPilotProfile.SetGoldAmount(100);
 		GlobalPilotProfile.SetConvLimit(0);
-		Canvas(out var root);
-		var iap = Store(root);
-		root.SetActive(true);
-		iap.gameObject.SetActive(true);
-		Engine.Step(0.02f);
+		var iap = Store(out _);
 
 		iap.RequestItemData();
 		iap.btnPurchase_Tier1_clicked();
@@ -263,11 +263,7 @@ public class ShopTests : GameTest
 	{
 		GlobalPilotProfile.SetGoldAmount(100);
 		GlobalPilotProfile.SetConvLimit(0);
-		var box = Canvas(out var root);
-		var iap = Store(root);
-		root.SetActive(true);
-		iap.gameObject.SetActive(true);
-		Engine.Step(0.02f);
+		var iap = Store(out var box);
 
 		StoreKitBinding.PayForTest("Gold10");
 		iap.btnPurchase_Tier10_clicked();
@@ -284,11 +280,7 @@ public class ShopTests : GameTest
 	public void J45_ads_free_is_bought_remembered_and_restored_without_gold()
 	{
 		GlobalPilotProfile.SetGoldAmount(0);
-		Canvas(out var root);
-		var iap = Store(root);
-		root.SetActive(true);
-		iap.gameObject.SetActive(true);
-		Engine.Step(0.02f);
+		var iap = Store(out _);
 
 		StoreKitBinding.PayForTest("AdsFree1");
 		iap.btnPurchase_AdsFree_clicked();
@@ -311,11 +303,7 @@ public class ShopTests : GameTest
 	public void J45_a_pack_over_the_gold_limit_is_refused_and_an_empty_restore_says_so()
 	{
 		GlobalPilotProfile.SetGoldAmount(GlobalPilotProfile.player_goldMedal_amount_limit - 500);
-		var box = Canvas(out var root);
-		var iap = Store(root);
-		root.SetActive(true);
-		iap.gameObject.SetActive(true);
-		Engine.Step(0.02f);
+		var iap = Store(out var box);
 
 		StoreKitBinding.PayForTest("Gold1");
 		iap.btnPurchase_Tier1_clicked();          // 1000 G would pass the limit
