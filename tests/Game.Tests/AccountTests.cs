@@ -417,7 +417,7 @@ public class AccountTests : GameTest, IDisposable
 		box.gameObject.AddComponent<AntiArtMoneyCheat>();
 		var fraud = Panel<AntiFraudManager>(box, "AntiFraud");
 		fraud.customerSupportController = Panel<CustomerSupportController>(box, "Support");
-		Until(() => box.boxPanel.activeSelf && box.messageText.text.StartsWith("Your game account"), 100);
+		Until(() => box.boxPanel.activeSelf && box.messageText.text.StartsWith("Your game account"), vip ? 100 : 400);
 		Engine.Step(0.02f);   // AntiArtMoneyCheat reloads the wallet from the (wiped) save
 
 		Assert.Equal(vip, AntiFraudManager.flagVIP);

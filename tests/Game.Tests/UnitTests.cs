@@ -49,7 +49,7 @@ public class UnitTests : GameTest, IDisposable
 		SignIn("Rookie");
 		PanelUnitManager.page_limit = 2;
 		var units = UnitListPanel(box);
-		Until(() => units.allUnitContentPanel.childCount == 2);
+		Until(() => units.allUnitContentPanel.childCount == 2 && units.totalUnitCount == 3);
 		Assert.Equal(3, units.totalUnitCount);
 
 		units.buttonNextPage();
@@ -62,7 +62,7 @@ public class UnitTests : GameTest, IDisposable
 		Until(() => units.allUnitContentPanel.childCount == 2 && units.allUnitContentPanel.GetChild(0).GetComponent<PanelUnitItem>().groupID == tigers);
 		var row = units.allUnitContentPanel.GetChild(0).GetComponent<PanelUnitItem>();
 		row.detailButton_Click();
-		Until(() => row.buttonApply.gameObject.activeSelf && row.memberContentPanel.childCount == 1);
+		Until(() => row.buttonApply.gameObject.activeSelf && row.memberContentPanel.childCount == 1 && row.unitTag.text != "");
 		Assert.Equal("[ FLTG ]", row.unitTag.text);
 		Assert.Equal("Leader1", row.memberContentPanel.GetChild(0).GetComponent<PanelMemberItem>().playerName);
 
