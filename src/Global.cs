@@ -37,10 +37,6 @@ public class Global : MonoBehaviour {
 	public static int playerSide = 1;
 	public static string TerrainPrefabName = string.Empty;
 	public static string SelectedMissionPrefabName = string.Empty;
-	/// <summary>
-	/// Part of the spawn spot names at the chosen takeoff location; empty matches every spot.
-	/// </summary>
-	public static string TakeoffLocation = string.Empty;
 	public static int loadoutConfigID;
 	/// <summary>
 	/// The difficulty's name, e.g. "Easy" (GlobalGamePlayInterface.gameDiffMode.ToString()).

@@ -3,8 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The unit chat of the My Unit panel: PanelMyUnitManager sends SetChatChannel (the unit's group
-/// id) and StartChat. The project has no chat service, so the log shows the channel joined and the
-/// lines added to it.
+/// id) and StartChat. The project has no chat service, so the log shows the channel joined.
 /// </summary>
 public class UnitChatController : MonoBehaviour {
 
@@ -17,9 +16,5 @@ public class UnitChatController : MonoBehaviour {
 
 	void StartChat () {
 		chatLog.text = "[" + channel + "] joined\n";
-	}
-
-	public void AddLine (string sender, string line) {
-		chatLog.text += sender + ": " + line + "\n";
 	}
 }
