@@ -87,7 +87,7 @@ public class EjectionPilotController : MonoBehaviour {
 		tSeaLevel = GameObject.FindGameObjectWithTag("SeaLevel").transform;
 		
 		// Hard cap on lifetime: the object is removed after 600 s even if it never lands.
-		gameObject.AddComponent<TimedDestroy>().timeOut = 600;
+		gameObject.AddComponent<TimedDestroy>().ApplyTime(600);
 	}
 	
 	private void SlowStart1(){

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Fire-control radar: LockTarget locks the nearest contact of its SimRadar that is not downed,
-/// shows it with the lock marker, and on a new lock hands it to the weapons (SetTarget) and to the
-/// radar warning transmitter (SetSemiActiveTarget), which warns the locked aircraft.
+/// shows it with the lock marker, and on a new lock hands it to the weapons (SetTarget). While the
+/// lock is held each call illuminates it (SetSemiActiveTarget) for the radar warning transmitter,
+/// which warns the locked aircraft, and for semi-active missiles; a lost lock clears them.
 /// </summary>
 public class FireRadarDisplay : MonoBehaviour {
 
@@ -20,11 +21,15 @@ public class FireRadarDisplay : MonoBehaviour {
 		if (target != lockedTarget) {
 			lockedTarget = target;
 			if (target) {
-				BroadcastMessage ("SetSemiActiveTarget", target, SendMessageOptions.DontRequireReceiver);
 				if (weaponGroup) {
 					weaponGroup.BroadcastMessage ("SetTarget", target, SendMessageOptions.DontRequireReceiver);
 				}
+			} else {
+				BroadcastMessage ("ClearSemiActiveTarget", SendMessageOptions.DontRequireReceiver);
 			}
+		}
+		if (lockedTarget) {
+			BroadcastMessage ("SetSemiActiveTarget", lockedTarget, SendMessageOptions.DontRequireReceiver);
 		}
 		if (tLockMarker) {
 			tLockMarker.gameObject.SetActive (lockedTarget != null);

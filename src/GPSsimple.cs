@@ -80,8 +80,9 @@ public class GPSsimple : MonoBehaviour
 				this.brg += 360f;
 			}
 			this.textBrg.text = string.Format("{0:000}", this.brg);
-			// Within half a nautical mile of the turn point the next one is shown, after the last home.
-			if (this.dist < 926f) this.curTPIndex = (this.curTPIndex + 1) % this.turnPoints.Length;
+			// Within half a nautical mile of the turn point, measured level, the next one is shown, after the last home.
+			Vector3 toTP = this.turnPoints[this.curTPIndex].position - this.aircraft.transform.position;
+			if (new Vector2(toTP.x, toTP.z).magnitude < 926f) this.curTPIndex = (this.curTPIndex + 1) % this.turnPoints.Length;
 		}
 		else
 		{

@@ -47,4 +47,17 @@ public class RadarPickup : MonoBehaviour {
 	void RWR_Audible_Loop (AudioClip sound) {
 		RWR_Audible(sound);
 	}
+
+	// The radar warnings sent to a target paint it too.
+	void RWR_Vector_LOCK (Vector3 relPos) {
+		RWR_Audible(null);
+	}
+
+	void RWR_Vector_LAUNCH (Vector3 relPos) {
+		RWR_Audible(null);
+	}
+
+	void RWR_Vector_SEARCH (Vector3 relPos) {
+		RWR_Audible(null);
+	}
 }

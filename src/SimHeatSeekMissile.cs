@@ -14,6 +14,7 @@ public class SimHeatSeekMissile : MonoBehaviour {
 	public GuideMethod guideMode = GuideMethod.HeatSeek;
 
 	public PhotonPlayer ownerPlayer;
+	public float EngineStartDelay = 0;
 	public float engineStartDelay = 0;
 	public float rocketMotorForce = 10000;
 	public float mySide = 1;
@@ -65,7 +66,7 @@ public class SimHeatSeekMissile : MonoBehaviour {
 
 	void FixedUpdate () {
 		if (rockEngineOn){
-			// Time counts from release, so the motor's thrust starts with ignition.
+			// Time counts from ignition, not from release.
 			time = Time.time - dropTime;
 			
 			// Steering starts only after trackDelay; notLock missiles never arm or steer.
@@ -74,7 +75,7 @@ public class SimHeatSeekMissile : MonoBehaviour {
 				TrackTarget();
 			}
 			
-			if(time > engineStartDelay){
+			if(time > EngineStartDelay){
 				// Thrust is added only up to maxSpeed; above it the smoke fades.
 				if( GetComponent<Rigidbody>().velocity.magnitude <= maxSpeed ){
 					GetComponent<Rigidbody>().AddForce ( t.forward * rocketMotorForce );
@@ -141,7 +142,6 @@ public class SimHeatSeekMissile : MonoBehaviour {
 		// Removes the mount joints so the missile falls free before ignition.
 		Destroy(gameObject.GetComponent<FixedJoint>());
 		Destroy(gameObject.GetComponent<HingeJoint>());
-		dropTime = Time.time;
 		
 		yield return new WaitForSeconds(engineStartDelay);
 		  
@@ -156,6 +156,7 @@ public class SimHeatSeekMissile : MonoBehaviour {
 			GetComponent<AudioSource>().Play();
 		}
 		
+		dropTime = Time.time;
 		trailRender.SetActive(true);
 		rockEngineOn = true;
 	}

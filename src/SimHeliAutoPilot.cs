@@ -116,11 +116,14 @@ public class SimHeliAutoPilot : MonoBehaviour {
             setPitchAngle = 0f;
         }
         activate = true;
+        // The autopilot holds the collective too, whichever Update runs last.
+        simAircraftControl.enableThrottleInput = false;
     }
 
     void StopAutoPilot()
     {
         activate = false;
+        simAircraftControl.enableThrottleInput = true;
     }
 
     void TouchTap(string source)

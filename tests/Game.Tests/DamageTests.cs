@@ -458,6 +458,8 @@ public class DamageTests : GameTest
 		Assert.Null(fired.goSeat.transform.parent);
 		Assert.NotNull(fired.goSeat.GetComponent<Collider>());   // the seat falls as a solid body
 		Assert.True(fired.go_2_ChuteOpen.activeSelf);
+		Engine.Run(30f);
+		Assert.True(fired != null);   // still under the chute: its lifetime is 600 s, not TimedDestroy's 30
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -457,7 +457,14 @@ public class FlightTests : GameTest, System.IDisposable
 		heli.bodyDragCo = 0.01f;
 		var atmosphere = root.AddComponent<SimAtmosphere>();
 		atmosphere.aircraft = heli;
+		// The autopilot's Update runs before the control's, as a prefab may order them.
+		var autopilot = Child<SimHeliAutoPilot>(root, "AutoPilot");
+		autopilot.simAircraft = heli;
+		var auto = Child<TouchReceiver>(controls.gameObject, "tapAuto");
+		auto.tag = "uiControlAuto";
+		GameObject.FindGameObjectWithTag("FlightEnvironment").AddComponent<NaviText>().guiStyle = new GUIStyle();
 		var control = root.AddComponent<SimAircraftControl>();
+		autopilot.simAircraftControl = control;
 		var engine = Child<SimTurbineEngine>(root, "Engine");
 		engine.aircraftControl = control;
 		engine.useThrottle = true;
@@ -486,6 +493,15 @@ public class FlightTests : GameTest, System.IDisposable
 		Assert.True(rotor.liftForce < full / 2f);
 		Assert.True(rb.velocity.y < -1f, "vy " + rb.velocity.y);
 		Assert.InRange(rb.angularVelocity.y, -0.05f, 0.05f);
+
+		// Auto holds the altitude over the low collective, and hands the lever back when it is off.
+		float held = heli.altitude;
+		auto.touchEventTarget.BroadcastMessage("TouchTap", auto.name);
+		Engine.Run(15f);
+		Assert.InRange(heli.altitude, held - 30f, held + 30f);
+		auto.touchEventTarget.BroadcastMessage("TouchTap", auto.name);
+		Engine.Run(0.1f);
+		Assert.Equal(0.2f, control.inputThrottle);
 		NoErrors();
 	}
 

@@ -44,6 +44,7 @@ public class HudTests : GameTest
 		var tp1 = new GameObject("TP1");
 		tp1.transform.position = new Vector3(0f, 0f, 18520f);
 		var plane = new GameObject("Plane");
+		plane.transform.position = new Vector3(0f, 1200f, 0f);   // over home, at height
 		var body = plane.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		body.velocity = new Vector3(0f, 0f, 100f);

@@ -302,6 +302,7 @@ public class WeaponsTests : GameTest
 	[Fact]
 	public void Seeker_locks_the_target_in_its_cone_not_a_nearer_one_behind_and_the_missile_flies_at_it()
 	{
+		Random.InitState(1);   // the missile's draw against its lock-failure chance passes
 		var plane = new GameObject("F-86");
 		plane.SetActive(false);
 		var radar = Radar(plane);
@@ -323,7 +324,7 @@ public class WeaponsTests : GameTest
 		tone.heatSeekMissiles2 = new GameObject[0];
 		tone.seekTone = new AudioClip("seek", 1f);
 		tone.lockTone = new AudioClip("lock", 1f);
-		var ahead = Contact("Ahead", new Vector3(0, 0, 1500), Vector3.forward);
+		var ahead = Contact("Ahead", new Vector3(100, 0, 1500), Vector3.forward);
 		Contact("Behind", new Vector3(0, 0, -400), Vector3.forward);
 		plane.SetActive(true);
 
@@ -337,6 +338,9 @@ public class WeaponsTests : GameTest
 		Assert.Equal(0f, body.velocity.magnitude);   // the motor waits for its start delay
 		Engine.Run(1f);
 		Assert.True(body.velocity.z > 5f);
+		Assert.Equal(0f, body.velocity.x);   // the seeker steers trackDelay after ignition, not after release
+		Engine.Run(0.2f);
+		Assert.True(body.velocity.x > 0f);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -360,6 +364,45 @@ public class WeaponsTests : GameTest
 		Assert.Equal(2, radar.targetListCount);
 		Assert.Same(near, display.tLockedTarget);
 		Assert.Equal(800f, display.distance, 1);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// J19: while the fire-control radar holds its lock it illuminates the target, so the locked
+	// aircraft's lock tone keeps sounding and its stealthy blip is painted; a lost lock clears the
+	// semi-active missile's target.
+	[Fact]
+	public void Fire_control_lock_keeps_the_target_warned_and_painted_and_a_lost_lock_clears_the_missile()
+	{
+		PhotonNetwork.offlineMode = true;
+		new GameObject("SeaLevel").tag = "SeaLevel";
+		var bandit = Contact("Bandit", new Vector3(0, 0, 1500), Vector3.back);
+		bandit.gameObject.AddComponent<AudioSource>();
+		var rwr = bandit.gameObject.AddComponent<SimRWRReceiver>();
+		rwr.aud_LOCK = new AudioClip("lock", 1f);
+		var blip = new GameObject("Blip");
+		blip.layer = 20;
+		blip.transform.parent = bandit;
+		blip.AddComponent<RadarPickup>();
+		var site = new GameObject("SAM site");
+		var fireRadar = site.AddComponent<FireRadarDisplay>();
+		fireRadar.simRadar = Radar(site);
+		site.AddComponent<AutoLock>().fireRadar = fireRadar;
+		Child<SimRWRTrans>(site, "RWR transmitter");
+		var missile = Child<SimHeatSeekMissile>(site, "AIM-7");
+		missile.guideMode = SimHeatSeekMissile.GuideMethod.SemiActiveRadar;
+		missile.trailRender = new GameObject("Trail");
+
+		Engine.Run(1f);
+		Assert.Same(bandit, missile.myTarget);
+		Engine.Run(8f);
+		Assert.True(bandit.GetComponent<AudioSource>().isPlaying);
+		Assert.Equal(20, blip.layer);
+		Assert.Equal("RadarPainted", blip.tag);
+
+		bandit.position = new Vector3(0, 0, 9000);   // out of the radar's range
+		Engine.Run(2.5f);
+		Assert.Null(fireRadar.lockedTarget);
+		Assert.Null(missile.myTarget);
 		Assert.Empty(Engine.Errors);
 	}
 
