@@ -82,6 +82,15 @@ public class AIGroupSpawnNET : MonoBehaviour {
 		};
 		GameObject prefab = AI_network_prefab [Random.Range (0, AI_network_prefab.Length)];
 		GameObject unit = PhotonNetwork.InstantiateSceneObject (prefab.name, pos, t.rotation, 0, data);
+		if (PhotonNetwork.offlineMode) {
+			// Offline AIManagerNET reads no instantiation data, so the group hands its values on.
+			AIManagerNET ai = unit.GetComponent<AIManagerNET> ();
+			ai.teamID = teamID;
+			ai.skillLevel = skillLevel;
+			ai.wpIndex = weaponIndex;
+			ai.fuelLoadPercent = fuelLoadPercent;
+			ai.skinSelect = skinSelect;
+		}
 		units.Add (unit);
 	}
 

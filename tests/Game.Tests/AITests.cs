@@ -536,12 +536,20 @@ public class AITests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact]
-	public void Master_spawns_an_AI_group_and_feeds_each_unit_team_skill_weapon_route_fuel_and_skin()
+	// Online through the instantiation data; offline (single player) the group sets them itself.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void Master_spawns_an_AI_group_and_feeds_each_unit_team_skill_weapon_route_fuel_and_skin(bool online)
 	{
 		World();
 		new GameObject("CloudData").AddComponent<VelnodexCloudDataSaveRestoreManager>();
-		MasterInRoom();
+		if (online) MasterInRoom();
+		else
+		{
+			PhotonNetwork.InstantiateInRoomOnly = false;   // as GameManager starts offline
+			PhotonNetwork.offlineMode = true;
+		}
 
 		// The networked AI prefab: its manager with the sync parts, and the plane it spawns.
 		var plane = Plane(Vector3.zero, Vector3.zero, true).transform.parent.gameObject;
@@ -596,6 +604,7 @@ public class AITests : GameTest
 			Assert.Same(skins[1], unit.actor.GetComponentInChildren<MeshRenderer>().sharedMaterial);
 			Assert.Same(am.aircraft.GetComponent<SimPlaneAutoPilot>(), unit.GetComponent<SyncAutoPilot>().autoPilot);
 			Assert.Same(unit.actor, unit.GetComponent<SyncDamage>().actor);
+			if (!online) continue;
 			Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_UpdateAutoPilot" && r.viewID == unit.photonView.viewID);
 			Assert.Contains(PhotonNetwork.SentRPCs, r => r.methodName == "RPC_Sync_AI_Waypoint" && r.viewID == unit.photonView.viewID && (int)r.parameters[0] == 0);
 		}

@@ -193,6 +193,36 @@ public class MultiplayerTests : GameTest, System.IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	// J29: a tap on a private room's row asks for its passcode and joins only when it matches.
+	[Fact]
+	public void A_private_room_is_joined_from_the_list_only_with_its_passcode()
+	{
+		ChatVik chat;
+		var env = FlightEnvironment(out chat);
+		var box = MessageBox(env);
+		var panel = RoomSelectPanel(env);
+		PhotonNetwork.AddLobbyRoom(Region, Version, "2.5~Bob~(Private)~1234", ListedRoom(1, 0), "Bob");
+		Connect();
+		Engine.Step(0.02f);
+		var row = panel.roomListPanel.GetComponentInChildren<RoomItemController>();
+
+		row.RoomItem_Click();
+		Assert.True(box.inputField.gameObject.activeSelf);
+		box.inputField.text = "9999";
+		box.OKButtonClick();
+		Engine.Step(0.02f);
+		Assert.Null(PhotonNetwork.room);
+		Assert.Equal("Wrong passcode!", box.messageText.text);
+
+		box.OKButtonClick();
+		row.RoomItem_Click();
+		box.inputField.text = "1234";
+		box.OKButtonClick();
+		Engine.Step(0.02f);
+		Assert.Equal("2.5~Bob~(Private)~1234", PhotonNetwork.room.Name);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// J29: an invitation's room is joined as soon as the room list comes.
 	[Fact]
 	public void An_invited_player_joins_the_invited_room()
