@@ -29,7 +29,7 @@ public class AIGroundSyncDamage : Photon.MonoBehaviour {
         foreach (SimDamagablePart child in simDamageChildren)
         {
             
-            child.damagableSync = gameObject;
+            if (child) child.damagableSync = gameObject;
             
         }
 
