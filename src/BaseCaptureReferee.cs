@@ -122,6 +122,9 @@ public class BaseCaptureReferee : MonoBehaviour
 		{
 			new_bases = FindObjectsOfType<BaseManagement>();			
 			
+			if(new_bases.Length == 0)
+				return;
+			
 			// modify each new bases objects... to be inside referee system..
 			// especially the transform.parent maintenance
 			foreach(BaseManagement new_bm in new_bases)
