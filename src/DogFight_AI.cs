@@ -81,6 +81,7 @@ public class DogFight_AI : MonoBehaviour {
 		// The random shift of -0.2 to +0.1 is always applied, so one set skill gives different
 		// pilots.
 		skillFactor = skillFactor + Random.Range (-0.2f, 0.1f);
+		minimumAGL = 5500 - (skillFactor*5000);
 	}
 
 	void OnDestroy () {
