@@ -82,7 +82,7 @@ public class EjectionPilotController : MonoBehaviour {
 		Invoke("SlowStart1",0.25f);
 		Invoke("SlowStart2",0.5f);
 		Invoke("SlowStart3",1.75f);
-		Invoke("SlowStart4",rocketMotorTime);
+		Invoke("SlowStart4",1.75f + rocketMotorTime);
 		
 		tSeaLevel = GameObject.FindGameObjectWithTag("SeaLevel").transform;
 		
@@ -197,7 +197,7 @@ public class EjectionPilotController : MonoBehaviour {
 
 			// The downed pilot is spawned only if the chute had opened. A landing before that just
 			// removes the pilot. The position is sent relative to sea level.
-			if (isChuteOpen && !isRemote && downedPilotPrefabName != null && downedPilotPrefabName != string.Empty)
+			if (isChuteOpen && !isRemote && !isAI && downedPilotPrefabName != null && downedPilotPrefabName != string.Empty)
 			{
 				object[] args = new object[4];
 				args[0] = t.rotation;

@@ -409,7 +409,6 @@ public class DamageTests : GameTest
 		var pilot = new GameObject("EjectedPilot");
 		pilot.AddComponent<BoxCollider>();
 		var pc = pilot.AddComponent<EjectionPilotController>();
-		pc.rocketMotorTime = 2.5f;
 		pc.downedPilotPrefabName = "";
 		pc.tCG = new GameObject("CG").transform;
 		pc.tCG.parent = pilot.transform;
@@ -458,8 +457,10 @@ public class DamageTests : GameTest
 		Assert.Null(fired.goSeat.transform.parent);
 		Assert.NotNull(fired.goSeat.GetComponent<Collider>());   // the seat falls as a solid body
 		Assert.True(fired.go_2_ChuteOpen.activeSelf);
+		float chuteOpenHeight = fired.transform.position.y;
 		Engine.Run(30f);
 		Assert.True(fired != null);   // still under the chute: its lifetime is 600 s, not TimedDestroy's 30
+		Assert.True(fired.transform.position.y < chuteOpenHeight);   // the motor has burnt out
 		Assert.Empty(Engine.Errors);
 	}
 }
