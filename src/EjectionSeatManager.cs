@@ -64,7 +64,7 @@ public class EjectionSeatManager : MonoBehaviour {
 	
 	// throttle down for single eject only
 	private void DisableAircraftControl(){
-		if (isEjected && aircraftControl != null){
+		if (!isEjected && aircraftControl != null){
 			if (aircraftControl.enableThrottleInput){
 				Invoke("AutoThrottleDown",3);
 			}
