@@ -70,10 +70,12 @@ public class GunGroupManager : MonoBehaviour {
 		}
 
 
-		if(gunGroup360) {
+		if(gunGroup360 || gunGroups360.Length > 0) {
 			if(simRadar.targetList.Count > 0) {//Send the 360 target(s) list and distance(s) to one single gun group called '360degree'
-				gunGroup360.BroadcastMessage("SetTargetList", simRadar.targetList, SendMessageOptions.DontRequireReceiver);
-				gunGroup360.BroadcastMessage("SetTargetDist", simRadar.targetDist, SendMessageOptions.DontRequireReceiver);
+				if(gunGroup360) {
+					gunGroup360.BroadcastMessage("SetTargetList", simRadar.targetList, SendMessageOptions.DontRequireReceiver);
+					gunGroup360.BroadcastMessage("SetTargetDist", simRadar.targetDist, SendMessageOptions.DontRequireReceiver);
+				}
 
 				foreach(GameObject go in gunGroups360) {
 					go.BroadcastMessage("SetTargetList", simRadar.targetList, SendMessageOptions.DontRequireReceiver);
@@ -82,7 +84,8 @@ public class GunGroupManager : MonoBehaviour {
 			}
 			// When only the 360 group is set up, sector sorting is skipped because no sector group
 			// would receive it.
-			if(gunGroup_Front == null && gunGroup_Right == null && gunGroup_Rear == null && gunGroup_Left == null) return; // if you dont want front, left, right, rear just once target5 within 360 degree gunGroup then dont process the rest of this function
+			if(gunGroup_Front == null && gunGroup_Right == null && gunGroup_Rear == null && gunGroup_Left == null
+			   && gunGroups_Front.Length == 0 && gunGroups_Right.Length == 0 && gunGroups_Rear.Length == 0 && gunGroups_Left.Length == 0) return; // if you dont want front, left, right, rear just once target5 within 360 degree gunGroup then dont process the rest of this function
 		}
 
 		
@@ -116,15 +119,15 @@ public class GunGroupManager : MonoBehaviour {
 
 			// Front is the half-plane from -90 to 90. Boundary values such as exactly 90 also land
 			// in right and rear.
-			if(gunGroup_Front != null && delta >= -90 && delta <= 90) {//Is in Front of our aircraft?
+			if((gunGroup_Front != null || gunGroups_Front.Length > 0) && delta >= -90 && delta <= 90) {//Is in Front of our aircraft?
 				gunGroup_FrontTargets.Add(targetInfo);
 				gunGroup_FrontTargetsDist.Add(dist);
 			}
-			if(gunGroup_Right != null && delta >= 0 && delta <= 180) {//Is in Right of our aircraft?
+			if((gunGroup_Right != null || gunGroups_Right.Length > 0) && delta >= 0 && delta <= 180) {//Is in Right of our aircraft?
 				gunGroup_RightTargets.Add(targetInfo);
 				gunGroup_RightTargetsDist.Add(dist);
 			}
-			if(gunGroup_Rear != null) {
+			if(gunGroup_Rear != null || gunGroups_Rear.Length > 0) {
 				// This test needs no brackets because && binds tighter than ||, so it reads as two
 				// separate ranges.
 				if(delta >= -180 && delta <= -90 || delta >= 90 && delta <= 180) {//Is Rear of our aircraft?
@@ -132,7 +135,7 @@ public class GunGroupManager : MonoBehaviour {
 					gunGroup_RearTargetsDist.Add(dist);
 				}
 			}
-			if(gunGroup_Left != null && delta >= -180 && delta <= 0) {//Is Left of our aircraft?
+			if((gunGroup_Left != null || gunGroups_Left.Length > 0) && delta >= -180 && delta <= 0) {//Is Left of our aircraft?
 				gunGroup_LeftTargets.Add(targetInfo);
 				gunGroup_LeftTargetsDist.Add(dist);
 			}
