@@ -152,6 +152,7 @@ public class GunTurretAIController : MonoBehaviour {
 				myTarget = (Transform) targets[n];
 				myTargetDistance = (float)targetDists[n];
 				BroadcastMessage("SetTarget",myTarget,SendMessageOptions.DontRequireReceiver);
+				if (tLooker != null) GunAngleCalc();
 			}
 			else{
 				int k = targets.IndexOf(myTarget);
@@ -221,9 +222,9 @@ public class GunTurretAIController : MonoBehaviour {
 			fire = true;
 		}
 		else{
-			// A target that was being fired at is dropped, so the next distance update picks a new
+			// A target outside the limits is dropped, so the next distance update picks a new
 			// one.
-			if (fire) myTarget = null;
+			myTarget = null;
 			fire = false;
 
 			//go back to neutral if platformYaw is diff
