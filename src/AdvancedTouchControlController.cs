@@ -109,9 +109,9 @@ public class AdvancedTouchControlController : MonoBehaviour {
 			// do nothing
 		}else{
 			throttleControl = sldThrottle.value;
-			// Rudder eases toward the slider scaled by rudder sensitivity, 10 times the fixed step per
+			// Rudder eases toward the slider scaled by rudder sensitivity, 10 times the frame time per
 			// frame.
-			rudderControl = Mathf.Lerp(rudderControl, sldRudder.value * GlobalInput.inputRudSense, Time.fixedDeltaTime*10);
+			rudderControl = Mathf.Lerp(rudderControl, sldRudder.value * GlobalInput.inputRudSense, Time.deltaTime*10);
 
 			// Tilt offset from calibration times the three sensitivities, clamped to -1..1; an
 			// offset of 0.5 with all factors 1 and controlSense 0.4 gives 0.2.

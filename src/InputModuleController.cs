@@ -73,7 +73,7 @@ public class InputModuleController : MonoBehaviour {
 		// Throttle follows the touch y output clamped to 0..1.
 		throttleControl = Mathf.Min(Mathf.Max(touchThrottle.output.y,0),1);
 		// Touch x is negated so the rudder turns the opposite way to the drag.
-		rudderControl = Mathf.Lerp(rudderControl, -touchRudder.output.x, Time.fixedDeltaTime*10) * GlobalInput.inputRudSense;
+		rudderControl = Mathf.Lerp(rudderControl, -touchRudder.output.x * GlobalInput.inputRudSense, Time.deltaTime*10);
 		aileronControl = Mathf.Max(Mathf.Min((Input.acceleration.x-aileronCalibrate) 
 		                                     * GlobalInput.accelInputSense 
 		                                     * controlSense 
