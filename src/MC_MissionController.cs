@@ -76,7 +76,12 @@ public class MC_MissionController : MonoBehaviour
         {
             ExitGames.Client.Photon.Hashtable roomProp = PhotonNetwork.room.CustomProperties;
 
-            // This cast fails if the master has not published MC_Stage yet.
+            // If the master has not published MC_Stage yet, check again on the next frame.
+            if (!roomProp.ContainsKey("MC_Stage"))
+            {
+                Invoke("SlowStart", 0f);
+                return;
+            }
             int currentStageaIndexOnServer = (int)roomProp["MC_Stage"];
             Stages[currentStageaIndexOnServer].SetActive(true);
             Stages[currentStageaIndexOnServer].BroadcastMessage("StartStage");
