@@ -27,6 +27,8 @@ public class PanelUnitEditProfile : MonoBehaviour {
             SendMessageUpwards(MessageBoxCaller.MessageBoxOKNoReturn);
             return;
         }
+        inpMotto.text = inpMotto.text.Replace(";", ",");
+        inpDescription.text = inpDescription.text.Replace(";", ",");
         if (myUnitManager.mygroupEmail != inpEmail.text ||
             myUnitManager.mygroupMotto != inpMotto.text ||
             myUnitManager.mygroupDesc != inpDescription.text ||
