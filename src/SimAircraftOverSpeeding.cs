@@ -90,9 +90,8 @@ public class SimAircraftOverSpeeding : MonoBehaviour {
 
 		_parent = transform.parent;
 
-		// This replaces the source created above with the first AudioSource on the object, which
-		// may be a different one.
-		audioSource = GetComponent<AudioSource> ();
+		// Falls back to the first AudioSource on the object only if no source was created above.
+		if (audioSource == null) audioSource = GetComponent<AudioSource> ();
 
 		airfoilDamages = transform.GetComponentsInChildren<AirfoilDamageController>();
 	
