@@ -123,8 +123,10 @@ public class SimAirfoil : MonoBehaviour {
 		// Drag uses full airspeed squared while lift uses only the wing's forward component.
 		drag = 0.5f * cd * atmosphere.density * vFuseAir.sqrMagnitude * wingArea;
 
-		if (noNegativeLift && lift == 0f) {
+		if (noNegativeLift && lift <= 0f) {
 		
+			lift = 0f;
+			liftVector = Vector3.zero;
 			drag = 0f;
 		
 		}
