@@ -71,7 +71,9 @@ public class SimBulletFlak : MonoBehaviour {
 				other.SendMessageUpwards( "Damage", new Vector2(dist,mySide), SendMessageOptions.DontRequireReceiver);
 				// Sent both up and down the hierarchy, so a receiver on the parent and a child can
 				// each take the hit.
-				other.BroadcastMessage( "Damage", new Vector2(dist,mySide), SendMessageOptions.DontRequireReceiver);
+				foreach (Transform child in other.transform) {
+					child.BroadcastMessage( "Damage", new Vector2(dist,mySide), SendMessageOptions.DontRequireReceiver);
+				}
 			}
 		}
 		Destroy(gameObject);
