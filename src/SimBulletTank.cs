@@ -74,9 +74,11 @@ public class SimBulletTank : MonoBehaviour {
 	}
 
 	IEnumerator ArmorHit(){
-		Ray ray = new Ray(tr.position, tr.forward);
+		// Starts from where the shell was one physics step earlier, so a plate it is already inside or past is still found.
+		float backStep = bulletSpeed / 0.99f * Time.fixedDeltaTime;
+		Ray ray = new Ray(tr.position - tr.forward * backStep, tr.forward);
 		RaycastHit hit;
-		if(Physics.Raycast(ray, out hit, 15f, 1 << 9)){
+		if(Physics.Raycast(ray, out hit, 15f + backStep, 1 << 9)){
 			// alpha is 90 at a head-on hit and falls toward 0 as the shell grazes the plate.
 			float alpha = 90-Vector3.Angle(hit.normal, -tr.forward);
 			// Scaled by remaining speed; after 50 steps speed is about 0.99^50, roughly 60% of
