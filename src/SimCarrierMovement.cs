@@ -9,8 +9,8 @@ public class SimCarrierMovement : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		// The force is relative, and -forward is turned again into local space, so its direction
-		// is not simply backward.
-		t.GetComponent<Rigidbody>().AddRelativeForce(-t.forward*500000);
+		// The force is applied in world space along -forward, so its direction
+		// is simply backward.
+		t.GetComponent<Rigidbody>().AddForce(-t.forward*500000);
 	}
 }
