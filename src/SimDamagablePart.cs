@@ -212,7 +212,10 @@ public class SimDamagablePart : MonoBehaviour
                         // The other object is credited as hit by the local player's side. This
                         // lets the friendly-fire and kill checks on its end blame this player.
                         otherGameObject.BroadcastMessage("Damage", new Vector2(_damage, Global.playerSide), SendMessageOptions.DontRequireReceiver);
-                        otherGameObject.SendMessageUpwards("Damage", new Vector2(_damage, Global.playerSide), SendMessageOptions.DontRequireReceiver);
+                        if (otherGameObject.transform.parent != null)
+                        {
+                            otherGameObject.transform.parent.gameObject.SendMessageUpwards("Damage", new Vector2(_damage, Global.playerSide), SendMessageOptions.DontRequireReceiver);
+                        }
                     }
 
                     // Self damage uses side 0, so it passes the friendly-fire check for units on
