@@ -160,6 +160,9 @@ public class SimGunnerVoice : MonoBehaviour {
 	IEnumerator AnnounceEject () {
 		// Stops further target callouts before the eject call.
 		CancelInvoke("SlowUpdate");
+		while (talking) {
+			yield return null;
+		}
 		if (talking == false) {
 			talking = true;
 			GetComponent<AudioSource>().PlayOneShot(eject_now);
