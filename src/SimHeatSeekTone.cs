@@ -72,7 +72,7 @@ public class SimHeatSeekTone : MonoBehaviour {
 					heatSeekMissiles.BroadcastMessage("SetHeatSeekTarget", lockedTarget, SendMessageOptions.DontRequireReceiver);
 				}
 				foreach (GameObject missile in heatSeekMissiles2) {
-					missile.BroadcastMessage("SetHeatSeekTarget", lockedTarget, SendMessageOptions.DontRequireReceiver);
+					if (missile) missile.BroadcastMessage("SetHeatSeekTarget", lockedTarget, SendMessageOptions.DontRequireReceiver);
 				}
 				// Needs a receiver above; SendMessageUpwards without DontRequireReceiver logs an
 				// error when none exists.
@@ -86,7 +86,7 @@ public class SimHeatSeekTone : MonoBehaviour {
 				heatSeekMissiles.BroadcastMessage("ClearHeatSeekTarget", SendMessageOptions.DontRequireReceiver);
 			}
 			foreach (GameObject missile in heatSeekMissiles2) {
-				missile.BroadcastMessage("ClearHeatSeekTarget", SendMessageOptions.DontRequireReceiver);
+				if (missile) missile.BroadcastMessage("ClearHeatSeekTarget", SendMessageOptions.DontRequireReceiver);
 			}
 			SendMessageUpwards("ClearHeatSeekTarget");
 		}
