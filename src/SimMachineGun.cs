@@ -116,7 +116,7 @@ public class SimMachineGun : MonoBehaviour {
 			if(muzzleFlash)muzzleFlash.SetActive(true);
 			if(peShell_emitter)peShell_emitter.emit=true;
 			GameObject bullet;
-			if(bulletOutAtMuzzle){
+			if(bulletOutAtMuzzle && muzzleFlash){
 				bullet = Instantiate(goBullet,muzzleFlash.transform.position,t.rotation) as GameObject;
 			}
 			else{
