@@ -121,10 +121,12 @@ public class SimPlaneAutoPilot : MonoBehaviour {
 			#endregion
 			#region Bank Center
 			if(headingLCK) {
-				// Only bearings above 180 are wrapped; a bearing below -180 is left unwrapped.
+				// Bearings are wrapped into the range -180 to 180.
 				outBearing = setHeadingVector.y-aircraftHeading;
 				if(outBearing > 180) {
 					outBearing -= 360;
+				} else if(outBearing < -180) {
+					outBearing += 360;
 				}
 				// Smoothed at a quarter of frame time so bank changes ease in rather than jump.
 				outBankAngle = Mathf.Lerp(outBankAngle, -Mathf.Min(Mathf.Max(outBearing*gainHeading, -maxBankAngle), maxBankAngle), Time.deltaTime*.25f);
