@@ -24,10 +24,11 @@ public class SimRocketLauncher : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The counter runs even while loaded, so readiness returns on every step past reLoadTime, e.g.
-	/// every 101st step with the default.
+	/// The counter runs only while unloaded, so readiness returns on the step past reLoadTime after a shot, e.g.
+	/// the 101st step with the default.
 	/// </summary>
 	void FixedUpdate () {
+		if(reLoaded) return;
 		reLoadCounter++;
 		if(reLoadCounter>reLoadTime){
 			reLoaded=true;
