@@ -159,9 +159,9 @@ public class SimTurbineEngine : MonoBehaviour
 			}
 		} else {
 			if (engineON) {
-				engineRPM = Mathf.Lerp (engineRPM, engineMaxRPM, Time.fixedDeltaTime * engineUPResponse);
+				engineRPM = Mathf.Lerp (engineRPM, engineMaxRPM, Time.deltaTime * engineUPResponse);
 			} else {
-				engineRPM = Mathf.Lerp (engineRPM, 0f, Time.fixedDeltaTime * engineDNResponse);
+				engineRPM = Mathf.Lerp (engineRPM, 0f, Time.deltaTime * engineDNResponse);
 			}
 		}
 
