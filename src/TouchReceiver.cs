@@ -174,6 +174,7 @@ public class TouchReceiver : MonoBehaviour {
             }
 
             down = false;
+            bool held = touchHold;
 
             if (touchHold && allowTapHold)
             {
@@ -182,7 +183,7 @@ public class TouchReceiver : MonoBehaviour {
             }
 
             // Any press shorter than tapMaxTime ticks counts as a tap, so a quick drag also taps.
-            if (allowTap && counter < tapMaxTime && counter > tapMinTime)
+            if (allowTap && !held && counter < tapMaxTime && counter > tapMinTime)
             {
                 if (doubleTap)
                 {
