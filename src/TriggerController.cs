@@ -25,7 +25,7 @@ public class TriggerController : MonoBehaviour {
 	public int nextMissionIndex = 1;
 	
 	/// <summary>
-	/// The targets start hidden, and the collider is made a trigger so that OnTriggerEnter fires.
+	/// The enable target starts hidden and the disable target shown, and the collider is made a trigger so that OnTriggerEnter fires.
 	/// </summary>
 	void Awake()
 	{
@@ -39,7 +39,7 @@ public class TriggerController : MonoBehaviour {
 		}
 		if (disableTarget)
 		{
-			disableTarget.SetActive(false);
+			disableTarget.SetActive(true);
 		}
 	}
 	
