@@ -4,11 +4,15 @@ using System;                  // Action
 
 
 /// <summary>
-/// Builds GET requests to the cloud API; every parameter goes into the query string unencoded
+/// Builds GET requests to the cloud API; most parameters go into the query string unencoded
 /// except for EscapeUriString.
 /// </summary>
 public class UnitWWWLib : MonoBehaviour
 {    
+    private static string EscapeValue(string value)
+    {
+        return value == null ? "" : Uri.EscapeDataString(value);
+    }
     public WWW UnitList(int offset, int limit)
     {
         string url = System.Uri.EscapeUriString(VelnodexCloudAPI.URL + "Unit/Listn.php?offset=" + offset.ToString() + "&limit=" + limit);
@@ -17,9 +21,9 @@ public class UnitWWWLib : MonoBehaviour
 
     public WWW UnitCreate(string id, string _tag, string name, string motto, string description, string email)
     {
-        // EscapeUriString leaves '&', '=' and '?' as they are, so a value that contains them
-        // changes the query the server receives.
-        string url = System.Uri.EscapeUriString(VelnodexCloudAPI.URL + "Unit/Create.php?id=" + id + "&tag=" + _tag + "&name=" + name + "&desc=" + description + "&motto=" + motto + "&email=" + email);
+        // EscapeUriString leaves '&', '=' and '?' as they are, so each value is escaped
+        // separately with EscapeDataString.
+        string url = System.Uri.EscapeUriString(VelnodexCloudAPI.URL + "Unit/Create.php") + "?id=" + EscapeValue(id) + "&tag=" + EscapeValue(_tag) + "&name=" + EscapeValue(name) + "&desc=" + EscapeValue(description) + "&motto=" + EscapeValue(motto) + "&email=" + EscapeValue(email);
         return new WWW(url);
     }
 
@@ -31,7 +35,7 @@ public class UnitWWWLib : MonoBehaviour
 
     public WWW UnitUpdate(string id, string motto, string description, string notice, string email, string weblink)
     {
-        string url = System.Uri.EscapeUriString(VelnodexCloudAPI.URL + "Unit/Update2.php?motto=" + motto + "&desc=" + description + "&notice=" + notice + "&id=" + id + "&email=" + email + "&weblink=" + weblink);
+        string url = System.Uri.EscapeUriString(VelnodexCloudAPI.URL + "Unit/Update2.php") + "?motto=" + EscapeValue(motto) + "&desc=" + EscapeValue(description) + "&notice=" + EscapeValue(notice) + "&id=" + EscapeValue(id) + "&email=" + EscapeValue(email) + "&weblink=" + EscapeValue(weblink);
         return new WWW(url);
     }
 
