@@ -128,14 +128,15 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 					}
 					
 					
-					//clear all data
+					//receive data
 					Debug.Log ("************************************************************************ receive data restore ************************************************************************"); 
 					Debug.Log (www.text); 
 					
-					VelnodexCloud.DeleteAll();
+					List<KeyValuePair<string,int>> intValues = new List<KeyValuePair<string,int>>();
+					List<KeyValuePair<string,float>> floatValues = new List<KeyValuePair<string,float>>();
 					
 					
-					VelnodexCloudDataSaveRestoreManager.didRestoreFromVelnodexCloud = true;
+					List<KeyValuePair<string,string>> stringValues = new List<KeyValuePair<string,string>>();
 					
 					
 					string[] result = www.text.Split ('~');
@@ -147,23 +148,23 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 					
 					
 					
-					string[] row0 = trimResult0.Split(',');
-					string[] row1 = trimResult1.Split(',');
-					string[] row2 = trimResult2.Split(',');
+					string[] row0 = trimResult0.Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] row1 = trimResult1.Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] row2 = trimResult2.Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
 					
 					
-					//restore VelnodexPrefs
+					//read VelnodexPrefs values to restore
 					for(int i=0; i<row0.Length; i++)
 					{
 						string[] col = row0[i].Split('=');
-						VelnodexCloud.SetInt(col[0].Trim(), int.Parse( col[1].Trim()));
+						intValues.Add(new KeyValuePair<string,int>(col[0].Trim(), int.Parse( col[1].Trim())));
 						
 					}
 					
 					for(int i=0; i<row1.Length; i++)
 					{
 						string[] col = row1[i].Split('=');
-						VelnodexCloud.SetFloat(col[0].Trim(), float.Parse( col[1].Trim()));
+						floatValues.Add(new KeyValuePair<string,float>(col[0].Trim(), float.Parse( col[1].Trim(), System.Globalization.CultureInfo.InvariantCulture)));
 						
 					}
 					
@@ -173,10 +174,19 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour {
 						string[] col = row2[i].Split('=');
 						
 						
-						VelnodexCloud.SetString(col[0].Trim(), col[1].Trim());
+						stringValues.Add(new KeyValuePair<string,string>(col[0].Trim(), col[1].Trim()));
 
 					}
 					
+					//clear all data
+					VelnodexCloud.DeleteAll();
+					VelnodexCloudDataSaveRestoreManager.didRestoreFromVelnodexCloud = true;
+					foreach(KeyValuePair<string,int> kv in intValues)
+						VelnodexCloud.SetInt(kv.Key, kv.Value);
+					foreach(KeyValuePair<string,float> kv in floatValues)
+						VelnodexCloud.SetFloat(kv.Key, kv.Value);
+					foreach(KeyValuePair<string,string> kv in stringValues)
+						VelnodexCloud.SetString(kv.Key, kv.Value);
 					//refresh data from prefs
 					GlobalAds._LoadSettings();
 					GlobalGamePlay._LoadSettings();
