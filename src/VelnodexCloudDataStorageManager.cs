@@ -242,7 +242,7 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour {
 						string[] p = n[i].Split('=');
 						if (p.Length < 2) continue;
 						float floatValue;
-						if (float.TryParse(p[1].Trim(), out floatValue))
+						if (float.TryParse(p[1].Trim(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out floatValue))
 						{
 							VelnodexCloud.SetFloat(p[0].Trim(), floatValue);
 						}
