@@ -129,6 +129,9 @@ public class WeaponDrop : MonoBehaviour {
 			InvokeRepeating("JetRepeat", 0.0f, (2.4f / fullLoad));
 			count = 0;
 			j = loads.Length;
+			if (Global.gameDifficultySelector == "Easy" && !IsInvoking("AutoReLoad")) {
+				Invoke("AutoReLoad", 60);
+			}
 		}
 	}
 	
