@@ -436,18 +436,22 @@ public class AITests : GameTest
 		return turret;
 	}
 
-	[Fact]
-	public void Bomber_turret_slews_to_and_fires_at_a_fighter_in_its_sector_and_not_at_one_outside_it()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]   // the right sector's guns are listed in its array of groups
+	public void Bomber_turret_slews_to_and_fires_at_a_fighter_in_its_sector_and_not_at_one_outside_it(bool rightInArray)
 	{
 		World();
 		var radar = AllRoundRadar("Bomber", new Vector3(0f, 2000f, 0f));
 		var bomber = radar.gameObject;
 		var sectors = bomber.AddComponent<GunGroupManager>();
 		sectors.simRadar = radar;
-		sectors.gunGroup_Right = Child(bomber, "RightGuns");
+		var rightGuns = Child(bomber, "RightGuns");
 		sectors.gunGroup_Left = Child(bomber, "LeftGuns");
 		sectors.gunGroups360 = sectors.gunGroups_Front = sectors.gunGroups_Right = sectors.gunGroups_Left = sectors.gunGroups_Rear = new GameObject[0];
-		var right = Turret(sectors.gunGroup_Right, 0f, 180f);
+		if (rightInArray) sectors.gunGroups_Right = new[] { rightGuns };
+		else sectors.gunGroup_Right = rightGuns;
+		var right = Turret(rightGuns, 0f, 180f);
 		var left = Turret(sectors.gunGroup_Left, -180f, 0f);
 		var rightGun = right.targetGunGroup.GetComponent<MultipleGunShootManager>();
 		var leftGun = left.targetGunGroup.GetComponent<MultipleGunShootManager>();

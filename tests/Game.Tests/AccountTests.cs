@@ -354,6 +354,30 @@ public class AccountTests : GameTest, IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Theory]
+	[InlineData("{}", true)]                    // a player with no float values
+	[InlineData("{profileMaxG=five}", false)]   // a save that cannot be read
+	public void Restore_replaces_this_devices_data_only_with_a_save_it_can_read(string floats, bool readable)
+	{
+		var box = Canvas();
+		GameCenterController.SavePlayerID("g-1001");
+		VelnodexCloud.SetInt("usa_profile_victory", 3);
+		var form = new WWWForm();
+		form.AddField("playerID", "g-1001");
+		form.AddField("deviceid", "other-device");
+		form.AddField("data_int", "{usa_profile_victory=12}");
+		form.AddField("data_float", floats);
+		form.AddField("data_string", "{profileCallsign=Maverick7}");
+		Wait(new WWW(server.Url + "SaveTransactionDataPost.php", form));
+
+		box.GetComponent<VelnodexCloudDataSaveRestoreManager>().btnAutoRestore_click();
+		box.YesButtonClick();
+		Until(() => box.messageText.text.StartsWith(" Data restored") || box.messageText.text.StartsWith("Auto Data Restore Failed"));
+
+		Assert.Equal(readable, box.messageText.text.StartsWith(" Data restored"));
+		Assert.Equal(readable ? 12 : 3, VelnodexCloud.GetInt("usa_profile_victory"));
+	}
+
 	[Fact]
 	public void A_new_PlayFab_login_downloads_what_the_full_upload_saved()
 	{

@@ -426,6 +426,7 @@ public class DamageTests : GameTest
 		plane.AddComponent<InitControlMode>().controlMode = BasicTouchControlManager.ControlMode.AIRCRAFT;
 		var seat = Child<EjectionSeatManager>(plane, "Seat");
 		seat.platformRigid = rig;
+		seat.aircraftControl = plane.AddComponent<SimAircraftControl>();
 		seat.prefab_ejection_seat = pilot;
 		var seated = new GameObject("PilotInCockpit");
 		seated.transform.parent = seat.transform;
@@ -443,6 +444,7 @@ public class DamageTests : GameTest
 		Engine.Run(1.1f);
 
 		Assert.True(seat.isEjected);
+		Assert.False(seat.aircraftControl.enablePilotInput || seat.aircraftControl.enableThrottleInput);
 		Assert.False(seated.activeSelf);
 		Assert.EndsWith("_downed", plane.name);
 		Assert.Equal(ejections + 1, GlobalGameSession.my_Eject);

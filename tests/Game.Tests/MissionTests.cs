@@ -335,6 +335,30 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
+	public void J51_a_client_that_starts_before_the_master_has_published_the_stage_starts_it_once_published()
+	{
+		FlightEnvironment(out var env);
+		new GameObject("Referee").AddComponent<RefereeManager>();
+		PhotonNetwork.ConnectToRegion(CloudRegionCode.us, "test");
+		Engine.Run(0.1f);
+		PhotonNetwork.AddLobbyRoom(CloudRegionCode.us, "test", "Ace~1", new RoomOptions { MaxPlayers = 2 }, "Master");
+		PhotonNetwork.JoinRoom("Ace~1");
+		Engine.Run(0.1f);
+		var mission = Obj("ClientMission", env);
+		var mc = mission.AddComponent<MC_MissionController>();
+		var score = Obj("Stage1", mission);
+		score.AddComponent<MC_MissionStageController>().stage_desc = new[] { "Score a kill." };
+		mc.Stages = new[] { Obj("Stage0", mission), score };
+		mission.SetActive(true);
+		Engine.Run(16f);
+
+		PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "MC_Stage", 1 } });   // as the master does
+		Engine.Run(0.1f);
+		Assert.True(score.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void J51_a_stage_left_before_its_worker_starts_never_starts_it()
 	{
 		FlightEnvironment(out var env);

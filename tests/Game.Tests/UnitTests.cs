@@ -166,11 +166,11 @@ public class UnitTests : GameTest, IDisposable
 
 		var notice = my.GetComponentsInChildren<PanelNoticeEditScript>(true).Single();
 		notice.gameObject.SetActive(true);
-		notice.inpNotice.text = "Sortie at 2000";
+		notice.inpNotice.text = "Sortie at 2000 & escort";
 		notice.SaveButton_click();
 		Engine.Run(2f);
-		Until(() => my.mygroupNotice == "Sortie at 2000");
-		Assert.Equal("Sortie at 2000", my.inpNotice.text);
+		Until(() => my.mygroupNotice == "Sortie at 2000 & escort");
+		Assert.Equal("Sortie at 2000 & escort", my.inpNotice.text);
 
 		my.GetComponentInChildren<PanelMyUnitReportAbuse>().ReportButton_Click();
 		box.inputField.text = "spam in the chat";

@@ -57,7 +57,6 @@ public class WeaponsTests : GameTest
 		go.SetActive(false);
 		var gun = go.AddComponent<SimMachineGun>();
 		gun.goBullet = bullet;
-		gun.bulletOutAtMuzzle = false;
 		gun.collidersToIgnore = new Collider[0];
 		go.SetActive(true);
 		return go;
