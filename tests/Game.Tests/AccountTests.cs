@@ -332,18 +332,24 @@ public class AccountTests : GameTest, IDisposable
 		Assert.Equal("6", data["profileMaxG"]);
 	}
 
+	// The save another device of Google player g-1001 made.
+	void SaveFromAnotherDevice(string floats)
+	{
+		var form = new WWWForm();
+		form.AddField("playerID", "g-1001");
+		form.AddField("deviceid", "other-device");
+		form.AddField("data_int", "{usa_profile_victory=12}");
+		form.AddField("data_float", floats);
+		form.AddField("data_string", "{profileCallsign=Maverick7}");
+		Wait(new WWW(server.Url + "SaveTransactionDataPost.php", form));
+	}
+
 	[Fact]
 	public void Restore_falls_back_to_the_player_id_when_this_device_has_no_save()
 	{
 		var box = Canvas();
 		GameCenterController.SavePlayerID("g-1001");
-		var form = new WWWForm();   // the save another device of this Google player made
-		form.AddField("playerID", "g-1001");
-		form.AddField("deviceid", "other-device");
-		form.AddField("data_int", "{usa_profile_victory=12}");
-		form.AddField("data_float", "{profileMaxG=5}");
-		form.AddField("data_string", "{profileCallsign=Maverick7}");
-		Wait(new WWW(server.Url + "SaveTransactionDataPost.php", form));
+		SaveFromAnotherDevice("{profileMaxG=5}");
 
 		box.GetComponent<VelnodexCloudDataSaveRestoreManager>().btnAutoRestore_click();
 		box.YesButtonClick();
@@ -362,13 +368,7 @@ public class AccountTests : GameTest, IDisposable
 		var box = Canvas();
 		GameCenterController.SavePlayerID("g-1001");
 		VelnodexCloud.SetInt("usa_profile_victory", 3);
-		var form = new WWWForm();
-		form.AddField("playerID", "g-1001");
-		form.AddField("deviceid", "other-device");
-		form.AddField("data_int", "{usa_profile_victory=12}");
-		form.AddField("data_float", floats);
-		form.AddField("data_string", "{profileCallsign=Maverick7}");
-		Wait(new WWW(server.Url + "SaveTransactionDataPost.php", form));
+		SaveFromAnotherDevice(floats);
 
 		box.GetComponent<VelnodexCloudDataSaveRestoreManager>().btnAutoRestore_click();
 		box.YesButtonClick();
