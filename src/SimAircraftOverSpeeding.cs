@@ -90,9 +90,6 @@ public class SimAircraftOverSpeeding : MonoBehaviour {
 
 		_parent = transform.parent;
 
-		// Falls back to the first AudioSource on the object only if no source was created above.
-		if (audioSource == null) audioSource = GetComponent<AudioSource> ();
-
 		airfoilDamages = transform.GetComponentsInChildren<AirfoilDamageController>();
 	
 	}
