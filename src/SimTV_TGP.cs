@@ -71,10 +71,10 @@ public class SimTV_TGP : MonoBehaviour {
 			Transform tTarget = new GameObject().transform;
 			tTarget.position = hit.point;
 			goWeaponRack.BroadcastMessage("SetTGPTarget",tTarget,SendMessageOptions.DontRequireReceiver);
+			// After a designation, the camera stays off until ActivateCamera is received, which
+			// SimTVGuided sends when destroyed.
+			DeActivateCamera();
 		}
-		// After a designation, the camera stays off until ActivateCamera is received, which
-		// SimTVGuided sends when destroyed.
-		DeActivateCamera();
 	}
 
 	void DeActivateCamera(){

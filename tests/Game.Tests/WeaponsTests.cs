@@ -296,6 +296,36 @@ public class WeaponsTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void A_pod_trigger_that_designates_nothing_leaves_the_pod_camera_on()
+	{
+		var controls = TouchControls();
+		var wm = PlayerAircraft(out var plane);
+		var drop = Child<WeaponDrop>(wm.gameObject, "TV bombs");
+		drop.weaponDesc = "TV bombs";
+		drop.fullLoad = 2;
+		drop.loads = new GameObject[0];
+		var pod = Child<SimTV_TGP>(drop.gameObject, "Pod");
+		pod.guideCamera = Child<Camera>(pod.gameObject, "Pod camera");
+		pod.tvScreen = Child<MeshRenderer>(plane, "TV screen");
+		pod.goWeaponRack = drop.gameObject;
+		pod.weaponManager = wm;
+		pod.weaponDropManager = drop;
+		wm.Weapons = new[] { drop.gameObject };
+		plane.SetActive(true);
+		Engine.Run(3.2f);
+		Assert.True(pod.guideCamera.enabled);
+
+		// the pod looks at the empty sky, and the rack's first drop is not due yet
+		controls.TapFire();
+		Engine.Run(0.5f);
+		controls.TapFireRelease();
+		Engine.Run(1f);
+		Assert.Equal(2, drop.count);
+		Assert.True(pod.guideCamera.enabled);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// ---- J18 -------------------------------------------------------------------------------
 
 	[Fact]
